@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace FenteLix
+{
+    /// <summary>
+    /// How the connection is shared: access point, ad hoc or ether.
+    /// </summary>
+    [DataContract]
+    public enum SharingType
+    {
+        [EnumMember]
+        AP,
+        [EnumMember]
+        ADHOC,
+        [EnumMember]
+        ETHER
+    }
+}

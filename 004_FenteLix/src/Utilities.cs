@@ -1,0 +1,57 @@
+using System;
+using System.Net.Sockets;
+using Microsoft.Win32;
+using System.Net.NetworkInformation;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.ServiceProcess;
+using System.Management;
+using NativeWifi;
+using FenteLix;
+using System.Xml.Serialization;
+using System.Runtime.Remoting.Channels.Http;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using DriverLib;
+using Ixledor;
+using Ixledor.Library;
+using log4net;
+using WlanInterfaceState = NativeWifi.Wlan.WlanInterfaceState;
+using BaseMapper = Ixledor.BaseMapper;
+using HotspotSettings = FenteLix.HotspotSettings;
+
+/// <summary>
+/// Has no members; it exists only as a named type.
+/// </summary>
+internal sealed class EmptyHolder
+{
+}
+
+internal sealed partial class NativeSecurity
+{
+	/// <summary>
+	/// Sets process-wide COM security; Windows accepts this only once per process, and only before
+	/// COM marshals any interface.
+	/// </summary>
+	[DllImport("ole32.dll")]
+	public static extern int CoInitializeSecurity(IntPtr pSecDesc, int cAuthSvc, IntPtr asAuthSvc, IntPtr pReserved1, RpcAuthnLevel level, RpcImpLevel impers, IntPtr pAuthList, EoAuthnCap dwCapabilities, IntPtr pReserved3);
+}
+
+internal sealed class LogHolder
+{
+	/// <summary>
+	/// One logger for the type, created once when the class loads.
+	/// </summary>
+	protected static readonly ILog Logger = LogManager.GetLogger(typeof(LogHolder));
+}
+
+internal sealed class ErrorReporter
+{
+	/// <summary>
+	/// One Errors instance shared by every ErrorReporter, so it is not reset per instance.
+	/// </summary>
+	private static Errors errors = new Errors();
+
+    public ErrorReporter()
+    {
+	}
+}

@@ -1,0 +1,602 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Ixledor.BuildProps;
+using Ixledor.Library;
+using Ixledor.UiElements;
+using log4net;
+
+/// <summary>
+/// Screen that runs the compatibility checks on a background worker and lists each pass/fail
+/// result. A marker file in Directories.Control exists only while a run is in progress.
+/// </summary>
+internal sealed class CheckForm : FormBase {
+	private delegate void UiAction();
+
+	private CheckContext context;
+
+	private System.ComponentModel.IContainer components;
+
+	private System.Windows.Forms.TableLayoutPanel container_panel;
+	private System.Windows.Forms.TableLayoutPanel visible_panel;
+	private System.Windows.Forms.ProgressBar all_progress_bar;
+	private System.Windows.Forms.Label desc_label;
+	private System.Windows.Forms.Panel list_panel;
+	private Ixledor.UiElements.ListPanel pass_fail_items;
+	private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+	private System.Windows.Forms.Button retry_button;
+	private System.Windows.Forms.Button visit_button;
+	private System.Windows.Forms.Button how_button;
+	private Label instructionsLabel;
+
+	private int all_true = 0;
+	private int all_false = 0;
+	private int all_count = 0;
+	private int maximum = 0;
+
+	/// <summary>
+	/// Callback handed to CheckContext, which can call it from the worker thread. Invoke runs the
+	/// list update and the counters on the UI thread, so all_true and all_false are only changed
+	/// there.
+	/// </summary>
+	private void GotMessage(ErrorInfo t) {
+		this.Invoke((UiAction)delegate() {
+			try {
+				ListPanel inner = pass_fail_items;
+				inner.Add(t);
+				if (t.wasSuccessful) {
+					this.all_true += 1;
+				} else {
+					this.all_false += 1;
+				}
+			} catch (Exception e) {
+				Log.Debug("invoke exception", e);
+			}
+		});
+	}
+
+	public CheckForm() : this((MainForm)null) {
+	}
+
+	/// <summary>
+	/// Theme colours are applied after InitializeComponent because the controls must exist first.
+	/// </summary>
+	public CheckForm(MainForm app) : base(app) {
+		InitializeComponent();
+		Ixledor.Branding.Theme theme = ThemeProvider.GetTheme();
+
+		BackColor = theme.ColorBackDark;
+		this.ForeColor = theme.ColorFontDark;
+		all_progress_bar.BackColor = theme.ColorBackLight;
+		visit_button.BackColor = theme.ColorButton;
+		visit_button.ForeColor = theme.ColorFontDark;
+		retry_button.BackColor = theme.ColorButton;
+		retry_button.ForeColor = theme.ColorFontDark;
+		how_button.BackColor = theme.ColorButton;
+		how_button.ForeColor = theme.ColorFontDark;
+
+		instructionsLabel.ForeColor = theme.ColorFontLight;
+		instructionsLabel.Visible = true;
+		instructionsLabel.Text = theme.ReplaceWithBrandedNames(instructionsLabel.Text);
+
+		if (!theme.ShowHelp) {
+			how_button.Visible = false;
+		}
+
+		desc_label.ForeColor = theme.ColorFontLight;
+		// Created last so results can only reach GotMessage once every control is built.
+		context = new CheckContext(GotMessage);
+	}
+
+	public static readonly ILog Log = log4net.LogManager.GetLogger(typeof(CheckForm));
+
+	/// <summary>
+	/// Resets the counters and the list, then starts the checks in the background.
+	/// </summary>
+	public void StartChecks() {
+		Log.Debug("dophase1");
+		Log.Debug("doing check");
+		string subdir = Directories.Control;
+		string skiptest = subdir + "/skiptest.txt";
+		// The marker is created before the worker starts. If the process dies mid-run, the file
+		// survives and the next Load shows the "stopped unexpectedly" warning.
+		if (!File.Exists(skiptest)) {
+			File.Create(skiptest).Close();
+		}
+
+		BackgroundWorker worker = new BackgroundWorker();
+		// All three events go to Prereqs overloads, which are told apart by their event-args type.
+		worker.DoWork += new DoWorkEventHandler(Prereqs);
+		worker.ProgressChanged += new ProgressChangedEventHandler(Prereqs);
+		worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Prereqs);
+		worker.WorkerReportsProgress = true;
+
+		all_true = 0;
+		all_false = 0;
+		all_count = 0;
+		maximum = 0;
+
+		// Invoke blocks until the list is cleared and the buttons are disabled, so no result can
+		// arrive before the reset.
+		this.Invoke(new UiAction(RetryStart));
+
+		Log.Debug("dophase3");
+
+		worker.RunWorkerAsync();
+		Log.Debug("dophase4");
+	}
+
+	private void Prereqs(object sender, ProgressChangedEventArgs e) {
+		// Value must stay within 0..all_count as set by SetProgressRange, or the bar throws.
+		all_progress_bar.Value = e.ProgressPercentage;
+	}
+
+	private void Prereqs(object sender, RunWorkerCompletedEventArgs e) {
+		this.Invoke(new UiAction(FinishStart));
+	}
+
+	private void linkClicked(object sender,LinkClickedEventArgs e) {
+		try {
+			// Opened on its own thread so the UI thread does not wait for the browser to start.
+			Thread thread = new Thread(delegate() {
+				System.Diagnostics.Process.Start(e.LinkText);
+			});
+
+			thread.Start();
+		}catch(Exception exc) {
+			Log.Debug("url fails to open", exc);
+		}
+	}
+
+	private List<Check> GetChecks() {
+		List<Check> ret = new List<Check>();
+		ret.Add(new RuntimeCheck(context));
+		ret.Add(new ServiceCheck(context));
+		ret.Add(new DriverCheck(context));
+		ret.Add(new NetworkCheck(context));
+		ret.Add(new ConfigCheck(context));
+		return ret;
+	}
+
+	/// <summary>
+	/// Runs on the worker thread; the UI is only touched through Invoke.
+	/// </summary>
+	private void Prereqs(object sender, DoWorkEventArgs e) {
+		List<Check> checks = GetChecks();
+		// Runs after the loop even when a check fails, so its messages are counted in all_count up
+		// front.
+		Check restart = new ConfigCheck(context);
+
+		all_count = 0;
+		foreach (Check check in checks) {
+			all_count += check.MessageCount();
+		}
+
+		all_count += restart.MessageCount();
+		// The range is set before any check runs, so progress values fit the bar.
+		this.Invoke(new UiAction(SetProgressRange));
+
+		for (int ii = 0; ii < checks.Count; ii++) {
+			Check check = checks[ii];
+
+			Log.Debug("doing " + check.GetType().ToString() + "...");
+			// Stops at the first failing check; later checks in the list are skipped.
+			if (!check.DoCheck()) {
+				Log.Error("failed at step");
+				break;
+			}
+			Log.Debug(check.GetType().ToString() + " finished.");
+		}
+		Log.Debug("checks done");
+		restart.DoCheck();
+		Log.Debug("restart done");
+		// Always true, whatever the checks returned.
+		e.Result = true;
+	}
+
+	public override void FocusDefaultButton() {
+		if (retry_button.Enabled) {
+			retry_button.Select();
+		} else {
+			visit_button.Select();
+		}
+
+	}
+
+	private void Recheck(object sender, EventArgs e) {
+		StartChecks();
+	}
+
+	private void Next(object sender, EventArgs e) {
+		if (coordinator != null) {
+			coordinator.AdvanceView();
+		}
+	}
+
+	private void StartHelp(object sender, EventArgs e) {
+		if (coordinator != null) {
+			coordinator.SendDiagnosticReport(Log);
+		}
+	}
+
+	private void EnableNavigation() {
+		EnableRetry();
+		retry_button.Enabled = true;
+	}
+
+	/// <summary>
+	/// Load handler. A handle must exist before Invoke can be used on this form.
+	/// </summary>
+	private void RetryStart(object sender, EventArgs e) {
+		if (!this.IsHandleCreated) {
+			this.CreateHandle();
+		}
+		this.CreateControl();
+
+		visit_button.Focus();
+		Log.Debug("retry button frofused");
+		string def = Directories.Control;
+		string file = def + "/skiptest.txt";
+		// A leftover marker means the previous run never reached FinishStart.
+		if (File.Exists(file)) {
+			File.Delete(file);
+			EnableNavigation();
+			MessageBox.Show("The check process stopped unexpectedly. Please try to run it again. If the problem persists please contact your network administrator.");
+		}
+	}
+
+	protected override void Dispose(bool disposing) {
+		if (disposing && (components != null)) {
+			components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+
+	private void InitializeComponent() {
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CheckForm));
+		this.container_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.instructionsLabel = new System.Windows.Forms.Label();
+		this.visible_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.all_progress_bar = new System.Windows.Forms.ProgressBar();
+		this.desc_label = new System.Windows.Forms.Label();
+		this.list_panel = new System.Windows.Forms.Panel();
+		this.pass_fail_items = new Ixledor.UiElements.ListPanel();
+		this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+		this.visit_button = new System.Windows.Forms.Button();
+		this.retry_button = new System.Windows.Forms.Button();
+		this.how_button = new System.Windows.Forms.Button();
+		this.container_panel.SuspendLayout();
+		this.visible_panel.SuspendLayout();
+		this.list_panel.SuspendLayout();
+		this.tableLayoutPanel1.SuspendLayout();
+		this.SuspendLayout();
+		// 
+		// container_panel
+		// 
+		this.container_panel.ColumnCount = 1;
+		this.container_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.container_panel.Controls.Add(this.instructionsLabel, 0, 1);
+		this.container_panel.Controls.Add(this.visible_panel, 0, 0);
+		this.container_panel.Controls.Add(this.list_panel, 0, 2);
+		this.container_panel.Controls.Add(this.tableLayoutPanel1, 0, 3);
+		this.container_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.container_panel.Location = new System.Drawing.Point(0, 0);
+		this.container_panel.Name = "container_panel";
+		this.container_panel.RowCount = 4;
+		this.container_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.container_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.container_panel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.container_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.container_panel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+		this.container_panel.Size = new System.Drawing.Size(566, 331);
+		this.container_panel.TabIndex = 1;
+		// 
+		// instructionsLabel
+		// 
+		this.instructionsLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.instructionsLabel.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.instructionsLabel.Location = new System.Drawing.Point(12, 134);
+		this.instructionsLabel.Margin = new System.Windows.Forms.Padding(12);
+		this.instructionsLabel.Name = "instructionsLabel";
+		this.instructionsLabel.Size = new System.Drawing.Size(542, 99);
+		this.instructionsLabel.TabIndex = 5;
+		this.instructionsLabel.Text = resources.GetString("instructionsLabel.Text");
+		// 
+		// visible_panel
+		// 
+		this.visible_panel.AutoSize = true;
+		this.visible_panel.ColumnCount = 1;
+		this.visible_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.visible_panel.Controls.Add(this.all_progress_bar, 0, 1);
+		this.visible_panel.Controls.Add(this.desc_label, 0, 0);
+		this.visible_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.visible_panel.Location = new System.Drawing.Point(3, 3);
+		this.visible_panel.Name = "visible_panel";
+		this.visible_panel.RowCount = 2;
+		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.visible_panel.Size = new System.Drawing.Size(560, 116);
+		this.visible_panel.TabIndex = 1;
+		// 
+		// all_progress_bar
+		// 
+		this.all_progress_bar.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.all_progress_bar.Location = new System.Drawing.Point(12, 68);
+		this.all_progress_bar.Margin = new System.Windows.Forms.Padding(12);
+		this.all_progress_bar.Name = "all_progress_bar";
+		this.all_progress_bar.Size = new System.Drawing.Size(536, 36);
+		this.all_progress_bar.TabIndex = 4;
+		this.all_progress_bar.Visible = false;
+		// 
+		// desc_label
+		// 
+		this.desc_label.Anchor = System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+		this.desc_label.AutoSize = true;
+		this.desc_label.Font = new System.Drawing.Font("Segoe UI", 20F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.desc_label.Location = new System.Drawing.Point(12, 12);
+		this.desc_label.Margin = new System.Windows.Forms.Padding(12);
+		this.desc_label.Name = "desc_label";
+		this.desc_label.Size = new System.Drawing.Size(536, 32);
+		this.desc_label.TabIndex = 6;
+		this.desc_label.Text = "Checking to see if your system is compatible . . .";
+		// 
+		// list_panel
+		// 
+		this.list_panel.AutoScroll = true;
+		this.list_panel.Controls.Add(this.pass_fail_items);
+		this.list_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.list_panel.Location = new System.Drawing.Point(12, 257);
+		this.list_panel.Margin = new System.Windows.Forms.Padding(12);
+		this.list_panel.Name = "list_panel";
+		this.list_panel.Size = new System.Drawing.Size(542, 13);
+		this.list_panel.TabIndex = 3;
+		// 
+		// pass_fail_items
+		// 
+		this.pass_fail_items.AutoSize = true;
+		this.pass_fail_items.ColumnCount = 1;
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.pass_fail_items.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
+		this.pass_fail_items.Dock = System.Windows.Forms.DockStyle.Top;
+		this.pass_fail_items.Location = new System.Drawing.Point(0, 0);
+		this.pass_fail_items.Margin = new System.Windows.Forms.Padding(0);
+		this.pass_fail_items.Name = "pass_fail_items";
+		this.pass_fail_items.RowCount = 1;
+		this.pass_fail_items.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
+		this.pass_fail_items.Size = new System.Drawing.Size(542, 0);
+		this.pass_fail_items.Sorted = true;
+		this.pass_fail_items.TabIndex = 4;
+		// 
+		// tableLayoutPanel1
+		// 
+		this.tableLayoutPanel1.AutoSize = true;
+		this.tableLayoutPanel1.ColumnCount = 4;
+		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.tableLayoutPanel1.Controls.Add(this.visit_button, 2, 0);
+		this.tableLayoutPanel1.Controls.Add(this.retry_button, 3, 0);
+		this.tableLayoutPanel1.Controls.Add(this.how_button, 0, 0);
+		this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.tableLayoutPanel1.Location = new System.Drawing.Point(0, 282);
+		this.tableLayoutPanel1.Margin = new System.Windows.Forms.Padding(0);
+		this.tableLayoutPanel1.Name = "tableLayoutPanel1";
+		this.tableLayoutPanel1.RowCount = 1;
+		this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.tableLayoutPanel1.Size = new System.Drawing.Size(566, 49);
+		this.tableLayoutPanel1.TabIndex = 4;
+		// 
+		// visit_button
+		// 
+		this.visit_button.AutoSize = true;
+		this.visit_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.visit_button.Location = new System.Drawing.Point(364, 12);
+		this.visit_button.Margin = new System.Windows.Forms.Padding(12);
+		this.visit_button.Name = "visit_button";
+		this.visit_button.Size = new System.Drawing.Size(83, 25);
+		this.visit_button.TabIndex = 1;
+		this.visit_button.Text = "Continue";
+		this.visit_button.UseVisualStyleBackColor = true;
+		this.visit_button.Click += new System.EventHandler(this.Recheck);
+		// 
+		// retry_button
+		// 
+		this.retry_button.AutoSize = true;
+		this.retry_button.Enabled = false;
+		this.retry_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.retry_button.Location = new System.Drawing.Point(471, 12);
+		this.retry_button.Margin = new System.Windows.Forms.Padding(12);
+		this.retry_button.Name = "retry_button";
+		this.retry_button.Size = new System.Drawing.Size(83, 25);
+		this.retry_button.TabIndex = 2;
+		this.retry_button.Text = "Re-check";
+		this.retry_button.UseVisualStyleBackColor = true;
+		this.retry_button.Click += new System.EventHandler(this.Next);
+		// 
+		// how_button
+		// 
+		this.how_button.AutoSize = true;
+		this.how_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.how_button.Location = new System.Drawing.Point(12, 12);
+		this.how_button.Margin = new System.Windows.Forms.Padding(12);
+		this.how_button.Name = "how_button";
+		this.how_button.Size = new System.Drawing.Size(81, 25);
+		this.how_button.TabIndex = 3;
+		this.how_button.Text = "Get Help";
+		this.how_button.UseVisualStyleBackColor = true;
+		this.how_button.Click += new System.EventHandler(this.StartHelp);
+		// 
+		// CheckForm
+		// 
+		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+		this.Controls.Add(this.container_panel);
+		this.Name = "init_panel";
+		this.Size = new System.Drawing.Size(566, 331);
+		this.Load += new System.EventHandler(this.RetryStart);
+		this.container_panel.ResumeLayout(false);
+		this.container_panel.PerformLayout();
+		this.visible_panel.ResumeLayout(false);
+		this.visible_panel.PerformLayout();
+		this.list_panel.ResumeLayout(false);
+		this.list_panel.PerformLayout();
+		this.tableLayoutPanel1.ResumeLayout(false);
+		this.tableLayoutPanel1.PerformLayout();
+		this.ResumeLayout(false);
+
+	}
+
+	/// <summary>
+	/// UI-thread reset before a run; layout is suspended so the clearing and toggling repaint once.
+	/// </summary>
+	private void RetryStart() {
+		this.SuspendLayout();
+		this.pass_fail_items.SuspendLayout();
+
+		//remove old items
+		this.pass_fail_items.Clear();
+		this.pass_fail_items.ResumeLayout();
+
+		this.all_progress_bar.Visible = true;
+		this.desc_label.Visible = true;
+		visit_button.Enabled = false;
+		retry_button.Enabled = false;
+		this.instructionsLabel.Visible = false;
+		this.desc_label.Text = "Checking to see if your system is compatible . . .";
+
+		this.ResumeLayout();
+	}
+
+	/// <summary>
+	/// UI-thread wrap-up after the worker completes; the summary wording depends on the result
+	/// counts.
+	/// </summary>
+	private void FinishStart() {
+		this.SuspendLayout();
+		this.all_progress_bar.Visible = false;
+
+		this.visit_button.Text = "Continue";
+		this.visit_button.Enabled = true;
+		this.visit_button.Focus();
+		this.retry_button.Enabled = true;
+
+		// Singular and plural are chosen separately for each count, e.g. 1 wrong and 3 right gives
+		// "1 thing is wrong, and 3 things are right".
+		if (all_false > 0 && all_true > 0) {
+			if (all_false == 1 && all_true == 1) {
+				desc_label.Text = "Checking complete, " + all_false + " thing is wrong, and " + all_true + " thing is right";
+			} else if (all_false == 1) {
+				desc_label.Text = "Checking complete, " + all_false + " thing is wrong, and " + all_true + " things are right";
+			} else if (all_true == 1) {
+				desc_label.Text = "Checking complete, but " + all_false + " things are wrong, and " + all_true + " thing is right";
+			} else {
+				desc_label.Text = "Checking complete, but " + all_false + " things are wrong, and " + all_true + " things are right";
+			}
+		} else if (all_false > 0) {
+			if (all_false == 1) {
+				desc_label.Text = "Checking complete, " + all_false + " thing is wrong";
+			} else {
+				desc_label.Text = "Checking complete, but " + all_false + " things are wrong";
+			}
+		} else if (all_true > 0) {
+			if (all_true == 1) {
+				desc_label.Text = "Checking complete, " + all_true + " thing is right";
+			} else {
+				desc_label.Text = "Checking complete, but " + all_true + " things are right";
+			}
+		} else {
+			desc_label.Text = "Checking complete, but no data was collected";
+		}
+
+		this.ResumeLayout();
+
+		this.pass_fail_items.SuspendLayout();
+
+		Ixledor.Branding.Theme t = ThemeProvider.GetTheme();
+
+		// This support entry is appended after every run, whatever the counts.
+		ResultSplitContainer item = new ResultSplitContainer();
+		item.BackColor = t.ColorBackMediumDark;
+		item.Panel2.BackColor = t.ColorBackMedium;
+		FlowLayoutPanel flo_pan = new FlowLayoutPanel();
+		PictureBox check_mark = new PictureBox();
+		check_mark.Image = ImageLibrary.NotEnoughRatings();
+		check_mark.Size = new System.Drawing.Size(20, 20);
+		check_mark.Margin = new Padding(3);
+		check_mark.SizeMode = PictureBoxSizeMode.Zoom;
+
+		Label label1 = new Label();
+		label1.Text = "There was a problem";
+		label1.Dock = System.Windows.Forms.DockStyle.Left;
+		label1.AutoSize = true;
+		label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+
+		flo_pan.Controls.Add(check_mark);
+		flo_pan.Controls.Add(label1);
+		flo_pan.Dock = DockStyle.Fill;
+		item.Panel1.Controls.Add(flo_pan);
+		item.Margin = new Padding(1);
+
+		RichTextBox fail_message = new RichTextBox();
+		fail_message.ReadOnly = true;
+		fail_message.Text = "Please visit the " + Ixledor.BuildProps.Props.supportSub + " support web page for more help." + "\r\n" + Ixledor.BuildProps.Props.baseUrl ;
+		fail_message.LinkClicked += new LinkClickedEventHandler(linkClicked);
+		fail_message.AutoSize = true;
+		fail_message.BorderStyle = System.Windows.Forms.BorderStyle.None;
+		fail_message.Dock = System.Windows.Forms.DockStyle.Top;
+		fail_message.BackColor = t.ColorBackLight;
+		item.Panel2.Margin = new Padding(3);
+		item.Panel2.Controls.Add(fail_message);
+		item.Dock = DockStyle.Top;
+
+		pass_fail_items.Add(item);
+		item.Visible = true;
+		
+
+		this.pass_fail_items.ResumeLayout();
+		EnableNavigation();
+		Log.Debug("done");
+		string subdir = Directories.Control;
+		string file = subdir + "/skiptest.txt";
+		// Removing the marker here means a completed run does not trigger the warning on the next
+		// Load.
+		if (File.Exists(file)) {
+			File.Delete(file);
+		}
+	}
+
+	private void SetProgressRange() {
+		this.SuspendLayout();
+		// With all_count 0 the range is 0..0.
+		this.all_progress_bar.Maximum = all_count;
+		this.all_progress_bar.Minimum = 0;
+		this.ResumeLayout();
+	}
+
+}

@@ -1,0 +1,374 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Net;
+using System.Threading;
+using System.Windows.Forms;
+using log4net;
+using Ixledor;
+using Ixledor.BuildProps;
+using Ixledor.Branding;
+using Control = System.Windows.Forms.Control;
+using Form = System.Windows.Forms.Form;
+
+public sealed partial class MainForm : Form {
+    private readonly bool embedded;
+
+    public MainForm(bool embedded)
+        : this(ViewKind.Start, embedded) {
+    }
+
+    private IContainer components;
+
+    private TableLayoutPanel mainPanel;
+    private Panel contentPanel;
+    private TableLayoutPanel contentTable;
+    private Panel firstPanel;
+    private Panel secondPanel;
+    private Panel thirdPanel;
+    private TableLayoutPanel firstTable;
+    private TableLayoutPanel secondTable;
+    private TableLayoutPanel thirdTable;
+    private PictureBox firstImage;
+    private PictureBox secondImage;
+    private PictureBox thirdImage;
+    private Label firstLabel;
+    private Label secondLabel;
+    private Label thirdLabel;
+
+    private Font fontUnderline = new Font(StringResolver.Get(1379027207), 10, FontStyle.Bold | FontStyle.Underline);
+    private Font fontBold = new Font(StringResolver.Get(1379027207), 10, FontStyle.Bold);
+    private PictureBox backPicture;
+    private Panel logoPanel;
+
+    /// <summary>
+    /// When false, every tab click is ignored; DisableNavigation and EnableNavigation toggle it.
+    /// </summary>
+    private bool loaded = true;
+    private ViewKind selectedTab;
+    private bool firstDone;
+    private bool secondDone;
+    private bool thirdDone;
+    private bool upgradeDone;
+    private CheckForm formTroubleshooter;
+    private SettingsView formFeedback;
+    private AboutView formUpgrade;
+    private StartView formInformation;
+    private ExitView formExit;
+    private Theme theme;
+
+    public MainForm(ViewKind selectedTab, bool embedded) {
+        this.embedded = embedded;
+        InitializeComponent();
+
+        this.selectedTab = selectedTab;
+        // Opening directly on the Exit view unlocks the final tab without the other two steps.
+        if (selectedTab == ViewKind.Exit)
+            upgradeDone = true;
+
+        theme = ThemeProvider.GetTheme();
+
+        BackColor = theme.ColorBackDark;
+        ForeColor = theme.ColorFontDark;
+        firstLabel.ForeColor = theme.ColorSupportFontUnselected;
+        secondLabel.ForeColor = theme.ColorSupportFontUnselected;
+        thirdLabel.ForeColor = theme.ColorSupportFontDisabled;
+
+        this.Text = theme.NameShort + StringResolver.Get(1379029006);
+    }
+
+    internal void SetView(ViewKind newSelectedTab) {
+        if (newSelectedTab == selectedTab)
+            return;
+        selectedTab = newSelectedTab;
+        performUpdate();
+    }
+
+    internal bool IsEmbedded() {
+        return embedded;
+    }
+
+    /// <summary>
+    /// Marshals onto the UI thread when called from another thread; if the handle does not exist
+    /// yet the refresh is dropped instead of invoked.
+    /// </summary>
+    private void performUpdate() {
+        if (InvokeRequired) {
+            if (IsHandleCreated) {
+                Invoke(new ViewRefreshHandler(performUpdate));
+            }
+            return;
+        }
+
+        // Tab styling is reset first so only the tab for the new view ends up underlined and
+        // selected; Start and About highlight no tab.
+        activateTabs();
+        // Views are created once and cached, so clearing only detaches them and their state
+        // survives switching back.
+        contentPanel.Controls.Clear();
+
+        Control viewControl = null;
+        switch (selectedTab) {
+            case ViewKind.Start:
+                if (formInformation == null) {
+                    formInformation = new StartView(this);
+                }
+                viewControl = formInformation;
+                formInformation.FocusDefaultButton();
+                break;
+            case ViewKind.Check:
+                if (formTroubleshooter == null) {
+                    formTroubleshooter = new CheckForm(this);
+                    // Finishing the check view marks the first step done and may unlock the final
+                    // page.
+                    formTroubleshooter.AddCompletedHandler(GiveUpgradeFeedback);
+                }
+                viewControl = formTroubleshooter;
+                formTroubleshooter.FocusDefaultButton();
+                firstLabel.ForeColor = theme.ColorSupportFontSelected;
+                firstLabel.Font = fontUnderline;
+                break;
+            case ViewKind.About:
+                if (formUpgrade == null) {
+                    formUpgrade = new AboutView(this);
+                }
+                viewControl = formUpgrade;
+                formUpgrade.FocusDefaultButton();
+                break;
+            case ViewKind.Settings:
+                if (formFeedback == null) {
+                    formFeedback = new SettingsView(this);
+                    formFeedback.AddCompletedHandler(GiveDisconnectFeedback);
+                }
+                viewControl = formFeedback;
+                formFeedback.FocusDefaultButton();
+                secondLabel.ForeColor = theme.ColorSupportFontSelected;
+                secondLabel.Font = fontUnderline;
+                break;
+            case ViewKind.Exit:
+                if (formExit == null) {
+                    formExit = new ExitView(this);
+                    formExit.AddCompletedHandler(UpgradeFeedback);
+                }
+                viewControl = formExit;
+                formExit.FocusDefaultButton();
+                thirdLabel.ForeColor = theme.ColorSupportFontSelected;
+                thirdLabel.Font = fontUnderline;
+                break;
+        }
+        // Every ViewKind must have a case above; an unhandled value leaves viewControl null and
+        // throws here.
+        viewControl.Dock = DockStyle.Fill;
+        contentPanel.Controls.Add(viewControl);
+    }
+
+    /// <summary>
+    /// The handle is forced into existence before the first refresh so performUpdate can use
+    /// InvokeRequired and Invoke reliably.
+    /// </summary>
+    private void MainForm_Load(object sender, EventArgs e) {
+        if (!IsHandleCreated)
+            CreateHandle();
+        CreateControl();
+        performUpdate();
+
+        var updateThread = new Thread(UpdateThread);
+        updateThread.IsBackground = true;
+        updateThread.Start();
+    }
+
+    /// <summary>
+    /// Fire-and-forget request with a 2000 ms timeout; the response is never read and every failure
+    /// is swallowed.
+    /// </summary>
+    private void UpdateThread() {
+        try {
+            var webrequest = WebRequest.Create(StringResolver.Get(1379029044)) as HttpWebRequest;
+            if (webrequest != null) webrequest.Timeout = 2000;
+            if (webrequest != null) { var webresponse = (HttpWebResponse)webrequest.GetResponse(); }
+        } catch (Exception) { }
+    }
+
+    private void firstPanel_Click(object sender, EventArgs e) {
+        if (!loaded) return;
+        selectedTab = ViewKind.Check;
+        performUpdate();
+    }
+
+    private void SecondPanel_Click(object sender, EventArgs e) {
+        if (!loaded) return;
+        selectedTab = ViewKind.Settings;
+        performUpdate();
+    }
+
+    private void thirdPanel_Click(object sender, EventArgs e) {
+        if (!loaded) return;
+        // The final page opens only after allDone has set upgradeDone; otherwise a message is
+        // shown instead.
+        if (upgradeDone) {
+            selectedTab = ViewKind.Exit;
+            performUpdate();
+        }
+        else {
+            MessageBox.Show(StringResolver.Get(1379029064));
+        }
+    }
+
+    private void GiveUpgradeFeedback(object sender, EventArgs e) {
+        if (!firstDone) {
+            firstDone = true;
+            firstImage.Image = ImageLibrary.GetDoneIcon();
+        }
+        // Steps can finish in either order, so each handler checks the other flag; while
+        // navigation is locked the unlock waits for the next completion.
+        if (secondDone && loaded)
+            allDone();
+    }
+
+    private void GiveDisconnectFeedback(object sender, EventArgs e) {
+        if (!secondDone) {
+            secondDone = true;
+            secondImage.Image = ImageLibrary.GetDoneIcon();
+        }
+        if (firstDone && loaded)
+            allDone();
+    }
+
+    private void UpgradeFeedback(object sender, EventArgs e) {
+        if (!thirdDone) {
+            thirdDone = true;
+            thirdImage.Image = ImageLibrary.GetDoneIcon();
+        }
+    }
+
+    /// <summary>
+    /// Unlocking is one-way; nothing in this form clears upgradeDone again.
+    /// </summary>
+    private void allDone() {
+        upgradeDone = true;
+        thirdLabel.ForeColor = theme.ColorSupportFontUnselected;
+    }
+
+    internal void DisableNavigation() {
+        loaded = false;
+        deactivateTabs();
+    }
+
+    internal void EnableNavigation() {
+        loaded = true;
+        activateTabs();
+    }
+
+    private void logoPanel_Click(object sender, EventArgs e) {
+        if (!loaded) return;
+        selectedTab = ViewKind.Start;
+        performUpdate();
+    }
+
+    /// <summary>
+    /// Start goes to the first unfinished step; Check and Settings jump to Exit once the other one
+    /// is done; About and Exit return to Start.
+    /// </summary>
+    public void AdvanceView() {
+        switch (selectedTab) {
+            case ViewKind.Start:
+                // SetView ignores the current view, so advancing never reloads the page already
+                // shown.
+                if (!firstDone)
+                    SetView(ViewKind.Check);
+                else if (!secondDone)
+                    SetView(ViewKind.Settings);
+                else
+                    SetView(ViewKind.Exit);
+                break;
+            case ViewKind.Check:
+                if (secondDone)
+                    SetView(ViewKind.Exit);
+                else
+                    SetView(ViewKind.Settings);
+                break;
+            case ViewKind.Settings:
+                if (firstDone)
+                    SetView(ViewKind.Exit);
+                else
+                    SetView(ViewKind.Check);
+                break;
+            default:
+                SetView(ViewKind.Start);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The final tab stays greyed out until unlocked, even when navigation is enabled.
+    /// </summary>
+    private void activateTabs() {
+        firstLabel.ForeColor = theme.ColorSupportFontUnselected;
+        firstLabel.Font = fontBold;
+        secondLabel.ForeColor = theme.ColorSupportFontUnselected;
+        secondLabel.Font = fontBold;
+        thirdLabel.Font = fontBold;
+        if (!upgradeDone) {
+            thirdLabel.ForeColor = theme.ColorSupportFontDisabled;
+            return;
+        }
+        thirdLabel.ForeColor = theme.ColorSupportFontUnselected;
+    }
+
+    private void deactivateTabs() {
+        firstLabel.ForeColor = theme.ColorSupportFontDisabled;
+        firstLabel.Font = fontBold;
+        secondLabel.ForeColor = theme.ColorSupportFontDisabled;
+        secondLabel.Font = fontBold;
+        thirdLabel.ForeColor = theme.ColorSupportFontDisabled;
+        thirdLabel.Font = fontBold;
+    }
+
+    /// <summary>
+    /// The task runs on a foreground thread, so it can keep the process alive after the form
+    /// closes; only a failure to start it is reported.
+    /// </summary>
+    internal void RunTaskInBackground(string errorString, ILog logger) {
+        var state = new LogTaskState();
+        state.message = errorString;
+        state.logger = logger;
+        try {
+            var quitThread = new Thread(state.Run);
+            quitThread.Start();
+        }
+        catch (Exception ex) {
+            var errors = new Errors();
+            errors.errorText = StringResolver.Get(1379030965) + state.message;
+            errors.errorCode = 3473973249u;
+            ErrorReporter.Report(errors, StringResolver.Get(1379030802), state.logger, ex);
+        }
+    }
+
+    internal void SendDiagnosticReport(ILog logger) {
+        var modifier = ThemeProvider.GetTheme().URLModifier;
+        // The modifier part is appended only when the theme supplies a non-empty URLModifier.
+        var errorString = StringResolver.Get(1379028383) + Props.webSub + StringResolver.Get(1379028365) + Props.baseUrl + StringResolver.Get(1379030835)
+            + (string.IsNullOrEmpty(modifier) ? string.Empty : StringResolver.Get(1379028396) + modifier);
+        RunTaskInBackground(errorString, logger);
+    }
+
+    private void thirdPanel_Paint(object sender, PaintEventArgs e) {
+        // Draws a white separator above the final tab, inset 12 px on both sides.
+        e.Graphics.DrawLine(Pens.White, 12, 0, thirdPanel.Width - 12, 0);
+    }
+
+    private void tab_MouseEnter(object sender, EventArgs e) {
+        this.Cursor = Cursors.Hand;
+    }
+
+    private void tab_MouseLeave(object sender, EventArgs e) {
+        this.Cursor = Cursors.Default;
+    }
+
+    private sealed partial class LogTaskState {
+        public string message;
+        public ILog logger;
+    }
+
+    private delegate void ViewRefreshHandler();
+}

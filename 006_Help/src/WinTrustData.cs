@@ -1,0 +1,54 @@
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Sequential layout; the fields and their order must match the native structure that
+/// WinVerifyTrust reads.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+internal sealed class WinTrustData
+{
+    /// <summary>
+    /// Marshalled size of this class, set for the native side.
+    /// </summary>
+    uint StructSize = (uint)Marshal.SizeOf(typeof(WinTrustData));
+    IntPtr PolicyCallbackData = IntPtr.Zero;
+    IntPtr SIPClientData = IntPtr.Zero;
+    // required: UI choice
+    TrustUiChoice UIChoice = TrustUiChoice.None;
+    // required: certificate revocation check options
+    RevocationChoice RevocationChecks;
+    // required: which structure is being passed in?
+    TrustUnionChoice UnionChoice = TrustUnionChoice.File;
+    // individual file
+    IntPtr pFile;
+    // state engine action
+    TrustStateAction StateAction;
+    IntPtr StateData = IntPtr.Zero;
+    // reference string, used for object
+    // resource identification.
+    string URLReference = null;
+    // provider flags
+    TrustProviderFlags ProvFlags = TrustProviderFlags.Safer;
+    // UI context
+    TrustUiContext UIContext;
+
+    /// <summary>
+    /// The file info is copied into unmanaged memory, and pFile points at it.
+    /// </summary>
+    public WinTrustData(string _fileName)
+    {
+        WinTrustFileInfo wtfiData = new WinTrustFileInfo(_fileName);
+        pFile = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+        // false because the block is freshly allocated and holds no earlier structure to release.
+        Marshal.StructureToPtr(wtfiData, pFile, false);
+    }
+    /// <summary>
+    /// Frees the block that holds the copied file info.
+    /// </summary>
+    ~WinTrustData()
+    {
+        // Let the garbage collector call
+        System.Runtime.InteropServices.Marshal.FreeCoTaskMem(this.pFile);
+    }
+}
