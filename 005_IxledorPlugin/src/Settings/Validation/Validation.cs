@@ -209,7 +209,7 @@ namespace Ixledor.Plugin.Settings.Validation {
                 if (!canBeBlank && String.IsNullOrEmpty((string)setting)) {
                     return "Value cannot be blank";
                 }
-                else if (setting != null) {
+                else if (!String.IsNullOrEmpty((string)setting)) {
                     string emailStr = (String)setting;
                     string[] emailNameAndLocationArr = emailStr.Split(new char[] {'@'});
                     if (emailNameAndLocationArr.Length != 2) {
