@@ -45,4 +45,50 @@ public sealed class ClientDataHolder
 	/// Initialised eagerly so readers never see null, even before any client is added.
 	/// </summary>
 	private static List<IxledorNOWClientData> clients = new List<IxledorNOWClientData>();
+
+	public static List<IxledorNOWClientData> GetClientList()
+	{
+		return clients;
+	}
+
+	/// <summary>
+	/// Replaces the list as it is (no client is added or announced); null gives an empty list.
+	/// </summary>
+	public static void SetClientListWithoutInjection(List<IxledorNOWClientData> newClients)
+	{
+		clients = newClients ?? new List<IxledorNOWClientData>();
+	}
+
+	/// <summary>
+	/// Marks the stations now associated (MAC, leased address) connected and the others
+	/// disconnected; returns how many are connected.
+	/// </summary>
+	public static int Update(IDictionary<string, string> connected)
+	{
+		List<IxledorNOWClientData> list = clients;
+		int count = 0;
+		lock (list)
+		{
+			foreach (IxledorNOWClientData client in list)
+			{
+				client.state = connected.ContainsKey(client.MacString) ? ClientState.Connected : ClientState.Disconnected;
+			}
+			foreach (KeyValuePair<string, string> station in connected)
+			{
+				IxledorNOWClientData client = list.Find(c => c.MacString == station.Key);
+				if (client == null)
+				{
+					client = new IxledorNOWClientData();
+					client.MacString = station.Key;
+					client.Name = station.Key;
+					list.Add(client);
+				}
+				client.IP = station.Value;
+				client.state = ClientState.Connected;
+				client.lastSeen = System.DateTime.Now;
+				count++;
+			}
+		}
+		return count;
+	}
 }

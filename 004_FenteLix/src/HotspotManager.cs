@@ -440,7 +440,7 @@ internal sealed partial class HotspotManager
 			if (settings.currentAPMode.mode == SharingType.HOSTED || settings.currentAPMode.mode == SharingType.ADHOC)
 			{
 				// Hosted and ad hoc networks need a name; ethernet sharing does not.
-				if (settings.ssid == string.Empty)
+				if (string.IsNullOrEmpty(settings.ssid))
 				{
 					ErrorReporter.cc(3472891905u);
 					ErrorReporter.cc(ResourceStrings.jr(1354748636));
@@ -449,7 +449,7 @@ internal sealed partial class HotspotManager
 			}
 
 			// A password is required for every encryption method except none.
-			if (settings.password == string.Empty && settings.currentAPMode.enc != EncryptionMethod.NONE)
+			if (string.IsNullOrEmpty(settings.password) && settings.currentAPMode.enc != EncryptionMethod.NONE)
 			{
 				ErrorReporter.cc(3472891906u);
 				ErrorReporter.cc(ResourceStrings.jr(1354748698));

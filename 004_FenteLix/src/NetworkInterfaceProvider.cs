@@ -115,7 +115,7 @@ internal sealed class NetworkInterfaceProvider
         NetworkInterface[] netInterfaces = new NetworkInterface[0];
 
         try {
-            netInterfaces = NetworkInterface.GetAllNetworkInterfaces();
+            netInterfaces = Ixledor.Library.Network.Adapter.Information.GetAllNetworkInterfaces();
         } catch (System.Exception) {
         }
 

@@ -54,4 +54,39 @@ internal sealed class ErrorReporter
     public ErrorReporter()
     {
 	}
+
+	private static readonly ILog Log = LogManager.GetLogger(typeof(ErrorReporter));
+
+	/// <summary>
+	/// Records the code of the error just met; the UI reads it with GetLastError.
+	/// </summary>
+	public static void cc(uint errorCode)
+	{
+		Log.Error("error 0x" + errorCode.ToString("X8"));
+		lock (errors) errors.errorCode = errorCode;
+	}
+
+	/// <summary>
+	/// Records the text of the error just met.
+	/// </summary>
+	public static void cc(string errorText)
+	{
+		Log.Error(errorText);
+		lock (errors) errors.errorText = errorText;
+	}
+
+	public static void ReportError(uint errorCode) { cc(errorCode); }
+	public static void ReportError(string errorText) { cc(errorText); }
+	public static void TrackAndPublishEvent(uint errorCode) { cc(errorCode); }
+	public static void TrackAndPublishErrorMessage(string errorText) { cc(errorText); }
+
+	public static Errors GetLastError()
+	{
+		lock (errors) return new Errors { errorCode = errors.errorCode, errorText = errors.errorText };
+	}
+
+	public static void Clear()
+	{
+		lock (errors) { errors.errorCode = 0; errors.errorText = null; }
+	}
 }

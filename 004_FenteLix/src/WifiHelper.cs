@@ -17,4 +17,68 @@ internal sealed class WifiHelper
 	private static bool? hostedNetworkSupported = null;
 
 	protected static readonly ILog Logger = LogManager.GetLogger(typeof(WifiHelper));
+
+	private static WlanClient Client
+	{
+		get
+		{
+			if (wlanClient == null)
+			{
+				wlanClient = new WlanClient();
+			}
+			return wlanClient;
+		}
+	}
+
+	/// <summary>The GUID of the hosted network's virtual adapter.</summary>
+	public static string px() { return py().IPDeviceID.ToString(); }
+
+	/// <summary>The hosted network's status.</summary>
+	public static Wlan.WlanHostedNetworkStatusHeader py() { return Client.HostedNetworkQueryStatus(); }
+
+	/// <summary>The wireless interfaces.</summary>
+	public static WlanClient.WlanInterface[] qa() { return Client.Interfaces; }
+
+	/// <summary>Allows the hosted network.</summary>
+	public static Wlan.WlanHostedNetworkReason qb() { return Client.HostedNetworkSetEnabled(true); }
+
+	/// <summary>Stops using the hosted network; returns the Win32 result.</summary>
+	public static int cr(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStopUsing(out reason); }
+
+	/// <summary>Force-stops the hosted network.</summary>
+	public static Wlan.WlanHostedNetworkReason cr() { return Client.HostedNetworkForceStop(); }
+
+	/// <summary>Force-starts the hosted network.</summary>
+	public static Wlan.WlanHostedNetworkReason cs() { return Client.HostedNetworkForceStart(); }
+
+	/// <summary>Starts using the hosted network; returns the Win32 result (HostedNetworkUnavailableCode when it can't).</summary>
+	public static int cs(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStartUsing(out reason); }
+
+	/// <summary>Whether a wireless interface supports the hosted network (asked once).</summary>
+	public static bool cq()
+	{
+		if (hostedNetworkSupported == null)
+		{
+			bool supported = false;
+			foreach (WlanClient.WlanInterface wlanInterface in qa())
+			{
+				supported |= wlanInterface.GetHostedNetworkSupport();
+			}
+			hostedNetworkSupported = supported;
+		}
+		return hostedNetworkSupported.Value;
+	}
+
+	/// <summary>The text for a hosted network reason.</summary>
+	public static string cq(Wlan.WlanHostedNetworkReason reason) { return "hosted network: " + reason; }
+
+	/// <summary>Sets the hosted network's SSID, key and client limit.</summary>
+	public static Wlan.WlanHostedNetworkReason Configure(string ssid, string key, int maxClients)
+	{
+		Logger.Debug("configure hosted network " + ssid + " for " + maxClients + " clients");
+		return Client.HostedNetworkSetProperties(ssid, key, maxClients);
+	}
+
+	/// <summary>The stations associated with the hosted network.</summary>
+	public static Wlan.WlanHostedNetworkPeerState[] Peers() { return Client.HostedNetworkPeers(); }
 }

@@ -106,6 +106,7 @@ internal sealed class CheckForm : FormBase {
 		// The marker is created before the worker starts. If the process dies mid-run, the file
 		// survives and the next Load shows the "stopped unexpectedly" warning.
 		if (!File.Exists(skiptest)) {
+			Directory.CreateDirectory(subdir);
 			File.Create(skiptest).Close();
 		}
 

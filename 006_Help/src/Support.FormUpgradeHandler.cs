@@ -34,6 +34,10 @@ internal sealed class ErrorInfo {
         return category;
     }
 
+    public bool wasSuccessful {
+        get { return category == ErrorCategory.Success; }
+    }
+
     public Ixledor.ErrorNumbers? GetErrorNumber() {
         return errorNumber;
     }

@@ -160,7 +160,7 @@ namespace FenteLix
 			}
 			
 			//If we found colisions in the past try to reaquire one of them.
-			if ( ( ipInformation_.avoidedIps.Count > 0 ) && (ipInformation_.avoidedIps[ipInformation_.avoidedIps.Count - 1].lastSeen.CompareTo(now) > 0) ) {
+			if ( ( ipInformation_.avoidedIps.Count > 0 ) && (ipInformation_.avoidedIps[ipInformation_.avoidedIps.Count - 1].lastSeen.CompareTo(now) < 0) ) {
 				ipInformation_.avoidedIps.RemoveAt(ipInformation_.avoidedIps.Count - 1);
 				return GetUseableIp(true);
 			}

@@ -10,6 +10,7 @@ namespace FenteLix
     {
         [EnumMember]
         AP,
+        HOSTED = AP,
         [EnumMember]
         ADHOC,
         [EnumMember]
