@@ -17,7 +17,7 @@ public sealed class AppConfig
 	{
 		// Built on first call and cached; later language changes do not affect the returned theme.
 		if (theme == null) {
-			theme = ThemeFactory.GetCurrentTheme (Ixledor.BuildProps.Props.beta ? "beta" : string.Empty, FeatureFlags2.GetInstance ().GetCurrentLanguage ());
+			theme = ThemeFactory.GetCurrentTheme (Ixledor.BuildProps.Props.beta ? "beta" : string.Empty, FeatureFlags2.GetInstance ().GetEditionName ());
 		}
 		return theme;
 	}

@@ -36,7 +36,7 @@ internal abstract class BufferedHashAlgorithm:HashBase
 	/// <summary>
 	/// do final block transformation
 	/// </summary>
-	internal abstract void TransformFinal();
+	internal abstract void Adjust();
 	
 	/// <summary>
 	/// append size of message in bits
@@ -122,7 +122,7 @@ internal abstract class BufferedHashAlgorithm:HashBase
 			// process bit size
 		WriteLength(bitSize);
 		//do final block transformation
-		TransformFinal();
+		Adjust();
 	}
 
 	#endregion

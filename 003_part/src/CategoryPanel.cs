@@ -44,14 +44,14 @@ sealed class CategoryPanel:Panel
                     subPanel.Dock = System.Windows.Forms.DockStyle.Top;
 
                     string categoryName = category.ToString();
-                    FeatureFlags2 featureFlags = FeatureFlags2.avu();
+                    FeatureFlags2 featureFlags = FeatureFlags2.GetInstance();
 
                     // The section is shown only when feature flag 7 is off and the category is not
                     // named UNSUPPORTED; otherwise it is added but left unshown.
-                    if (!featureFlags.avu(7) &&
+                    if (!featureFlags.IsFeatureAvailable(7) &&
                         !categoryName.Equals("UNSUPPORTED"))
                     {
-                        subPanel.showSubpanel();
+                        subPanel.ShowExpandButton();
                     }
                     
                     // Every section is added even if unshown, because the lookups below match
@@ -80,9 +80,9 @@ sealed class CategoryPanel:Panel
         // here would throw during the loop.
         foreach (CategorySection subCategory in Controls)
         {
-            if (subCategory.getCategory() == category)
+            if (subCategory.GetServiceData() == category)
             {
-                return subCategory.getService(clientData, serviceData);
+                return subCategory.FindItem(clientData, serviceData);
             }
         }
         // Null means no section matched the category or the section holds no matching entry, and
@@ -96,9 +96,9 @@ sealed class CategoryPanel:Panel
         // If no section has the entry's category, the entry is dropped without being shown.
         foreach (CategorySection subpanel in Controls)
         {
-            if (subpanel.getCategory() == category)
+            if (subpanel.GetServiceData() == category)
             {
-                subpanel.addService(service);
+                subpanel.AddItem(service);
             }
         }
     }
@@ -108,9 +108,9 @@ sealed class CategoryPanel:Panel
         Scannify.CategoryServiceData category = service.GetCategory();
         foreach (CategorySection subpanel in Controls)
         {
-            if (subpanel.getCategory() == category)
+            if (subpanel.GetServiceData() == category)
             {
-                subpanel.fixService(service);
+                subpanel.UpdateItem(service);
             }
         }
     }
@@ -120,9 +120,9 @@ sealed class CategoryPanel:Panel
         CategoryServiceData category = service.GetCategory();
         foreach (CategorySection subpanel in Controls)
         {
-            if (subpanel.getCategory() == category)
+            if (subpanel.GetServiceData() == category)
             {
-                subpanel.removeService(service);
+                subpanel.RemoveItem(service);
             }
         }
     }
@@ -175,7 +175,7 @@ sealed class CategoryPanel:Panel
         // This runs without the lock, unlike the add and refresh paths.
         foreach (CategorySection subCategory in Controls)
         {
-            subCategory.updateClientStatus(clientData);
+            subCategory.RemoveItemsFor(clientData);
         }
     }
 

@@ -9,7 +9,7 @@ using Ixledor.UiElements;
 
 using Scannify;
 
-using IxledorPlugin;
+using Ixledor.Plugin;
 
 
 /// <summary>
@@ -60,8 +60,8 @@ internal sealed partial class CategorySection : UserControl {
     // The open state is kept per category under "BOX." plus the enum name. SaveOpenState writes
     // the same key, so the two must change together. With no stored entry, the designer default
     // stays.
-    if (AppSettings.GetCurrent().cboxStates.ContainsKey("BOX." + newService.ToString())) {
-      boxCollapse.Open = AppSettings.GetCurrent().cboxStates["BOX." + newService.ToString()];
+    if (AppSettings.GetInstance().cboxStates.ContainsKey("BOX." + newService.ToString())) {
+      boxCollapse.Open = AppSettings.GetInstance().cboxStates["BOX." + newService.ToString()];
     }
 
     // Subscribed only after the stored state is applied, so restoring Open cannot reach
@@ -75,7 +75,7 @@ internal sealed partial class CategorySection : UserControl {
 
   // saves the box state in the persistent and current ixledor state when opened
   private void SaveOpenState(CollapsibleBox sender, bool state) {
-    AppSettings.GetCurrent().cboxStates["BOX." + serviceData.ToString()] = state;
+    AppSettings.GetInstance().cboxStates["BOX." + serviceData.ToString()] = state;
   }  // End of SaveOpenState().
 
   /// <summary>

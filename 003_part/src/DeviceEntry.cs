@@ -174,7 +174,7 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         // lock is held.
         if (update)
         {
-            ConnectionManager.bnc().tc(this);
+            ConnectionManager.Instance().tc(this);
         }
     }
 

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Ixledor.Library;
 using Microsoft.Win32;
+using Registry = Microsoft.Win32.Registry;
 using log4net;
 using SharingStatus = Ixledor.ServiceComms.IxledorNOWServiceClient.SharingStatus;
 using HotspotSettings = Ixledor.ServiceComms.IxledorNOWServiceClient.HotspotSettings;
@@ -68,13 +69,13 @@ internal sealed class TrayAppForm : Form
 			// validated this one.  Either their credentials are really
 			// messed up, or the license server is down, or the license
 			// is invalid.
-			rememberedLicense = Licensing.GetSelectedLicense();
+			rememberedLicense = Licensing.GetLicenseKey();
 		}
 		// This callback can fire later; it leads to HandleConnectToServer, which saves the license
 		// and may restart.
-		Licensing.AfterInitialValidation(new FeatureFlags2.StatusCallback(AfterConnectToServer));
+		Licensing.AddStatusChanged(new FeatureFlags2.StatusCallback(AfterConnectToServer));
 
-		if (Licensing.IsDebug())
+		if (_log.IsDebugEnabled)
 			_log.Debug("Finished Licensing");
 		else
 			_log.Debug("Finished Licensing");
@@ -99,9 +100,9 @@ internal sealed class TrayAppForm : Form
 		if (autoStart)
 		{
 			Controller.ShowMainWindow();
-			if (Licensing.GetLicenseLevel() == 1)
+			if (Licensing.GetEdition() == 1)
 			{
-				if (AppConfig.GetSettings().LicenseDialogStartup)
+				if (AppConfig.GetTheme().LicenseDialogStartup)
 				{
 					try
 					{
@@ -173,7 +174,7 @@ internal sealed class TrayAppForm : Form
 		_notifyIcon.ContextMenuStrip = _contextMenuStrip;
 
 		_notifyIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon.Icon")));
-		_notifyIcon.Text = AppConfig.GetSettings().NameShort + " Status Console";
+		_notifyIcon.Text = AppConfig.GetTheme().NameShort + " Status Console";
 		_notifyIcon.Visible = true;
 
 		// 
@@ -211,7 +212,7 @@ internal sealed class TrayAppForm : Form
 		// one exits at once without taking the mutex.
 		if (GlobalAtomTable.Program.IsAtomSet("Responder Status"))
 		{
-			System.Windows.Forms.MessageBox.Show("An instance of " + AppConfig.GetSettings().NameShort +
+			System.Windows.Forms.MessageBox.Show("An instance of " + AppConfig.GetTheme().NameShort +
 				" is already running or in the process of starting up.  Please leave this instance running.  " +
 				"If the error persists, a reboot may be necessary if you are unable to locate and close the previous " +
 				"instance.");
@@ -225,12 +226,13 @@ internal sealed class TrayAppForm : Form
 
 		string wId = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
 		// Only the part after the backslash is kept so the IPC channel names are per user; a name
-		// with no backslash makes index 1 throw.
-		currentUserName = wId.Split('\\')[1];//remove domain name if any
+		// with no backslash (Mono) is kept whole.
+		currentUserName = wId.Substring(wId.LastIndexOf('\\') + 1);//remove domain name if any
 
 		// Owning the named mutex marks this process as the primary instance; later processes use
 		// it to find out that one is already running.
 		_mutexAccess = new Mutex(true, ResourceStrings.Get(-1639318757), out createdNew); // single app mutex
+		createdNew &= SingleInstanceLock.Take(currentUserName); // Mono's named mutexes are not seen by other processes
 		if (!createdNew)
 		{
 			_log.Debug("Another instance detected. Trying to talk to it ");
@@ -240,7 +242,7 @@ internal sealed class TrayAppForm : Form
 				// A second instance registers its own channel and asks the primary over IPC to
 				// show itself, then quits.
 				IpcChannel authenticateChanel = new IpcChannel(currentUserName + "_Auth");
-				ChannelServices.RegisterChannel(authenticateChanel, true);
+				ChannelServices.RegisterChannel(authenticateChanel, false);
 
 				ShowRunningInstance(args);
 				return;
@@ -278,10 +280,10 @@ internal sealed class TrayAppForm : Form
 
 			string myChanelName = currentUserName + "IPCServer";
 			_ipcChannel = new IpcChannel(myChanelName);
-			ChannelServices.RegisterChannel(_ipcChannel, true);
+			ChannelServices.RegisterChannel(_ipcChannel, false);
 
 			Type myType = Type.GetType(@"Ixledor.ui.MyRemotableObject");
-			RemotingConfiguration.RegisterWellKnownServiceType(myType, "Responder Status",
+			RemotingConfiguration.RegisterWellKnownServiceType(myType, "Statusnow.rem",
 				WellKnownObjectMode.Singleton);
 		}
 		catch (Exception e)
@@ -316,7 +318,7 @@ internal sealed class TrayAppForm : Form
 			// Creating Quit.flag in the control directory makes the running instance quit; the
 			// directory is created first because the watcher needs an existing path.
 			FileSystemWatcher controlWatcher = new FileSystemWatcher();
-			controlWatcher.Path = Directories.Control;
+			controlWatcher.Path = Directories.Control.Replace('\\', Path.DirectorySeparatorChar); // the watcher takes no backslash paths on Mono
 			controlWatcher.Filter = "Quit.flag";
 			controlWatcher.Created += new FileSystemEventHandler(OnControlFileCreated);
 			controlWatcher.EnableRaisingEvents = true;
@@ -365,12 +367,12 @@ internal sealed class TrayAppForm : Form
 		bool licenseTypeChanged = false;
 		string prevLicense = AppSettings.GetInstance().license;
 		string newLicense = Licensing.GetLicenseKey();
-		string email = Licensing.GetLicenseEmail();
+		string email = Licensing.GetActivationName();
 
 		AppSettings.GetInstance().license = newLicense;
 		AppSettings.GetInstance().email = email;
 
-		if (Licensing.GetLicenseLevel() == 1)
+		if (Licensing.GetEdition() == 1)
 		{
 			// Remove existing Free trial registry key and subkeys
 			try
@@ -456,7 +458,7 @@ internal sealed class TrayAppForm : Form
 		ConnectionManager.ShareNowWorking = false;
 		if (restart)
 		{
-			ConnectionManager.GetInstance().Shutdown();
+			ConnectionManager.Instance().Shutdown();
 		}
 
 		AppSettings.Save();
@@ -528,7 +530,7 @@ internal sealed class TrayAppForm : Form
 
 		// This dereferences the icon even after logging that it is null.
 		_notifyIcon.Icon = _greyIcon;
-		_notifyIcon.Text = AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639318102);
+		_notifyIcon.Text = AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639318102);
 		_notifyIcon.Visible = true;
 		_notifyIcon.BalloonTipClicked += new EventHandler(ContextMenuProvider.GetInstance().ShowMenu);
 		AttachNotifyIconClick();
@@ -586,8 +588,8 @@ internal sealed class TrayAppForm : Form
 		bool sharingMode = false;
 		if (hotspotSettings != null && hotspotSettings.currentAPMode != null)
 		{
-			if (hotspotSettings.currentAPMode.mode == SharingType.Lan
-				|| hotspotSettings.currentAPMode.mode == SharingType.Internet)
+			if (hotspotSettings.currentAPMode.mode == SharingType.ADHOC
+				|| hotspotSettings.currentAPMode.mode == SharingType.ACCESSPOINT)
 			{
 				sharingMode = true;
 			}
@@ -597,23 +599,23 @@ internal sealed class TrayAppForm : Form
 		{
 			case SharingStatus.ServiceUnavailable:
 				balloonTitle = ResourceStrings.Get(-1639318037);
-				ShowGreyStatus(AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639318012) + suffix);
+				ShowGreyStatus(AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639318012) + suffix);
 				break;
 			case SharingStatus.Stopped:
 				balloonTitle = ResourceStrings.Get(-1639317901);
-				ShowGreyStatus(AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639317863) + suffix);
+				ShowGreyStatus(AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639317863) + suffix);
 				break;
 			case SharingStatus.Stopping:
 				balloonTitle = ResourceStrings.Get(-1639317836);
-				ShowGreyStatus(AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639317795) + suffix);
+				ShowGreyStatus(AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639317795) + suffix);
 				break;
 			case SharingStatus.Starting:
 				balloonTitle = ResourceStrings.Get(-1639317817);
-				ShowGreyStatus(AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639317780) + suffix);
+				ShowGreyStatus(AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639317780) + suffix);
 				break;
 			case SharingStatus.Error:
 				balloonTitle = ResourceStrings.Get(-1639317738);
-				ShowGreyStatus(AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639317711) + suffix);
+				ShowGreyStatus(AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639317711) + suffix);
 				break;
 			case SharingStatus.Sharing:
 				balloonTitle = ResourceStrings.Get(-1639317667);
@@ -675,7 +677,7 @@ internal sealed class TrayAppForm : Form
 				if (status == SharingStatus.Sharing)
 					_notifyIcon.ShowBalloonTip(1000, balloonTitle, BuildStatusText(false) + suffix, ToolTipIcon.Info);
 				else
-					_notifyIcon.ShowBalloonTip(1000, balloonTitle, ResourceStrings.Get(-1639350127) + AppConfig.GetSettings().NameShort, ToolTipIcon.Info);
+					_notifyIcon.ShowBalloonTip(1000, balloonTitle, ResourceStrings.Get(-1639350127) + AppConfig.GetTheme().NameShort, ToolTipIcon.Info);
 				_welcomeTipPending = false;
 			}
 		}
@@ -706,7 +708,7 @@ internal sealed class TrayAppForm : Form
 			string title = _notifyIcon.BalloonTipTitle;
 			if (title == null || title.Equals(string.Empty))
 			{
-				ShowBalloon(1000, AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639350140), ResourceStrings.Get(-1639350056), ToolTipIcon.Info);
+				ShowBalloon(1000, AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639350140), ResourceStrings.Get(-1639350056), ToolTipIcon.Info);
 				_welcomeTipPending = false;
 			}
 		}
@@ -721,14 +723,14 @@ internal sealed class TrayAppForm : Form
 	{
 		var info = Controller.GetConnectionInfo();
 		if (info == null)
-			return AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639350035);
+			return AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639350035);
 
 		string ellipsis = ResourceStrings.Get(-1639363952);
 		// The budget of 127 characters is shared by the whole tooltip; each fixed label and each
 		// variable part is subtracted from it, and whatever is left goes to the upstream interface
 		// name.
 		int remaining = 127;
-		string header = AppConfig.GetSettings().NameShort + ResourceStrings.Get(-1639349990);
+		string header = AppConfig.GetTheme().NameShort + ResourceStrings.Get(-1639349990);
 		string upstream = ResourceStrings.Get(-1639350006);
 		string host = ResourceStrings.Get(-1639362423);
 		string clients = string.Empty;
@@ -743,7 +745,7 @@ internal sealed class TrayAppForm : Form
 		// that lands in that window, not on every refresh after 20 minutes; the number of times it
 		// shows depends on how often the status is refreshed.
 		if (upTime.TotalMinutes > 20 && upTime.TotalMinutes < 20.3
-			&& FeatureFlags2.GetInstance().GetLicenseLevel() == 2
+			&& FeatureFlags2.GetInstance().GetEdition() == 2
 			&& !FeatureFlags.DisableManagePopup)
 		{
 			Controller.ShowPopup("Manage Connection", null, null);
@@ -781,7 +783,7 @@ internal sealed class TrayAppForm : Form
 			clients = clientCount + ResourceStrings.Get(-1639349815);
 		remaining -= clients.Length;
 
-		string hostName = info.hostName;
+		string hostName = info.hostName ?? string.Empty;
 		// Host names longer than 15 characters keep their first 12 characters and gain the
 		// ellipsis, so a 20-character name shrinks to 12 characters plus the ellipsis.
 		if (hostName.Length > 15)
@@ -796,10 +798,9 @@ internal sealed class TrayAppForm : Form
 		{
 			string interfaceName = info.upstreamInterface.Name;
 			// If less room is left than the interface name needs, the name is cut to remaining - 3
-			// characters plus the ellipsis; when remaining is below 3 this length is negative and
-			// Substring throws.
+			// characters (none when less than 3 are left) plus the ellipsis.
 			if (interfaceName.Length > remaining)
-				interfaceName = interfaceName.Substring(0, remaining - 3) + ellipsis;
+				interfaceName = interfaceName.Substring(0, Math.Max(0, remaining - 3)) + ellipsis;
 			upstream = upstream + interfaceName + "\n";
 		}
 
@@ -822,8 +823,11 @@ internal sealed class TrayAppForm : Form
 		BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
 		// The tooltip text is written into NotifyIcon's non-public fields through reflection, so
 		// the public Text property's length check is skipped; the field and method names come from
-		// ResourceStrings and must match the framework's private members or this throws.
-		iconType.GetField(ResourceStrings.Get(-1639349776), hidden).SetValue(icon, text);
+		// ResourceStrings. Where the framework has no such member (Mono's NotifyIcon), the public
+		// Text takes the text, cut to the 63 characters it accepts.
+		FieldInfo textField = iconType.GetField(ResourceStrings.Get(-1639349776), hidden);
+		if (textField == null) { icon.Text = text.Length > 63 ? text.Substring(0, 63) : text; return; }
+		textField.SetValue(icon, text);
 		// The update method is called only when the private flag read here is true; otherwise only
 		// the stored text changes and the shell icon keeps its old tooltip until the next update.
 		if ((bool)iconType.GetField(ResourceStrings.Get(-1639349779), hidden).GetValue(icon))

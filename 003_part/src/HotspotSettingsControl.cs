@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
+using Registry = Microsoft.Win32.Registry;
 
 using log4net;
 
@@ -92,8 +93,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 		// Restores the last expanded or collapsed state before the handler is attached, so the
 		// restore is not saved back.
-		if(AppSettings.Current().cboxStates.ContainsKey("hotspotSettings")) {
-			cb_hotspot_settings.Open=AppSettings.Current().cboxStates["hotspotSettings"];
+		if(AppSettings.GetInstance().cboxStates.ContainsKey("hotspotSettings")) {
+			cb_hotspot_settings.Open=AppSettings.GetInstance().cboxStates["hotspotSettings"];
 		}
 		cb_hotspot_settings.Opened+=new CollapsibleBox.OpenedHandler(cb_hotspot_settings_Opened);
 	}
@@ -106,7 +107,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="b_open"></param>
 	private void cb_hotspot_settings_Opened(CollapsibleBox o_sender, bool b_open) {
 		// Every toggle is saved at once.
-		AppSettings.Current().cboxStates["hotspotSettings"]=b_open;
+		AppSettings.GetInstance().cboxStates["hotspotSettings"]=b_open;
 		AppSettings.Save();
 	}
 
@@ -210,7 +211,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		hotspotSettings=new IxledorNOWServiceClient.HotspotSettings();
 		interfaceDatas=new IxledorNOWServiceClient.InterfaceData[0];
 
-		if(!FeatureFlags2.Instance().IsEnabled(4)) {
+		if(!FeatureFlags2.GetInstance().IsFeatureAvailable(4)) {
 			string extension="_NoProxyEl";
 			// A theme extension is used only if it has at least 5 characters. It is forced to end
 			// with '-'. For example, "Brand" becomes "Brand-".
@@ -335,13 +336,13 @@ internal sealed class HotspotSettingsControl:UserControl {
 		foreach(ImagedComboBoxItem icb_i in this.icb_primary_connection.Items) {
 			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
 				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b1=b1||ApplyNewSettings(pluginSettingss_upstreams, i_inter);
+				b1=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b1;
 			}
 		}
 		foreach(ImagedComboBoxItem icb_i in this.icb_secondary_connection.Items) {
 			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
 				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b2=b2||ApplyNewSettings(pluginSettingss_upstreams, i_inter);
+				b2=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b2;
 			}
 		}
 		// After new plugin values are applied, only the side they touched is revalidated.
@@ -453,7 +454,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="sender">Ausl√∂ser</param>
 	/// <param name="e">Event-Parameter</param>
 	private void bt_start_Click(object sender, EventArgs e) {
-		if(FeatureFlags2.Instance().GetLicenseLevel()==2&&string.IsNullOrEmpty(AppSettings.Current().license)) {
+		if(FeatureFlags2.GetInstance().GetEdition()==2&&string.IsNullOrEmpty(AppSettings.GetInstance().license)) {
 			ConnectionManager.Instance().ShowBalloon(ResourceStrings.GetString(-1639328684), null, null);
 		}
 		// If the service is missing, the start button runs the install command instead. It then
@@ -606,14 +607,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(hotspotSettings.internetGuid.Equals(ResourceStrings.GetString(-1639359999))) {
 				string s_text=ResourceStrings.GetString(-1639328022);
 				string s_title=AppConfig.GetTheme().NameShort;
-				if(AppSettings.Current().showNoSharingWarning) {
+				if(AppSettings.GetInstance().showNoSharingWarning) {
 					// OK continues and stores the inverse of "don't show again". Cancel re-enables
 					// the warning and returns before any state change.
 					WarningDialogResult result=WarningDialogs.Show(s_title, s_text);
 					if(result.Result==DialogResult.OK) {
-						AppSettings.Current().showNoSharingWarning=!result.DontShowAgain;
+						AppSettings.GetInstance().showNoSharingWarning=!result.DontShowAgain;
 					} else {
-						AppSettings.Current().showNoSharingWarning=true;
+						AppSettings.GetInstance().showNoSharingWarning=true;
 						return;
 					}
 				}
@@ -621,12 +622,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(TextHelpers.InterfaceIsInList(hotspotSettings.internetGuid, ConnectionManager.Instance().Status.interfaceList)) {
 					string s_text=ResourceStrings.GetString(-1639327877);
 					string s_title=AppConfig.GetTheme().NameShort;
-					if(AppSettings.Current().showSlowInternetWarning) {
+					if(AppSettings.GetInstance().showSlowInternetWarning) {
 						WarningDialogResult result=WarningDialogs.Show(s_title, s_text);
 						if(result.Result==DialogResult.OK) {
-							AppSettings.Current().showSlowInternetWarning=!result.DontShowAgain;
+							AppSettings.GetInstance().showSlowInternetWarning=!result.DontShowAgain;
 						} else {
-							AppSettings.Current().showSlowInternetWarning=true;
+							AppSettings.GetInstance().showSlowInternetWarning=true;
 							return;
 						}
 					}
@@ -647,12 +648,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(b_warn) {
 						string s_text=ResourceStrings.GetString(-1639327602);
 						string s_title=AppConfig.GetTheme().NameShort;
-						if(AppSettings.Current().showNoInternetWarning) {
+						if(AppSettings.GetInstance().showNoInternetWarning) {
 							WarningDialogResult result=WarningDialogs.Show(s_title, s_text);
 							if(result.Result==DialogResult.OK) {
-								AppSettings.Current().showNoInternetWarning=!result.DontShowAgain;
+								AppSettings.GetInstance().showNoInternetWarning=!result.DontShowAgain;
 							} else {
-								AppSettings.Current().showNoInternetWarning=true;
+								AppSettings.GetInstance().showNoInternetWarning=true;
 								return;
 							}
 						}
@@ -852,7 +853,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <returns>String, "Shared Hotspot"/"Hotspot"</returns>
 	private string GetHotspotModusString() {
-		if(FeatureFlags2.Instance().IsEnabled(2)) {
+		if(FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
 			return "No Internet [Shared Hotspot]";
 		} else {
 			return "No Internet";
@@ -937,7 +938,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 				throw new Exception(ResourceStrings.GetString(-1639325656));
 			}
 			// The "no internet" hotspot entry is an error unless feature flag 2 is enabled.
-			if(isAccessPointModus(icb_i.Text.ToString())&&!FeatureFlags2.Instance().IsEnabled(2)) {
+			if(isAccessPointModus(icb_i.Text.ToString())&&!FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
 				s_error=ResourceStrings.GetString(-1639325625);
 				throw new Exception(ResourceStrings.GetString(-1639325588));
 			}
@@ -948,7 +949,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 				IxledorNOWServiceClient.InterfaceData i_itf=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
 				// Mobile uplinks are an error unless feature flag 3 is enabled. setPluginVals
 				// marks these entries with an extra text suffix.
-				if(i_itf.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.Instance().IsEnabled(3)) {
+				if(i_itf.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
 					s_error=ResourceStrings.GetString(-1639325625);
 					throw new Exception(ResourceStrings.GetString(-1639325525));
 				}
@@ -1057,7 +1058,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			}
 			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_i.Tag;
 			// WIFI_SHARING mode needs feature flag 9.
-			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING&&!FeatureFlags2.Instance().IsEnabled(9)) {
+			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING&&!FeatureFlags2.GetInstance().IsFeatureAvailable(9)) {
 				s_error=ResourceStrings.GetString(-1639325625);
 				throw new Exception(ResourceStrings.GetString(-1639325075));
 			}
@@ -1555,7 +1556,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					try {
 						ImagedComboBoxItem icbi=new ImagedComboBoxItem();
 						icbi.Text=i.Name;
-						if(i.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.Instance().IsEnabled(3)) {
+						if(i.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
 							icbi.Text=icbi.Text+ResourceStrings.GetString(-1639323374);
 						}
 						icbi.Icon=GetIconIndex(i.Type);

@@ -10,7 +10,7 @@ internal sealed class ScriptNode
 	public ScriptNode(
 		ByteSegment prime)
 	{
-		this.identifier = CurveIdentifiers.StoreKey;
+		this.identifier = LookupKeys.StoreKey;
 		this.parameters = new AsnInteger(prime);
 	}
 
@@ -23,7 +23,7 @@ internal sealed class ScriptNode
 		int k2,
 		int k3)
 	{
-		this.identifier = CurveIdentifiers.StoreNameKey;
+		this.identifier = LookupKeys.StoreNameKey;
 
 		AsnVector v = new AsnVector(new AsnEncodable[] { new AsnInteger(m) });
 
@@ -32,13 +32,13 @@ internal sealed class ScriptNode
 		if (k2 == 0)
 		{
 			v.Add(new AsnEncodable[] {
-				CurveIdentifiers.StoreUrlKey,
+				LookupKeys.StoreUrlKey,
 				new AsnInteger(k1) });
 		}
 		else
 		{
 			v.Add(new AsnEncodable[] {
-				CurveIdentifiers.ProductKey,
+				LookupKeys.ProductKey,
 				new AsnSequence(new AsnEncodable[] {
 					new AsnInteger(k1),
 					new AsnInteger(k2),

@@ -76,7 +76,7 @@ internal sealed class Sha1Hasher : BufferedHashAlgorithm
 		// Each new word reads earlier ones, so t must ascend.
 		for (int t = 16; t < 80; t++) {
 			int t3 = W[t - 3] ^ W[t - 8] ^ W[t - 14] ^ W[t - 16];
-			W[t] = t3 << 1 | t3 >> 31;
+			W[t] = t3 << 1 | t3 >>> 31;
 		}
 		int a = h0;
 		int b = h1;
@@ -88,52 +88,52 @@ internal sealed class Sha1Hasher : BufferedHashAlgorithm
 		// Five steps per pass with rotating variable roles: 4 passes give 20 steps; index reaches
 		// 80 after the last group.
 		for (t4 = 0; t4 < 4; t4++) {
-			e += (a << 5 | a >> 27) + f1 (b, c, d) + W[index++] + 0x5A827999; // Round 1-1
-			b = b << 30 | b >> 2;
-			d += (e << 5 | e >> 27) + f1 (a, b, c) + W[index++] + 0x5A827999; // Round 1-2
-			a = a << 30 | a >> 2;
-			c += (d << 5 | d >> 27) + f1 (e, a, b) + W[index++] + 0x5A827999; // Round 1-3
-			e = e << 30 | e >> 2;
-			b += (c << 5 | c >> 27) + f1 (d, e, a) + W[index++] + 0x5A827999; // Round 1-4
-			d = d << 30 | d >> 2;
-			a += (b << 5 | b >> 27) + f1 (c, d, e) + W[index++] + 0x5A827999; // Round 1-5
-			c = c << 30 | c >> 2;
+			e += (a << 5 | a >>> 27) + f1 (b, c, d) + W[index++] + 0x5A827999; // Round 1-1
+			b = b << 30 | b >>> 2;
+			d += (e << 5 | e >>> 27) + f1 (a, b, c) + W[index++] + 0x5A827999; // Round 1-2
+			a = a << 30 | a >>> 2;
+			c += (d << 5 | d >>> 27) + f1 (e, a, b) + W[index++] + 0x5A827999; // Round 1-3
+			e = e << 30 | e >>> 2;
+			b += (c << 5 | c >>> 27) + f1 (d, e, a) + W[index++] + 0x5A827999; // Round 1-4
+			d = d << 30 | d >>> 2;
+			a += (b << 5 | b >>> 27) + f1 (c, d, e) + W[index++] + 0x5A827999; // Round 1-5
+			c = c << 30 | c >>> 2;
 		}
 		for (t4 = 0; t4 < 4; t4++) {
-			e += (a << 5 | a >> 27) + f4 (b, c, d) + W[index++] + 0x6ED9EBA1; // Round 2-1
-			b = b << 30 | b >> 2;
-			d += (e << 5 | e >> 27) + f4 (a, b, c) + W[index++] + 0x6ED9EBA1; // Round 2-2
-			a = a << 30 | a >> 2;
-			c += (d << 5 | d >> 27) + f4 (e, a, b) + W[index++] + 0x6ED9EBA1; // Round 2-3
-			e = e << 30 | e >> 2;
-			b += (c << 5 | c >> 27) + f4 (d, e, a) + W[index++] + 0x6ED9EBA1; // Round 2-4
-			d = d << 30 | d >> 2;
-			a += (b << 5 | b >> 27) + f4 (c, d, e) + W[index++] + 0x6ED9EBA1; // Round 2-5
-			c = c << 30 | c >> 2;
+			e += (a << 5 | a >>> 27) + f4 (b, c, d) + W[index++] + 0x6ED9EBA1; // Round 2-1
+			b = b << 30 | b >>> 2;
+			d += (e << 5 | e >>> 27) + f4 (a, b, c) + W[index++] + 0x6ED9EBA1; // Round 2-2
+			a = a << 30 | a >>> 2;
+			c += (d << 5 | d >>> 27) + f4 (e, a, b) + W[index++] + 0x6ED9EBA1; // Round 2-3
+			e = e << 30 | e >>> 2;
+			b += (c << 5 | c >>> 27) + f4 (d, e, a) + W[index++] + 0x6ED9EBA1; // Round 2-4
+			d = d << 30 | d >>> 2;
+			a += (b << 5 | b >>> 27) + f4 (c, d, e) + W[index++] + 0x6ED9EBA1; // Round 2-5
+			c = c << 30 | c >>> 2;
 		}
 		for (t4 = 0; t4 < 4; t4++) {
-			e += (a << 5 | a >> 27) + f2 (b, c, d) + W[index++] + -0x70E44324; // Round 3-1
-			b = b << 30 | b >> 2;
-			d += (e << 5 | e >> 27) + f2 (a, b, c) + W[index++] + -0x70E44324; // Round 3-2
-			a = a << 30 | a >> 2;
-			c += (d << 5 | d >> 27) + f2 (e, a, b) + W[index++] + -0x70E44324; // Round 3-3
-			e = e << 30 | e >> 2;
-			b += (c << 5 | c >> 27) + f2 (d, e, a) + W[index++] + -0x70E44324; // Round 3-4
-			d = d << 30 | d >> 2;
-			a += (b << 5 | b >> 27) + f2 (c, d, e) + W[index++] + -0x70E44324; // Round 3-5
-			c = c << 30 | c >> 2;
+			e += (a << 5 | a >>> 27) + f2 (b, c, d) + W[index++] + -0x70E44324; // Round 3-1
+			b = b << 30 | b >>> 2;
+			d += (e << 5 | e >>> 27) + f2 (a, b, c) + W[index++] + -0x70E44324; // Round 3-2
+			a = a << 30 | a >>> 2;
+			c += (d << 5 | d >>> 27) + f2 (e, a, b) + W[index++] + -0x70E44324; // Round 3-3
+			e = e << 30 | e >>> 2;
+			b += (c << 5 | c >>> 27) + f2 (d, e, a) + W[index++] + -0x70E44324; // Round 3-4
+			d = d << 30 | d >>> 2;
+			a += (b << 5 | b >>> 27) + f2 (c, d, e) + W[index++] + -0x70E44324; // Round 3-5
+			c = c << 30 | c >>> 2;
 		}
 		for (t4 = 0; t4 <= 3; t4++) {
-			e += (a << 5 | a >> 27) + f4 (b, c, d) + W[index++] + -0x359D3E2A; // Round 4-1
-			b = b << 30 | b >> 2;
-			d += (e << 5 | e >> 27) + f4 (a, b, c) + W[index++] + -0x359D3E2A; // Round 4-2
-			a = a << 30 | a >> 2;
-			c += (d << 5 | d >> 27) + f4 (e, a, b) + W[index++] + -0x359D3E2A; // Round 4-3
-			e = e << 30 | e >> 2;
-			b += (c << 5 | c >> 27) + f4 (d, e, a) + W[index++] + -0x359D3E2A; // Round 4-4
-			d = d << 30 | d >> 2;
-			a += (b << 5 | b >> 27) + f4 (c, d, e) + W[index++] + -0x359D3E2A; // Round 4-5
-			c = c << 30 | c >> 2;
+			e += (a << 5 | a >>> 27) + f4 (b, c, d) + W[index++] + -0x359D3E2A; // Round 4-1
+			b = b << 30 | b >>> 2;
+			d += (e << 5 | e >>> 27) + f4 (a, b, c) + W[index++] + -0x359D3E2A; // Round 4-2
+			a = a << 30 | a >>> 2;
+			c += (d << 5 | d >>> 27) + f4 (e, a, b) + W[index++] + -0x359D3E2A; // Round 4-3
+			e = e << 30 | e >>> 2;
+			b += (c << 5 | c >>> 27) + f4 (d, e, a) + W[index++] + -0x359D3E2A; // Round 4-4
+			d = d << 30 | d >>> 2;
+			a += (b << 5 | b >>> 27) + f4 (c, d, e) + W[index++] + -0x359D3E2A; // Round 4-5
+			c = c << 30 | c >>> 2;
 		}
 		// int addition wraps, so these sums are modulo 2^32.
 		h0 += a;

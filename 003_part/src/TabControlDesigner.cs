@@ -8,6 +8,7 @@ using System.Windows.Forms.Layout;
 using System.ComponentModel;
 using System.Drawing.Design;
 using GrayIris.Utilities.UI.Controls;
+using TabControl = GrayIris.Utilities.UI.Controls.TabControl;
 
 /// <summary>
 /// Design-time support for TabControl. Clicks on the tab strip become SelectedIndex changes, and
