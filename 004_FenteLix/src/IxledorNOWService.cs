@@ -94,14 +94,14 @@ namespace FenteLix
             log.Info("firewall rules added: " + rules);
 
             int port = int.Parse(ReadSetting("ServicePort", "8735"));
-            NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
+            BasicHttpBinding binding = new BasicHttpBinding();
             binding.MaxReceivedMessageSize = 4194304;
             binding.ReaderQuotas.MaxArrayLength = 4194304;
             binding.ReaderQuotas.MaxStringContentLength = 4194304;
             host = new ServiceHost(new IxledorNOWEndpoint());
-            host.AddServiceEndpoint(typeof(IIxledorNOWService), binding, "net.tcp://127.0.0.1:" + port + "/IxledorNOWService");
+            host.AddServiceEndpoint(typeof(IIxledorNOWService), binding, "http://127.0.0.1:" + port + "/IxledorNOWService");
             host.Open();
-            log.Info("WCF endpoint open on net.tcp://127.0.0.1:" + port + "/IxledorNOWService");
+            log.Info("WCF endpoint open on http://127.0.0.1:" + port + "/IxledorNOWService");
 
             clientTimer = new Timer(delegate { RefreshClients(); }, null, 2000, 2000);
             if (state.data.ConfiguredToRun)

@@ -19,8 +19,8 @@ namespace Ixledor.Tests.Service
         public ServiceFixture()
         {
             Service.StartService(new string[0]);
-            Client = new ChannelFactory<IIxledorNOWService>(new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = 4194304 },
-                "net.tcp://127.0.0.1:8735/IxledorNOWService").CreateChannel();
+            Client = new ChannelFactory<IIxledorNOWService>(new BasicHttpBinding { MaxReceivedMessageSize = 4194304 },
+                "http://127.0.0.1:8735/IxledorNOWService").CreateChannel();
         }
 
         public void Dispose() { Service.StopService(); }

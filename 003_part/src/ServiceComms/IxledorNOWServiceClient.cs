@@ -193,13 +193,13 @@ public static class IxledorNOWServiceClient
 			{
 				if (factory == null)
 				{
-					NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
+					BasicHttpBinding binding = new BasicHttpBinding();
 					binding.MaxReceivedMessageSize = 4194304;
 					binding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
 					binding.SendTimeout = TimeSpan.FromMinutes(2);
 					string host = ConfigurationManager.AppSettings["ServiceHost"] ?? "localhost";
 					string port = ConfigurationManager.AppSettings["ServicePort"] ?? "8735";
-					factory = new ChannelFactory<IIxledorNOWService>(binding, new EndpointAddress("net.tcp://" + host + ":" + port + "/IxledorNOWService"));
+					factory = new ChannelFactory<IIxledorNOWService>(binding, new EndpointAddress("http://" + host + ":" + port + "/IxledorNOWService"));
 				}
 				return factory;
 			}
@@ -218,6 +218,8 @@ public static class IxledorNOWServiceClient
 			catch
 			{
 				co.Abort();
+				// Under Mono an aborted channel disposes the factory's own channel factory: the next call makes a new one.
+				factory = null;
 				throw;
 			}
 		}
