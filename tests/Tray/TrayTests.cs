@@ -23,6 +23,13 @@ namespace Ixledor.Tests.Tray
             public void Start() { main = new Thread(() => TrayAppForm.Main(new[] { "autostart" })); main.SetApartmentState(ApartmentState.STA); main.Start(); }
             public bool Shown() { Form c = TrayAppForm.Controller; return c != null && c.IsHandleCreated && Ui(c, () => c.Visible); }
             public bool Join(int ms) { return main.Join(ms); }
+            public void SettingsScreen() { SettingsScreenStartsAndStops(); }
+        }
+
+        static MainRunner NewDomain()
+        {
+            AppDomain domain = AppDomain.CreateDomain("tray", null, AppDomain.CurrentDomain.SetupInformation);
+            return (MainRunner)domain.CreateInstanceAndUnwrap(typeof(MainRunner).Assembly.FullName, typeof(MainRunner).FullName);
         }
 
         static string NewRoot() { return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixledor-tray-" + Guid.NewGuid().ToString("N"))).FullName; }
@@ -47,8 +54,7 @@ namespace Ixledor.Tests.Tray
             Environment.SetEnvironmentVariable("IXLEDOR_ROOT", root);
             try
             {
-                AppDomain domain = AppDomain.CreateDomain("tray", null, AppDomain.CurrentDomain.SetupInformation);
-                MainRunner runner = (MainRunner)domain.CreateInstanceAndUnwrap(typeof(MainRunner).Assembly.FullName, typeof(MainRunner).FullName);
+                MainRunner runner = NewDomain();
                 runner.Start();
                 Wait(runner.Shown, "no main window");
                 File.WriteAllText(Directories.Control.Replace('\\', '/') + "Quit.flag", "");
@@ -61,6 +67,12 @@ namespace Ixledor.Tests.Tray
         /// the tray's tooltip follows; an associated client is listed and counted.</summary>
         [Fact]
         public void SettingsScreenStartsAndStopsAndTrayAndDevicesFollow()
+        {
+            // In a domain of its own too: the tray's WinForms threads would otherwise stay this domain's.
+            NewDomain().SettingsScreen();
+        }
+
+        static void SettingsScreenStartsAndStops()
         {
             string dir = NewRoot(), peers = Path.Combine(dir, "NATIVEWIFI_PEERS");
             string build = Path.GetDirectoryName(typeof(IxledorNOWService).Assembly.Location);
