@@ -157,7 +157,7 @@ namespace FenteLix
                 return;
             try
             {
-                data.dialerPlugin.OnClientConnect(ToAdapter(data), numberConnectedClients);
+                data.dialerPlugin.OnClientConnect(ShareablePluginProxy.InterfaceDataToPluggableAdapter(data), numberConnectedClients);
             }
             catch (Exception e)
             {
@@ -172,23 +172,12 @@ namespace FenteLix
                 return;
             try
             {
-                data.dialerPlugin.OnIdle(ToAdapter(data), idle);
+                data.dialerPlugin.OnIdle(ShareablePluginProxy.InterfaceDataToPluggableAdapter(data), idle);
             }
             catch (Exception e)
             {
                 log.Error("Plugin " + data.dialerPlugin.Name + " OnIdle Failed.", e);
             }
-        }
-
-        private static PluggableAdapter ToAdapter(InterfaceData input)
-        {
-            PluggableAdapter adapter = new PluggableAdapter();
-            adapter.Name = input.Name;
-            adapter.GUID = input.Guid;
-            adapter.Ip = input.Ip;
-            adapter.Mac = input.Mac;
-            adapter.Medium = (int)input.Type;
-            return adapter;
         }
 
         private static InterfaceData GetInternetInterface()

@@ -68,8 +68,9 @@ namespace FenteLix
         private void Start()
         {
             string config = typeof(IxledorNOWService).Assembly.Location + ".config";
-            GlobalContext.Properties["Logs"] = Directories.Logs ?? string.Empty;
-            if (Directories.Logs != null) Directory.CreateDirectory(Directories.Logs);
+            string logs = Directories.Logs;
+            GlobalContext.Properties["Logs"] = logs ?? string.Empty;
+            if (logs != null) Directory.CreateDirectory(logs);
             XmlConfigurator.Configure(new FileInfo(config));
             log.Info("FenteLix starting");
             try

@@ -28,7 +28,7 @@ namespace FenteLix
         /// </summary>
         /// <param name="input">The <c>InterfaceData</c> data.</param>
         /// <returns>A <c>Ixledor.Plugin.PluggableAdapter</c>.</returns>
-        private static Ixledor.Plugin.PluggableAdapter InterfaceDataToPluggableAdapter(InterfaceData input)
+        internal static Ixledor.Plugin.PluggableAdapter InterfaceDataToPluggableAdapter(InterfaceData input)
         {
             Ixledor.Plugin.PluggableAdapter newAdapter = new Ixledor.Plugin.PluggableAdapter();
             newAdapter.Name = input.Name;
