@@ -6,7 +6,7 @@ using Ixledor.Plugin.Settings;
 namespace FenteLix
 {
     /// <summary>
-    /// What the tray program asks of the service (see /tmp/team/SERVICE_CONTRACT.md, README).
+    /// What the tray program asks of the service (see README).
     /// </summary>
     [ServiceContract(Name = "IIxledorNOWService", Namespace = "urn:ixledor:fentelix")]
     public interface IIxledorNOWService
