@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Diagnostics;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace Ixledor.Analytics
 {
@@ -25,7 +26,7 @@ namespace Ixledor.Analytics
                     ProcessStartInfo p = new ProcessStartInfo()
                     {
                         FileName = Assembly.GetExecutingAssembly().Location,
-                        Arguments = String.Join(" ", args, 1, args.Length - 1),
+                        Arguments = String.Join(" ", args.Skip(1).Select(Quote)),
                         CreateNoWindow = true,
                         UseShellExecute = false
                     };
@@ -85,6 +86,14 @@ namespace Ixledor.Analytics
                     Reporter.GetDefaultReporter(args[1]).ReportVariable(args[1], args[2], args[3], source);
                     break;
             }
+        }
+
+        // Quotes one argument for the child's command line, so that it is split back into the
+        // same argument: backslashes before a quote or the end are doubled, quotes escaped.
+        static string Quote(string arg)
+        {
+            string s = Regex.Replace(arg, @"(\\*)""", @"$1$1\""");
+            return "\"" + Regex.Replace(s, @"(\\+)\z", "$1$1") + "\"";
         }
 
         static void Main(string[] args)

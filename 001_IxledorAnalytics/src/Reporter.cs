@@ -285,11 +285,10 @@ namespace Ixledor.Analytics
                     Directory.CreateDirectory(settingsDir);
 
                 XmlSerializer deserializer = new XmlSerializer(typeof(List<ReportElement>));
-                TextReader textReader = new StreamReader(xmlFile);
                 // A missing or unreadable file starts an empty queue, so a corrupt file drops its
                 // saved reports.
-                reportQueue = (List<ReportElement>)deserializer.Deserialize(textReader);
-                textReader.Close();
+                using (TextReader textReader = new StreamReader(xmlFile))
+                    reportQueue = (List<ReportElement>)deserializer.Deserialize(textReader);
             }
             catch (Exception e)
             { 
@@ -321,8 +320,9 @@ namespace Ixledor.Analytics
 
         public override void _ReportHotspotInit()
         {
-            // The event is sent without any opt-out check, unlike the public report methods.
-            new Thread(delegate() { GoogleAnalyticsGetImageUrlForEvent("Hotspot", "Init", "", null, null, ReportSource.APPLICATION); }).Start();
+            // The event, like every other report, is not sent when usage data is turned off.
+            if (!DoNotTrack())
+                new Thread(delegate() { GoogleAnalyticsGetImageUrlForEvent("Hotspot", "Init", "", null, null, ReportSource.APPLICATION); }).Start();
             new Thread(delegate() {
                 string logsDir = Library.Directories.Logs;
                 string logFile = logsDir + "\\HotspotInit.log";
@@ -471,7 +471,9 @@ namespace Ixledor.Analytics
         private static Random RandomClass = new Random();
         private static string GetRandomNumber()
         {
-            return RandomClass.Next(Int32.MaxValue).ToString();
+            // Reports run on threads of their own; Random is not safe to share between them.
+            lock (RandomClass)
+                return RandomClass.Next(Int32.MaxValue).ToString();
         }
 
         protected override void SendReportsInQueue()

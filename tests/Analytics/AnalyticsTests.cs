@@ -50,7 +50,12 @@ namespace Ixledor.Tests.Analytics
 
         string Run(params string[] args)
         {
-            ProcessStartInfo p = new ProcessStartInfo("mono", "\"" + Repo + "/build/IxledorAnalytics.exe\" " + string.Join(" ", args))
+            return Exec("mono", "\"" + Repo + "/build/IxledorAnalytics.exe\" " + string.Join(" ", args));
+        }
+
+        string Exec(string file, string arguments)
+        {
+            ProcessStartInfo p = new ProcessStartInfo(file, arguments)
             { UseShellExecute = false, RedirectStandardOutput = true };
             p.EnvironmentVariables["MONO_IOMAP"] = "all";
             p.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(dir, "reg");
@@ -102,6 +107,7 @@ namespace Ixledor.Tests.Analytics
         [InlineData("event Browser Feature Action", "utmt=event&utme=5(Browser*Feature*Action)")]
         [InlineData("variable Browser Feature Action", "utmp=Browser%2fFeature%2fAction")]
         [InlineData("daemon navigation Browser Main Open", "utmp=Browser%2fMain%2fOpen")]
+        [InlineData("daemon navigation Browser \"Main Menu\" Open", "utmp=Browser%2fMain+Menu%2fOpen")]
         [InlineData("navigation Uninstaller Main Open", "utmp=Uninstaller%2fMain%2fOpen&utmac=UA-XXXXXX-INSTALLER")]
         public void EachCommandSendsItsHit(string command, string expected)
         {
@@ -124,6 +130,8 @@ namespace Ixledor.Tests.Analytics
             StartCollector();
             Assert.Equal("DONOTTRACK", Run("daemon", "navigation", "Browser", "Main", "Open").Trim());
             Assert.Equal("DONOTTRACK", Run("event", "Browser", "Feature", "Action").Trim());
+            // A program reporting the hotspot's start through the library.
+            Exec("csharp", "-r:\"" + Repo + "/build/IxledorAnalytics.exe\" -e 'Ixledor.Analytics.Reporter.GetDefaultReporter(\"Browser\").ReportHotspotInit();'");
             Thread.Sleep(1000);
             Assert.Empty(Hits(0));
         }
