@@ -145,7 +145,11 @@ internal sealed class CheckForm : FormBase {
 		try {
 			// Opened on its own thread so the UI thread does not wait for the browser to start.
 			Thread thread = new Thread(delegate() {
-				System.Diagnostics.Process.Start(e.LinkText);
+				try {
+					System.Diagnostics.Process.Start(e.LinkText);
+				} catch (Exception exc) {
+					Log.Debug("url fails to open", exc);
+				}
 			});
 
 			thread.Start();
@@ -160,7 +164,6 @@ internal sealed class CheckForm : FormBase {
 		ret.Add(new ServiceCheck(context));
 		ret.Add(new DriverCheck(context));
 		ret.Add(new NetworkCheck(context));
-		ret.Add(new ConfigCheck(context));
 		return ret;
 	}
 
@@ -213,8 +216,13 @@ internal sealed class CheckForm : FormBase {
 		StartChecks();
 	}
 
+	/// <summary>
+	/// Continue: starts the checks until a run has finished (Re-check is enabled), then advances.
+	/// </summary>
 	private void Next(object sender, EventArgs e) {
-		if (coordinator != null) {
+		if (!retry_button.Enabled) {
+			StartChecks();
+		} else if (coordinator != null) {
 			coordinator.AdvanceView();
 		}
 	}
@@ -424,7 +432,7 @@ internal sealed class CheckForm : FormBase {
 		this.visit_button.TabIndex = 1;
 		this.visit_button.Text = "Continue";
 		this.visit_button.UseVisualStyleBackColor = true;
-		this.visit_button.Click += new System.EventHandler(this.Recheck);
+		this.visit_button.Click += new System.EventHandler(this.Next);
 		// 
 		// retry_button
 		// 
@@ -438,7 +446,7 @@ internal sealed class CheckForm : FormBase {
 		this.retry_button.TabIndex = 2;
 		this.retry_button.Text = "Re-check";
 		this.retry_button.UseVisualStyleBackColor = true;
-		this.retry_button.Click += new System.EventHandler(this.Next);
+		this.retry_button.Click += new System.EventHandler(this.Recheck);
 		// 
 		// how_button
 		// 

@@ -28,6 +28,8 @@ internal sealed class SignatureVerifier
         // The action GUID selects which trust policy WinVerifyTrust applies.
         Guid guidAction = new Guid("{00AAC56B-CD44-11D0-8CC2-00C04FC295EE}");
         TrustResult result = WinVerifyTrust(INVALID_HANDLE_VALUE, guidAction, wtd);
+        // wtd (and the file info it keeps) must outlive the call: its finalizer frees pFile.
+        GC.KeepAlive(wtd);
         bool isCodeSignOk = (result == TrustResult.Success);
         return isCodeSignOk;
     }

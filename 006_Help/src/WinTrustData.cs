@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 /// <summary>
@@ -33,6 +34,10 @@ internal sealed class WinTrustData
     // UI context
     TrustUiContext UIContext;
 
+    // Keeps each file info, whose finalizer frees the path that pFile's copy points to, alive as
+    // long as its WinTrustData (static, so it is not part of the marshalled layout).
+    static readonly ConditionalWeakTable<WinTrustData, WinTrustFileInfo> fileInfos = new ConditionalWeakTable<WinTrustData, WinTrustFileInfo>();
+
     /// <summary>
     /// The file info is copied into unmanaged memory, and pFile points at it.
     /// </summary>
@@ -42,6 +47,7 @@ internal sealed class WinTrustData
         pFile = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
         // false because the block is freshly allocated and holds no earlier structure to release.
         Marshal.StructureToPtr(wtfiData, pFile, false);
+        fileInfos.Add(this, wtfiData);
     }
     /// <summary>
     /// Frees the block that holds the copied file info.

@@ -38,11 +38,14 @@ namespace Ixledor.Tests.Help
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+        }
+
         static void Click(Control view, string text)
         {
-            Func<Control, IEnumerable<Control>> all = null;
-            all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
-            all(view).OfType<Button>().Single(b => b.Text == text).PerformClick();
+            All(view).OfType<Button>().Single(b => b.Text == text).PerformClick();
         }
 
         static void PumpUntil(Func<bool> done)
@@ -66,7 +69,11 @@ namespace Ixledor.Tests.Help
                 PumpUntil(() => Field<bool>(form, "firstDone"));
                 Assert.NotSame(bullet, Field<PictureBox>(form, "firstImage").Image);
                 Assert.False(Field<bool>(form, "upgradeDone"));
+                // Re-check runs the checks again on the same view; Continue then moves on.
                 Click(check, "Re-check");
+                Assert.Equal(ViewKind.Check, Field<ViewKind>(form, "selectedTab"));
+                PumpUntil(() => Field<Button>(check, "visit_button").Enabled);
+                Click(check, "Continue");
                 Assert.Equal(ViewKind.Settings, Field<ViewKind>(form, "selectedTab"));
                 Click(Field<Control>(form, "formFeedback"), "Continue");
                 Assert.True(Field<bool>(form, "upgradeDone"));
@@ -97,19 +104,81 @@ namespace Ixledor.Tests.Help
         }
 
         [Fact]
+        public void ConfigCheckIsListedOnceWhenEveryCheckRuns()
+        {
+            // The service check reads mono-service's lock file; one naming this process passes it.
+            string lockFile = Path.Combine(Path.GetTempPath(), "FenteLix.exe.lock");
+            bool ownLock = !File.Exists(lockFile);
+            if (ownLock) File.WriteAllText(lockFile, System.Diagnostics.Process.GetCurrentProcess().Id.ToString());
+            try
+            {
+                using (var host = new Form())
+                {
+                    var check = new CheckForm();
+                    int completed = 0;
+                    check.AddCompletedHandler((s, e) => completed++);
+                    host.Controls.Add(check);
+                    host.Show();
+                    check.StartChecks();
+                    PumpUntil(() => completed == 1);
+                    Assert.Single(All(Field<Control>(check, "pass_fail_items")).OfType<Label>(), l => l.Text.StartsWith("Settings"));
+                }
+            }
+            finally
+            {
+                if (ownLock) File.Delete(lockFile);
+            }
+        }
+
+        // As CreateLog's dialog thread does once the user confirmed: the progress window is made
+        // there, the log file started, and the thread ends without a message loop.
+        static ProgressView GenerateOnDialogThread(string clg, ManualResetEvent ended)
+        {
+            ProgressView progress = null;
+            var dialog = new Thread(() =>
+            {
+                progress = new ProgressView();
+                Generator.generateLogFile(clg, progress.showForm, cancelled => { progress.closeForm(cancelled); ended.Set(); },
+                    progress.setProgressText, progress.setProgressValue);
+            });
+            dialog.SetApartmentState(ApartmentState.STA);
+            dialog.Start();
+            dialog.Join();
+            return progress;
+        }
+
+        [Fact]
         public void LogFilesAreZippedFlatIntoTheClgFile()
         {
             Directory.CreateDirectory(Directories.Logs);
             File.WriteAllText(Directories.Logs + "service.log", "started");
             string clg = Path.Combine(root, "Help_Logs_user.clg");
-            var progress = new ProgressView();
-            bool ended = false;
-            Generator.generateLogFile(clg, progress.showForm, cancelled => { progress.closeForm(cancelled); ended = true; },
-                progress.setProgressText, progress.setProgressValue);
-            PumpUntil(() => ended);
+            var ended = new ManualResetEvent(false);
+            var progress = GenerateOnDialogThread(clg, ended);
+            Assert.True(ended.WaitOne(30000));
             PumpUntil(() => progress.IsDisposed);
             using (var zip = Ionic.Zip.ZipFile.Read(clg))
                 Assert.Equal(new[] { "service.log" }, zip.EntryFileNames.ToArray());
+        }
+
+        [Fact]
+        public void ALogFileThatCannotBeWrittenIsReportedToTheUser()
+        {
+            Directory.CreateDirectory(Directories.Logs);
+            string log = Directories.Logs + "service.log";
+            File.WriteAllText(log, "started");
+            string clg = Path.Combine(root, "Help_Logs_user.clg");
+            var ended = new ManualResetEvent(false);
+            using (File.Open(log, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                var progress = GenerateOnDialogThread(clg, ended);
+                Form message = null;
+                PumpUntil(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal)) != null);
+                message.Invoke((MethodInvoker)message.Close);
+                Assert.True(ended.WaitOne(30000));
+                PumpUntil(() => progress.IsDisposed);
+            }
+            Assert.False(File.Exists(clg));
         }
 
         [Fact]

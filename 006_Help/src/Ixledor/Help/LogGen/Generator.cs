@@ -87,6 +87,7 @@ namespace Ixledor.Help.LogGen
                                 }
 								break;
 						}
+						sd.Dispose();
 					}
 					catch (Exception ex)
 					{
@@ -172,12 +173,21 @@ namespace Ixledor.Help.LogGen
             bw.RunWorkerCompleted += delegate (object sender, RunWorkerCompletedEventArgs e)
             {
                 genEnd(e.Cancelled);
+                if (e.Error != null)
+                {
+                    Errors error = new Errors { errorText = "Error occured generating log file", errorCode = 3473981442u };
+                    ErrorReporter.Report(error, "IxledorHelp.Generator.generateLogFile", log, e.Error);
+                }
             };
 
             // The progress window is shown before the work starts, and genEnd closes it when the
-            // worker completes.
+            // worker completes. The calling thread (the save dialog's) may end without a message
+            // loop, so the worker is started outside its context and completes on a pool thread.
             genStart();
+            SynchronizationContext caller = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             bw.RunWorkerAsync();
+            SynchronizationContext.SetSynchronizationContext(caller);
         }
 	}
 }
