@@ -127,9 +127,14 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
                 Assembly assem = System.Reflection.Assembly.GetExecutingAssembly();
                 // The icon name from the client data picks an embedded resource; if none exists
                 // the stream is null, the Bitmap constructor throws, and the error is logged while
-                // the old image stays.
+                // the old image stays; a replaced image is disposed.
                 Stream serverUnknown = assem.GetManifestResourceStream("Ixledor.Resources.Images." + this.clientData.icon);
+                Image oldImage = picbox.Image;
                 picbox.Image = new System.Drawing.Bitmap(serverUnknown);
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
             }
             catch (Exception ex)
             {
@@ -234,8 +239,7 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         DeviceEntry ipLabel = obj as DeviceEntry;
         if (ipLabel == null)
         {
-            // A non-entry, an entry without client data, or either side without an address always
-            // sorts this entry first, so this ordering is not symmetric.
+            // A non-entry or an entry without client data always sorts this entry first.
             return -1;
         }
 
@@ -253,7 +257,9 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
             AccessIconManager.getAllFoundAddresses(otherClientData);
         if (ipAddresses1.Count < 1 || ipAddresses2.Count < 1)
         {
-            return -1;
+            // An entry without an address sorts before those with one; two without go by service.
+            return ipAddresses1.Count == ipAddresses2.Count ?
+                serviceData.CompareTo(ipLabel.serviceData) : (ipAddresses1.Count < 1 ? -1 : 1);
         }
         int compareMacAddress =
             ipAddresses1[0].CompareTo(ipAddresses2[0]);

@@ -635,7 +635,12 @@ internal sealed class TrayAppForm : Form
 						iconName = ResourceStrings.Get(-1639350244);
 
 					if (iconName != null)
+					{
+						System.Drawing.Icon oldIcon = _notifyIcon.Icon;
 						_notifyIcon.Icon = new System.Drawing.Icon(typeof(TrayAppForm).Assembly.GetManifestResourceStream(iconName));
+						if (oldIcon != null && oldIcon != _greyIcon)
+							oldIcon.Dispose();
+					}
 
 					SetNotifyIconText(_notifyIcon, statusText);
 				}
@@ -691,7 +696,10 @@ internal sealed class TrayAppForm : Form
 	{
 		if (_notifyIcon != null)
 		{
-			_notifyIcon.Icon = new System.Drawing.Icon(typeof(TrayAppForm).Assembly.GetManifestResourceStream("Ixledor.Icons.Ixledor_NOW_Greyed.ico"));
+			System.Drawing.Icon oldIcon = _notifyIcon.Icon;
+			_notifyIcon.Icon = _greyIcon;
+			if (oldIcon != null && oldIcon != _greyIcon)
+				oldIcon.Dispose();
 			SetNotifyIconText(_notifyIcon, statusText);
 		}
 		_isGrey = true;
@@ -872,9 +880,9 @@ internal sealed class TrayAppForm : Form
 					Thread.Sleep(500);
 				}
 			}
-			// This runs on the watcher's thread rather than the UI thread, and any exception
-			// during exit is swallowed.
-			_instance.ExitApplication(false);
+			// The watcher's thread hands the exit to the UI thread, and any exception during exit
+			// is swallowed.
+			Ixledor.ui.UiThread.Run(delegate { _instance.ExitApplication(false); });
 		}
 		catch (Exception)
 		{

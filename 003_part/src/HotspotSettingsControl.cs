@@ -158,17 +158,20 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
 	private void uc_start_Paint(object sender, PaintEventArgs e) {
-		Graphics g=icb_secondary_connection.CreateGraphics();
-		Pen p=new Pen(Brushes.Black, 2);
-		g.DrawRectangle(p, icb_secondary_connection.ClientRectangle);
+		using(Graphics g=icb_secondary_connection.CreateGraphics())
+		using(Pen p=new Pen(Brushes.Black, 2)) {
+			g.DrawRectangle(p, icb_secondary_connection.ClientRectangle);
+		}
 
-		Graphics g1=icb_primary_connection.CreateGraphics();
-		Pen p1=new Pen(Brushes.Black, 2);
-		g1.DrawRectangle(p1, icb_primary_connection.ClientRectangle);
+		using(Graphics g1=icb_primary_connection.CreateGraphics())
+		using(Pen p1=new Pen(Brushes.Black, 2)) {
+			g1.DrawRectangle(p1, icb_primary_connection.ClientRectangle);
+		}
 
-		Graphics g2=cbMode.CreateGraphics();
-		Pen p2=new Pen(Brushes.Black, 2);
-		g2.DrawRectangle(p2, cbMode.ClientRectangle);
+		using(Graphics g2=cbMode.CreateGraphics())
+		using(Pen p2=new Pen(Brushes.Black, 2)) {
+			g2.DrawRectangle(p2, cbMode.ClientRectangle);
+		}
 	}
 	#endregion Form-Styling
 
@@ -180,7 +183,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
 	private void pb_logo_Click(object sender, EventArgs e) {
-		this.pb_logo.ContextMenuStrip.Show(this.pb_logo, this.PointToClient(Cursor.Position));
+		this.pb_logo.ContextMenuStrip.Show(this.pb_logo, this.pb_logo.PointToClient(Cursor.Position));
 	}
 
 	/// <summary>
@@ -485,6 +488,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(NoInterfaces) {
 				IntPtr driver=Ndisapi.OpenFilterDriver(ResourceStrings.GetString(-1639328488));
 				if(driver==IntPtr.Zero||!Ndisapi.IsDriverLoaded(driver)) {
+					if(driver!=IntPtr.Zero) {
+						Ndisapi.CloseFilterDriver(driver);
+					}
 					Ixledor.Errors error=new Ixledor.Errors();
 					error.errorCode=3473989634u;
 					error.errorText=GetDriverErrorText();
@@ -680,6 +686,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					}
 				}
 			}
+			key.Close();
 		}
 	}
 
@@ -1575,6 +1582,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					}
 				}
 			}
+			g.Dispose();
 
 			int index=0;
 			foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
@@ -1868,6 +1876,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					}
 				}
 			}
+			g.Dispose();
 
 			// Selection order: the adapter last applied, then the first one that offers ADHOC,
 			// then ACCESSPOINT, then WIFI_SHARING, then index 0.

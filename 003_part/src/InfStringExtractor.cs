@@ -14,7 +14,7 @@ internal sealed class InfStringExtractor
     public static extern IntPtr SetupOpenInfFile([MarshalAs(UnmanagedType.LPTStr)] string FileName, [MarshalAs(UnmanagedType.LPTStr)] string InfClass, int InfStyle, out UInt32 ErrorLine);
 
     [DllImport("setupapi.dll", CharSet = CharSet.Auto, SetLastError = true)]
-    public static extern bool SetupGetStringField(ref InfContext Context, int FieldIndex, [MarshalAs(UnmanagedType.LPTStr)] string ReturnBuffer, int bufferSize, out int RequiredSize);
+    public static extern bool SetupGetStringField(ref InfContext Context, int FieldIndex, StringBuilder ReturnBuffer, int bufferSize, out int RequiredSize);
 
     [DllImport("setupapi.dll", CharSet = CharSet.Auto, SetLastError = true)]
     public static extern void SetupCloseInfFile(IntPtr InfHandle);
@@ -43,81 +43,83 @@ internal sealed class InfStringExtractor
         UInt32 errorLine = 0;
         // The output file is created or overwritten before any INF is read, so it exists even when
         // nothing matches.
-        TextWriter txtWrt = new StreamWriter(_customerBrandDir + ResourceStrings.bic(-1639380909));
-        string loadRashPath = string.Empty;
-        foreach (string s in fileArray)
+        // Leaving the block closes the writer, also after an exception, and flushes any lines still
+        // buffered.
+        using (TextWriter txtWrt = new StreamWriter(_customerBrandDir + ResourceStrings.bic(-1639380909)))
         {
-            // Style 2 is INF_STYLE_WIN4; failure returns INVALID_HANDLE_VALUE, hence the -1 test.
-            IntPtr hInf = SetupOpenInfFile(s, null, 2, out errorLine);
-            int lastError = Marshal.GetLastWin32Error();
-            if (hInf.ToInt64() != -1)
+            string loadRashPath = string.Empty;
+            foreach (string s in fileArray)
             {
-                InfContext Context = new InfContext();
-                if (SetupFindFirstLine(hInf, "Servers1", "CSet", ref Context))
+                // Style 2 is INF_STYLE_WIN4; failure returns INVALID_HANDLE_VALUE, hence the -1 test.
+                IntPtr hInf = SetupOpenInfFile(s, null, 2, out errorLine);
+                int lastError = Marshal.GetLastWin32Error();
+                if (hInf.ToInt64() != -1)
                 {
-                    Console.WriteLine("got entry");
-                    string valueStr = string.Empty;
-                    // The padded string serves as the 512-character output buffer.
-                    valueStr = valueStr.PadLeft(512, ' ');
-                    int reqSize = valueStr.Length;
-                    SetupGetStringField(ref Context, 1, valueStr, valueStr.Length, out reqSize);
-                    // reqSize counts the terminating null, so a 10-character value gives reqSize
-                    // 11 and keeps 10 characters.
-                    valueStr = valueStr.Substring(0, reqSize - 1); // skip the null character
-                    // Only INFs whose CSet field names this library exactly, case-sensitively, are
-                    // used.
-                    if (valueStr == "%SystemRoot%\\system32\\rashlpcs.dll")
+                    InfContext Context = new InfContext();
+                    if (SetupFindFirstLine(hInf, "Servers1", "CSet", ref Context))
                     {
-                        Console.WriteLine(s);
-                        // loadRashPath lives across files; if Set1 is missing it keeps the value
-                        // from an earlier file, or stays empty.
-                        if (SetupFindFirstLine(hInf, "Servers1", "Set1", ref Context))
+                        Console.WriteLine("got entry");
+                        // A 512-character builder serves as the output buffer.
+                        StringBuilder valueBuffer = new StringBuilder(512);
+                        int reqSize = valueBuffer.Capacity;
+                        SetupGetStringField(ref Context, 1, valueBuffer, valueBuffer.Capacity, out reqSize);
+                        string valueStr = valueBuffer.ToString();
+                        // reqSize counts the terminating null, so a 10-character value gives reqSize
+                        // 11 and keeps 10 characters.
+                        valueStr = valueStr.Substring(0, reqSize - 1); // skip the null character
+                        // Only INFs whose CSet field names this library exactly, case-sensitively, are
+                        // used.
+                        if (valueStr == "%SystemRoot%\\system32\\rashlpcs.dll")
                         {
-                            loadRashPath = loadRashPath.PadLeft(512, ' ');
-                            int reqSize2 = loadRashPath.Length;
-                            SetupGetStringField(ref Context, 1, loadRashPath, loadRashPath.Length, out reqSize2);
-                            loadRashPath = loadRashPath.Substring(0, reqSize2 - 1);
-                        }
-                        using (StreamReader rdr = new StreamReader(s))
-                        {
-                            try
+                            Console.WriteLine(s);
+                            // loadRashPath lives across files; if Set1 is missing it keeps the value
+                            // from an earlier file, or stays empty.
+                            if (SetupFindFirstLine(hInf, "Servers1", "Set1", ref Context))
                             {
-                                string getLine;
-                                while ((getLine = rdr.ReadLine()) != null)
+                                StringBuilder rashBuffer = new StringBuilder(512);
+                                int reqSize2 = rashBuffer.Capacity;
+                                SetupGetStringField(ref Context, 1, rashBuffer, rashBuffer.Capacity, out reqSize2);
+                                loadRashPath = rashBuffer.ToString().Substring(0, reqSize2 - 1);
+                            }
+                            using (StreamReader rdr = new StreamReader(s))
+                            {
+                                try
                                 {
-                                    // This is a raw text scan: any line containing List1 counts,
-                                    // and the value is what lies between its first and last double
-                                    // quote, so List1 = "a-b" yields a-b.
-                                    int newIndex = getLine.IndexOf("List1");
-                                    if (newIndex >= 0)
+                                    string getLine;
+                                    while ((getLine = rdr.ReadLine()) != null)
                                     {
-                                        // With no quote, Substring throws; the catch then ends
-                                        // reading of this file only.
-                                        int startIndex = getLine.IndexOf('"') + 1;
-                                        int lastIndex = getLine.LastIndexOf('"');
-                                        string SpecIP = getLine.Substring(startIndex, lastIndex - startIndex);
-                                        Console.WriteLine(SpecIP);
-                                        txtWrt.WriteLine(ResourceStrings.bic(-1639380804) + loadRashPath + ResourceStrings.bic(-1639380817) + SpecIP);
+                                        // This is a raw text scan: any line containing List1 counts,
+                                        // and the value is what lies between its first and last double
+                                        // quote, so List1 = "a-b" yields a-b.
+                                        int newIndex = getLine.IndexOf("List1");
+                                        if (newIndex >= 0)
+                                        {
+                                            // With no quote, Substring throws; the catch then ends
+                                            // reading of this file only.
+                                            int startIndex = getLine.IndexOf('"') + 1;
+                                            int lastIndex = getLine.LastIndexOf('"');
+                                            string SpecIP = getLine.Substring(startIndex, lastIndex - startIndex);
+                                            Console.WriteLine(SpecIP);
+                                            txtWrt.WriteLine(ResourceStrings.bic(-1639380804) + loadRashPath + ResourceStrings.bic(-1639380817) + SpecIP);
+                                        }
                                     }
                                 }
-                            }
-                            catch (Exception e)
-                            {
-                                Console.WriteLine("ERROR: Unable to read Netsrc.inf file :");
-                                Console.WriteLine(e.Message);
+                                catch (Exception e)
+                                {
+                                    Console.WriteLine("ERROR: Unable to read Netsrc.inf file :");
+                                    Console.WriteLine(e.Message);
+                                }
                             }
                         }
                     }
                 }
+                else
+                {
+                    Console.WriteLine("ERROR: SetupOpenInfFile fail to open INF file");
+                }
+                SetupCloseInfFile(hInf);
             }
-            else
-            {
-                Console.WriteLine("ERROR: SetupOpenInfFile fail to open INF file");
-            }
-            SetupCloseInfFile(hInf);
         }
-        // Closing flushes any lines still buffered.
-        txtWrt.Close();
     }
     #endregion
 }

@@ -36,6 +36,7 @@ public static partial class NativeTaskbar
 	public static void GetTaskbarPlacement (out NativeTaskbar.TaskbarEdge taskBarLocation, out int taskBarHeight, out bool autoHideTaskBar, out Screen screen)
 	{
 		NativeTaskbar.AppBarData msgData = new NativeTaskbar.AppBarData ();
+		msgData.CbSize = Marshal.SizeOf (msgData);
 		taskBarHeight = 0;
 		taskBarLocation = NativeTaskbar.TaskbarEdge.Bottom;
 		autoHideTaskBar = false;
@@ -71,6 +72,7 @@ public static partial class NativeTaskbar
 
 		// get ABM_GETSTATE info
 		msgData = new NativeTaskbar.AppBarData ();
+		msgData.CbSize = Marshal.SizeOf (msgData);
         uint ret = AppBarMessage(4, ref msgData);
         // 1 and 3 mean auto-hide, 0 and 2 do not; any other value keeps the false default.
         switch (ret)

@@ -47,6 +47,20 @@ public sealed class TabControlDesigner : ControlDesigner
             componentChangeService.ComponentRemoved += OnComponentRemoved;
         }
     }
+
+    protected override void Dispose( bool disposing )
+    {
+        // The change service outlives the designer, so the handler is taken off it again.
+        if ( disposing )
+        {
+            IComponentChangeService componentChangeService = ( IComponentChangeService ) GetService( typeof( IComponentChangeService ) );
+            if ( componentChangeService != null )
+            {
+                componentChangeService.ComponentRemoved -= OnComponentRemoved;
+            }
+        }
+        base.Dispose( disposing );
+    }
 	
     public override DesignerVerbCollection Verbs
     {
@@ -108,15 +122,15 @@ public sealed class TabControlDesigner : ControlDesigner
                             break;
                         }
                     }
-                    // The first tab whose rectangle holds the point is selected. Changing and
-                    // changed are raised so the designer host sees the new SelectedIndex.
+                    // The first tab whose rectangle holds the point is selected. Changing is raised
+                    // before and changed after, so the designer host sees the old and new SelectedIndex.
                     for ( int i = 0; i < m_controlPanel.Controls.Count; i ++ )
                     {
                          Rectangle controlRectangle = m_controlPanel.GetControlRectangle( i );
                         if ( controlRectangle.Contains( x, y ) )
                         {
-                            m_controlPanel.SelectedIndex = i;
                             RaiseComponentChanging( TypeDescriptor.GetProperties( Control )[ "SelectedIndex" ] );
+                            m_controlPanel.SelectedIndex = i;
                             RaiseComponentChanged( TypeDescriptor.GetProperties( Control )[ "SelectedIndex" ],  oldIndex,  i );
                             break;
                         }

@@ -15,14 +15,15 @@ namespace Ixledor.Tests.Tray
 {
     public class TrayTests
     {
-        // Main runs in a domain of its own, as in its own process: Mono's Application.Exit (called from
-        // the Quit.flag watcher's thread) posts its quit to the domain's first WinForms thread.
+        // Main runs in a domain of its own, as in its own process: Mono's Application.Exit posts its quit
+        // to the domain's first WinForms thread.
         public sealed class MainRunner : MarshalByRefObject
         {
             Thread main;
             public void Start() { main = new Thread(() => TrayAppForm.Main(new[] { "autostart" })); main.SetApartmentState(ApartmentState.STA); main.Start(); }
             public bool Shown() { Form c = TrayAppForm.Controller; return c != null && c.IsHandleCreated && Ui(c, () => c.Visible); }
             public bool Join(int ms) { return main.Join(ms); }
+            public void Hide() { Form c = TrayAppForm.Controller; Ui(c, () => { c.Hide(); return 0; }); }
             public void SettingsScreen() { SettingsScreenStartsAndStops(); }
         }
 
@@ -46,9 +47,10 @@ namespace Ixledor.Tests.Tray
 
         static IEnumerable<Control> All(Control c) { return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k))); }
 
-        /// <summary>TR1: the program started as its Main does shows its main window; Quit.flag in the control folder ends it.</summary>
+        /// <summary>TR1: the program started as its Main does shows its main window; a second start shows the first
+        /// one's window and exits; Quit.flag in the control folder ends it.</summary>
         [Fact]
-        public void MainStartsTheWindowAndQuitFlagEndsIt()
+        public void MainStartsTheWindowSecondStartShowsItAndQuitFlagEndsIt()
         {
             string root = NewRoot();
             Environment.SetEnvironmentVariable("IXLEDOR_ROOT", root);
@@ -57,6 +59,12 @@ namespace Ixledor.Tests.Tray
                 MainRunner runner = NewDomain();
                 runner.Start();
                 Wait(runner.Shown, "no main window");
+                runner.Hide();
+                ProcessStartInfo psi = new ProcessStartInfo("mono", typeof(TrayAppForm).Assembly.Location) { UseShellExecute = false };
+                psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process second = Process.Start(psi))
+                    if (!second.WaitForExit(30000)) { second.Kill(); Assert.True(false, "the second start did not exit"); }
+                Wait(runner.Shown, "the second start did not show the first one's window");
                 File.WriteAllText(Directories.Control.Replace('\\', '/') + "Quit.flag", "");
                 Assert.True(runner.Join(20000), "Quit.flag did not end the program");
             }
@@ -126,7 +134,15 @@ namespace Ixledor.Tests.Tray
                 File.WriteAllText(peers, "02:00:00:00:00:0C\n");
                 Wait(() => cm.GetClientCount() == 1, "client not counted");
                 Assert.Contains(Ui(cm, () => All(cm).Select(c => c.Text).ToArray()), t => t.EndsWith("(1 " + Strings.CLIENTS + ")"));
-                Assert.Single(Ui(cm, () => All(cm).OfType<DeviceEntry>().ToArray()));
+                DeviceEntry listed = Assert.Single(Ui(cm, () => All(cm).OfType<DeviceEntry>().ToArray()));
+
+                // Entries of clients without an address yet sort consistently: equal to themselves, opposite both ways.
+                Func<string, DeviceEntry> noAddress = mac => Ui(cm, () => new DeviceEntry(new Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData { MacString = mac },
+                    new Scannify.BaseServiceData(Scannify.CategoryServiceData.WIFI, mac)));
+                DeviceEntry d = noAddress("02:00:00:00:00:0D"), e = noAddress("02:00:00:00:00:0E");
+                Assert.Equal(0, d.CompareTo(d));
+                Assert.Equal(-Math.Sign(d.CompareTo(e)), Math.Sign(e.CompareTo(d)));
+                Assert.Equal(-Math.Sign(d.CompareTo(listed)), Math.Sign(listed.CompareTo(d)));
 
                 // Stop: stopped, the tray turns grey.
                 start();
