@@ -211,7 +211,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
         try
         {
             rule = new Rule();
-            rule.Name = "Ixledor v8 (TCP-inbound)";
+            rule.Name = "Ixledor v8 DNS Server (TCP-inbound)";
             rule.Action = Action.Allow;
             rule.ApplicationName = Environment.GetEnvironmentVariable("SystemRoot") + @"\System32\svchost.exe";
             rule.Direction = RuleDirection.In;
@@ -219,7 +219,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Enabled = true;
             rule.Grouping = direction;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = (int)TCP;
             rule.LocalPorts = "53";
             list.Add(rule);
         }
@@ -262,14 +262,15 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 rule = new Rule();
                 rule.Name = "Ixledor v8 IPv6 (ICMP-outbound)";
                 rule.Action = Action.Allow;
-                // Neither Protocol nor ports are set, so this outbound rule is limited only by the
-                // application.
+                // No ports are set, so the rule covers outbound ICMPv6 from the application without a
+                // port filter.
                 rule.ApplicationName = Environment.GetEnvironmentVariable("SystemRoot") + @"\System32\svchost.exe";
                 rule.Direction = RuleDirection.Out;
                 rule.EdgeTraversal = false;
                 rule.Enabled = true;
                 rule.Grouping = direction;
                 rule.Profiles = int.MaxValue;
+                rule.Protocol = (int)ICMPv6;
                 list.Add(rule);
             }
         }
@@ -291,7 +292,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Enabled = true;
             rule.Grouping = direction;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = (int)TCP;
             // RemotePorts restricts the destination port of outbound traffic, not the local one.
             rule.RemotePorts = "53";
             list.Add(rule);
@@ -317,9 +318,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 rule.Enabled = true;
                 rule.Grouping = direction;
                 rule.Profiles = int.MaxValue;
-                // No port is given, so outbound TCP from svchost.exe is allowed to any remote
+                // No port is given, so outbound UDP from svchost.exe is allowed to any remote
                 // port.
-                rule.Protocol = (int)TCP;
+                rule.Protocol = (int)UDP;
                 list.Add(rule);
             }
         }

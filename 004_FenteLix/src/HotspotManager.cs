@@ -158,12 +158,14 @@ internal sealed partial class HotspotManager
 								}
 							}
 						}
+						connectionKey.Close();
 					}
 					catch (Exception ex)
 					{
 						Log.Error(ResourceStrings.jr(1354749065), ex);
 					}
 				}
+				connectionsKey.Close();
 			}
 		}
 		catch (Exception ex)
@@ -223,11 +225,13 @@ internal sealed partial class HotspotManager
 								}
 							}
 						}
+						connectionKey.Close();
 					}
 					catch (Exception)
 					{
 					}
 				}
+				connectionsKey.Close();
 			}
 		}
 		catch (Exception ex)
@@ -509,8 +513,8 @@ internal sealed partial class HotspotManager
 					if (profileTemplate != null)
 					{
 						// Template slots in order: {0} SSID, {1} password, {2} profile name, {3}
-						// type, {4} mode.
-						profileXml = string.Format(profileTemplate, settings.ssid, settings.password, profileName, connectionType, connectionMode);
+						// type, {4} mode. The user's text is escaped for the XML.
+						profileXml = string.Format(profileTemplate, System.Security.SecurityElement.Escape(settings.ssid), System.Security.SecurityElement.Escape(settings.password), System.Security.SecurityElement.Escape(profileName), connectionType, connectionMode);
 						// The logged copy has the password masked.
 						Log.Debug(string.Format(profileTemplate, settings.ssid, "********", profileName, connectionType, connectionMode));
 					}

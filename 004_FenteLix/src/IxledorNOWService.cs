@@ -222,7 +222,7 @@ namespace FenteLix
 
         private static bool StartDhcp()
         {
-            if (!DualServer.Start(IpChooser.GetUseableIp(), "255.0.0.0"))
+            if (!DualServer.Start(IpChooser.GetUseableIp(), "255.255.255.0"))
             {
                 ErrorReporter.cc("DHCP/DNS server could not start");
                 return false;

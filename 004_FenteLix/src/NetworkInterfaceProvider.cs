@@ -353,8 +353,14 @@ internal sealed class NetworkInterfaceProvider
         }
 
         //get wifi adapters
-        NativeWifi.WlanClient wifiClient = new NativeWifi.WlanClient();
-        NativeWifi.WlanClient.WlanInterface[] wifiInterfaces = wifiClient.Interfaces;
+        // With the WLAN service absent the client throws; wired adapters are still listed.
+        NativeWifi.WlanClient.WlanInterface[] wifiInterfaces = new NativeWifi.WlanClient.WlanInterface[0];
+        try {
+            NativeWifi.WlanClient wifiClient = new NativeWifi.WlanClient();
+            wifiInterfaces = wifiClient.Interfaces;
+        } catch (System.Exception e) {
+            Logger.Error("WLAN service not available", e);
+        }
 
         // The loop walks a snapshot of the list. SupportedModes is reset to an empty array first,
         // so types not handled below end with no modes.
@@ -771,7 +777,7 @@ internal sealed class NetworkInterfaceProvider
                                 // a MAC match returns null.
                                 if (os.dwMajorVersion != 4 && os.dwMajorVersion >= 6) {
 
-                                    ipAddress = String.Format("{0:d}.{1:d}.{2:d}.{3:d}", rasLinks.RasLinks[j].ProtocolBuffer[592], rasLinks.RasLinks[j].ProtocolBuffer[593], rasLinks.RasLinks[j].ProtocolBuffer[594], rasLinks.RasLinks[j].ProtocolBuffer[595]);
+                                    ipAddress = String.Format("{0:d}.{1:d}.{2:d}.{3:d}", rasLinks.RasLinks[j].ProtocolBuffer[584], rasLinks.RasLinks[j].ProtocolBuffer[585], rasLinks.RasLinks[j].ProtocolBuffer[586], rasLinks.RasLinks[j].ProtocolBuffer[587]);
                                 }
 
                                 Logger.Debug("compare " + mac + " with MAC " + macAddress);
@@ -779,6 +785,9 @@ internal sealed class NetworkInterfaceProvider
                                 // The comparison uses the same upper-case, dash-separated form
                                 // built above, for example "0A-1B-2C-3D-4E-5F".
                                 if (mac.Equals(macAddress)) {
+                                    Marshal.FreeHGlobal(rasLinksptr);
+                                    Ndisapi.CloseFilterDriver(m_Handle);
+                                    pinnedTcpAdapterList.Free();
                                     return ipAddress;
                                 }
                             }
@@ -890,19 +899,21 @@ internal sealed class NetworkInterfaceProvider
 
                                 if (mac.Equals(macAddress)) {
                                     // Only the first IPv4 unicast address of each interface is
-                                    // compared. The break after it and the break on hasAddr stop
-                                    // the search at the first interface that has any IPv4 address,
-                                    // whether or not it matched.
+                                    // compared. The break on hasAddr stops the search at the
+                                    // interface whose address is the link's.
                                     foreach (NetworkInterface netInt in NetworkInterface.GetAllNetworkInterfaces()) {
                                         bool hasAddr = false;
                                         foreach (UnicastIPAddressInformation uipInfo in netInt.GetIPProperties().UnicastAddresses) {
                                             if (uipInfo.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) {
-                                                hasAddr = true;
-                                                if (uipInfo.Address.ToString().Equals(ipAddress)) {
+                                                hasAddr = uipInfo.Address.ToString().Equals(ipAddress);
+                                                if (hasAddr) {
                                                     // Only IPv4 DNS servers are returned. An interface
                                                     // with IPv6 servers only gives no result.
                                                     foreach (var ddd in netInt.GetIPProperties().DnsAddresses) {
                                                         if (ddd.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) {
+                                                            Marshal.FreeHGlobal(rasLinksptr);
+                                                            Ndisapi.CloseFilterDriver(m_Handle);
+                                                            pinnedTcpAdapterList.Free();
                                                             return ddd.ToString();
                                                         }
                                                     }

@@ -1,4 +1,4 @@
-// Stand-in for the NativeWifi managed WLAN API wrapper (wlanapi.dll): one simulated Wi-Fi card with profiles, ad hoc connect and a hosted network that keeps its state.
+// Stand-in for the NativeWifi managed WLAN API wrapper (wlanapi.dll): one simulated Wi-Fi card with profiles, ad hoc connect and a hosted network that keeps its state; with NATIVEWIFI_NO_SERVICE set, the WLAN service is absent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,6 +87,12 @@ namespace NativeWifi
                     + CardGuid.ToString("B").ToUpper() + @"\Connection", "MediaSubType", 2, Microsoft.Win32.RegistryValueKind.DWord);
             }
             catch (Exception) { }
+        }
+
+        /// <summary>Throws as WlanOpenHandle fails (1062, the service is not running) when NATIVEWIFI_NO_SERVICE is set.</summary>
+        public WlanClient()
+        {
+            if (Environment.GetEnvironmentVariable("NATIVEWIFI_NO_SERVICE") != null) throw new System.ComponentModel.Win32Exception(1062);
         }
 
         public WlanInterface[] Interfaces { get { return new WlanInterface[] { card }; } }

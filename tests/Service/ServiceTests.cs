@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using FenteLix;
+using gma.Windows.Firewall;
 using Ixledor.Library;
 using NativeWifi;
 using WinPkLib;
@@ -61,6 +62,29 @@ namespace Ixledor.Tests.Service
             Assert.False(NAT.IsRunning || DualServer.IsRunning);
             Assert.Empty(HostNetwork.Host.GetAddresses(wlan.HostedNetworkQueryStatus().IPDeviceID.ToString()));
             Assert.False(client.GetSettings().ConfiguredToRun);
+        }
+
+        [Fact]
+        public void StartedServiceListsWiredAdaptersWithoutTheWlanService()
+        {
+            Environment.SetEnvironmentVariable("NATIVEWIFI_NO_SERVICE", "1");
+            try
+            {
+                Assert.Contains(client.GetInterfaces(), i => i.Type == InterfaceType.LAN);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NATIVEWIFI_NO_SERVICE", null);
+            }
+        }
+
+        [Fact]
+        public void StartedServiceAddsEachFirewallRuleForItsOwnProtocol()
+        {
+            Rule[] rules = new Policy().Rules.Where(r => r.Grouping == "Ixledor v8 IPv6 (inbound)").ToArray();
+            Assert.Contains(rules, r => r.Direction == RuleDirection.In && r.Protocol == 6 && r.LocalPorts == "53");
+            Assert.Contains(rules, r => r.Direction == RuleDirection.In && r.Protocol == 6 && r.LocalPorts == "80");
+            Assert.Equal(58, rules.Single(r => r.Name == "Ixledor v8 IPv6 (ICMP-outbound)").Protocol);
         }
 
         [Theory]
@@ -135,6 +159,7 @@ namespace Ixledor.Tests.Service
             IxledorNOWService.GetState().data = new HotspotSettings();
             SaveFile.OpenSettings();
             Assert.Equal("OldNet", IxledorNOWService.GetSettings().ssid);
+            Assert.Contains("<ssid>OldNet</ssid>", File.ReadAllText(SettingsFile("IxledorSaveFile.xml")));
         }
 
         [Fact]
@@ -145,13 +170,21 @@ namespace Ixledor.Tests.Service
             IpChooser.SetIpInformation(info);
             Assert.Matches(@"^10\.(1[6-9]|2[0-9]|3[01])\.0\.1$", IpChooser.GetUseableIp(true));
 
-            // The whole 10/8 last seen an hour ago: dropped and retried, not the end.
+            // The whole 10/8 and 192.168/16 last seen an hour ago: the last dropped and retried, not the end.
             info = new IpChooser.IpInformation();
+            info.avoidedIps.Add(new IpChooser.AvoidedIPRange("192.168.0.0", "255.255.0.0"));
+            info.avoidedIps[0].lastSeen = DateTime.Now.AddHours(-1);
             IpChooser.AvoidedIPRange stale = new IpChooser.AvoidedIPRange("10.0.0.0", "255.0.0.0");
             stale.lastSeen = DateTime.Now.AddHours(-1);
             info.avoidedIps.Add(stale);
             IpChooser.SetIpInformation(info);
             Assert.Matches(@"^10\.0\.\d+\.1$", IpChooser.GetUseableIp(true));
+
+            // None of 10/8 may be used: another private space is taken.
+            info = new IpChooser.IpInformation();
+            info.blackListedIps.Add(new IpChooser.AvoidedIPRange("10.0.0.0", "255.0.0.0"));
+            IpChooser.SetIpInformation(info);
+            Assert.Matches(@"^192\.168\.\d+\.1$", IpChooser.GetUseableIp(true));
         }
 
         [Fact]

@@ -150,7 +150,7 @@ namespace FenteLix
 			}
 			
 			for ( int i = 0; i <= 254; ++i) {
-				string candidateTwo = "10.0.";
+				string candidateTwo = "192.168.";
 				candidateTwo += (i + randomInitThree) % 255;
 				candidateTwo += ".1";
 				if ( ConfirmIpIsOk(IpFunctions.IpStringToUlong(candidateTwo)) ) {

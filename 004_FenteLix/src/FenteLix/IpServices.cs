@@ -38,7 +38,7 @@ namespace FenteLix {
 					return false;
 				}
 				
-				if ( !Control.setInterfaceIp(virtualGuid, desiredIp, "255.0.0.0") ) {
+				if ( !Control.setInterfaceIp(virtualGuid, desiredIp, "255.255.255.0") ) {
 					log.Error("Could not assign a static ip.");
 					ErrorReporter.TrackAndPublishEvent(3472904193u);
 					ErrorReporter.TrackAndPublishErrorMessage("Could not assign a static ip.");
@@ -100,6 +100,7 @@ namespace FenteLix {
 					log.Error("Could not find the virtual interface to dynamically assign an ip.");
 					ErrorReporter.TrackAndPublishEvent(3472904196u);
 					ErrorReporter.TrackAndPublishErrorMessage("Could not find the virtual interface to dynamically assign an ip.");
+					return;
 				}
 				
 				if ( !Control.setInterfaceIp(virtualGuid, null) ) {

@@ -397,7 +397,7 @@ namespace FenteLix
 			IpcServerChannel oChannel = null;
 			try {
 				String oguid = "1" + serverType.FullName;
-				SecurityIdentifier usersid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+				SecurityIdentifier usersid = new SecurityIdentifier(WellKnownSidType.InteractiveSid, null);
 				NTAccount usersntaccount = (NTAccount)usersid.Translate(typeof(NTAccount));
 				Console.WriteLine("usersntaccount : " + usersntaccount.Value);
 				IDictionary wksProperties = new Hashtable();

@@ -151,11 +151,16 @@ namespace FenteLix
         {
             XmlSerializer reader = new XmlSerializer(typeof(DataStorage));
             TextReader tx = new StreamReader(filename);
-            log.Debug("IxledorSaveFile exists.  Loading settings...");
-            DataStorage savedata = (DataStorage)reader.Deserialize(tx);
-            LoadOldData(savedata);
-            // The reader is not closed if Deserialize throws.
-            tx.Close();
+            try
+            {
+                log.Debug("IxledorSaveFile exists.  Loading settings...");
+                DataStorage savedata = (DataStorage)reader.Deserialize(tx);
+                LoadOldData(savedata);
+            }
+            finally
+            {
+                tx.Close();
+            }
         }
 
         /// <summary>
@@ -234,8 +239,14 @@ namespace FenteLix
                 savedata.advanced.defaultAccessRights.Local = IxledorNOWService.DefaultClientAccessRights.Local;
 
                 // Save the file
-                writer.Serialize(tw, savedata);
-                tw.Close();
+                try
+                {
+                    writer.Serialize(tw, savedata);
+                }
+                finally
+                {
+                    tw.Close();
+                }
 
                 // The backup is replaced only after the main file has been fully written and
                 // closed. File.Copy without overwrite would throw if the old backup were still
