@@ -136,10 +136,13 @@ namespace Ixledor.Library
             {
                 // Splitting on the first space only keeps the arguments intact, so "netsh
                 // advfirewall firewall ..." starts netsh with everything after the first space as
-                // one argument string.
-                string[] commandAndArgs = Command.Split(new char[] { ' ' }, 2);
-                // A command with no space gives a one element array, and indexing the second
-                // element throws, which falls through to running it via cmd.exe.
+                // one argument string. A quoted file name ("C:\Program Files\x.exe" -a) is split at
+                // its closing quote instead, so its spaces stay in the file name.
+                string[] commandAndArgs = Command.StartsWith("\"")
+                    ? Command.Substring(1).Split(new char[] { '"' }, 2)
+                    : Command.Split(new char[] { ' ' }, 2);
+                // A command with no space (or an unclosed quote) gives a one element array, and
+                // indexing the second element throws, which falls through to running it via cmd.exe.
                 processInfo = new ProcessStartInfo(commandAndArgs[0], commandAndArgs[1]);
             }
             catch (Exception)
@@ -160,7 +163,19 @@ namespace Ixledor.Library
                 processInfo.WorkingDirectory = directory;
             }
             // Start the process
-            Process process = System.Diagnostics.Process.Start(processInfo);
+            Process process;
+            try
+            {
+                process = System.Diagnostics.Process.Start(processInfo);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // No such file, as for a shell built-in followed by arguments ("echo on"): the
+                // whole command runs via cmd.exe, as a single word command does.
+                processInfo.FileName = "cmd.exe";
+                processInfo.Arguments = "/C" + Command;
+                process = System.Diagnostics.Process.Start(processInfo);
+            }
             // Setup some temporary variables to aid in failover string building
             object lockObj = new object();
             // Output lines may arrive on thread pool threads while this method is still running,
@@ -205,9 +220,15 @@ namespace Ixledor.Library
                 if (!process.WaitForExit(1000 * timeout))
                 {
                     Console.WriteLine("Killing process at " + DateTime.Now.ToShortTimeString() + "...");
-                    // Kill can throw if the process exits between the timed wait and this call;
-                    // that exception is not caught here and leaves the method.
-                    process.Kill();
+                    // Kill throws if the process exits between the timed wait and this call; the
+                    // wait below then returns at once.
+                    try
+                    {
+                        process.Kill();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     Console.WriteLine("process killed at " + DateTime.Now.ToShortTimeString() + "...");
                     
                     // Sometimes it takes a while to kill it, we'll wait again until yet another timeout has passed.
@@ -223,6 +244,12 @@ namespace Ixledor.Library
                             + DateTime.Now.ToShortTimeString() + "...");
                     }
                 }
+                else
+                {
+                    // A true from the timed wait does not mean every queued output line was
+                    // handled; the untimed wait returns once the output has been read to its end.
+                    process.WaitForExit();
+                }
             }
             else
             {
@@ -234,7 +261,10 @@ namespace Ixledor.Library
             // Get rid of the output handler
             process.CancelOutputRead();
             // Log the output string in the out variable
-            output = commandOut;
+            lock (lockObj)
+            {
+                output = commandOut;
+            }
             // Determine the exit code of the command
             int commandResults;
             try
@@ -272,10 +302,13 @@ namespace Ixledor.Library
             {
                 // The key for the default browser
                 string key = @"htmlfile\shell\open\command";
-                // Get the key
-                RegistryKey subkey = Registry.ClassesRoot.OpenSubKey(key, false);
-                // Trim off the %1
-                string[] tokens = ((string)subkey.GetValue(null, null)).Split('"');
+                string[] tokens;
+                // Get the key; it is closed once its value is read
+                using (RegistryKey subkey = Registry.ClassesRoot.OpenSubKey(key, false))
+                {
+                    // Trim off the %1
+                    tokens = ((string)subkey.GetValue(null, null)).Split('"');
+                }
                 // Trim off blank ones from spaces in the path
                 int nextIndex = 0;
                 // A quoted path such as "\"C:\\x\\b.exe\" -- \"%1\"" splits to ["",

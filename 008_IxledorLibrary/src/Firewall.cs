@@ -67,7 +67,7 @@ namespace Ixledor.Library
                             {
                                 // Existing rule found
                                 if (foundRule.Name.ToLower().Equals(rule.Name.ToLower()) &&
-                                    foundRule.Grouping.ToLower().Equals(rule.Grouping.ToLower()))
+                                    string.Equals(foundRule.Grouping?.ToLower(), rule.Grouping?.ToLower()))
                                 {
                                     log.Debug("Rule exists");
                                     // Update the application name if it differs
@@ -171,7 +171,7 @@ namespace Ixledor.Library
                             {
                                 // Existing rule found
                                 if (foundRule.Name.ToLower().Equals(rule.Name.ToLower()) && 
-                                    foundRule.Grouping.ToLower().Equals(rule.Grouping.ToLower()))
+                                    string.Equals(foundRule.Grouping?.ToLower(), rule.Grouping?.ToLower()))
                                 {
                                     log.Debug("Rule exists");
                                     // The loop breaks right after removing, so the enumeration of
