@@ -280,11 +280,12 @@ namespace Ixledor.Branding
                 ThemeFactory.LoadThemes();
             }
             // Built-in themes are applied first. Then only the last plugin entry is layered on
-            // top, and its unrestricted fields override the defaults.
+            // top, and its unrestricted fields override the defaults; a plugin with no type of a
+            // listed name leaves the built-in theme.
             Theme theme = LoadDefaltTheme();
             if (themes.Length > 0)
             {
-                theme = LoadThemeEntry(theme, themes[themes.Length - 1]);
+                theme = LoadThemeEntry(theme, themes[themes.Length - 1]) ?? theme;
             }
             return theme;
         }

@@ -64,5 +64,12 @@ namespace Ixledor.Tests.Library
             string source = "public class Theme { public string NameShort = \"Acme\"; public bool LicenseDialogStartup = false; }";
             Assert.Equal("Acme|Ixledor Hotspot|True", Run(source, "", "en"));
         }
+
+        [Fact]
+        public void ExternalThemeWithNoTypeOfAListedNameLeavesTheBuiltInTheme()
+        {
+            string source = "public class AcmeTheme { public string NameShort = \"Acme\"; }";
+            Assert.Equal("Ixledor|Ixledor Hotspot|True", Run(source, "", "en"));
+        }
     }
 }
