@@ -84,29 +84,8 @@ namespace Ixledor.Tests.Help
         [Fact]
         public void ChecksListOneRowPerResultThenTheSupportRow()
         {
-            using (var host = new Form())
-            {
-                var check = new CheckForm();
-                int completed = 0;
-                check.AddCompletedHandler((s, e) => completed++);
-                host.Controls.Add(check);
-                host.Show();
-                check.StartChecks();
-                Assert.True(File.Exists(Directories.Control + "/skiptest.txt"));
-                PumpUntil(() => completed == 1);
-                int passed = Field<int>(check, "all_true"), failed = Field<int>(check, "all_false");
-                var rows = Field<Control>(check, "pass_fail_items").Controls;
-                Assert.Equal(passed + failed + 1, rows.Count);
-                Assert.True(passed >= 1 && passed + failed >= 3);
-                Assert.StartsWith("Checking complete", Field<Label>(check, "desc_label").Text);
-                Assert.False(File.Exists(Directories.Control + "/skiptest.txt"));
-            }
-        }
-
-        [Fact]
-        public void ConfigCheckIsListedOnceWhenEveryCheckRuns()
-        {
-            // The service check reads mono-service's lock file; one naming this process passes it.
+            // The service check reads mono-service's lock file; one naming this process passes it,
+            // so every check runs.
             string lockFile = Path.Combine(Path.GetTempPath(), "FenteLix.exe.lock");
             bool ownLock = !File.Exists(lockFile);
             if (ownLock) File.WriteAllText(lockFile, System.Diagnostics.Process.GetCurrentProcess().Id.ToString());
@@ -120,8 +99,16 @@ namespace Ixledor.Tests.Help
                     host.Controls.Add(check);
                     host.Show();
                     check.StartChecks();
+                    Assert.True(File.Exists(Directories.Control + "/skiptest.txt"));
                     PumpUntil(() => completed == 1);
+                    int passed = Field<int>(check, "all_true"), failed = Field<int>(check, "all_false");
+                    var rows = Field<Control>(check, "pass_fail_items").Controls;
+                    Assert.Equal(passed + failed + 1, rows.Count);
+                    Assert.True(passed >= 1 && passed + failed >= 3);
+                    // The config check is listed once.
                     Assert.Single(All(Field<Control>(check, "pass_fail_items")).OfType<Label>(), l => l.Text.StartsWith("Settings"));
+                    Assert.StartsWith("Checking complete", Field<Label>(check, "desc_label").Text);
+                    Assert.False(File.Exists(Directories.Control + "/skiptest.txt"));
                 }
             }
             finally
