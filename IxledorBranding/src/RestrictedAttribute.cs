@@ -1,0 +1,11 @@
+using System;
+
+namespace Ixledor.Branding
+{
+    public class RestrictedAttribute : Attribute
+    {
+        public RestrictedAttribute()
+        {
+        }
+    }
+}
