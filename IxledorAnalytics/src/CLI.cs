@@ -33,7 +33,7 @@ namespace Ixledor.Analytics
                     Process.Start(p);
                     break;
                 case "navigation":
-                    // Needs a browser name plus at least three path parts, e.g. "navigation App
+                    // Needs a browser name plus at least two path parts, e.g. "navigation App
                     // Main Open".
                     if (args.Length < 4)
                         return;

@@ -268,8 +268,8 @@ namespace Ixledor.Analytics
                     Directory.CreateDirectory(settingsDir);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(List<ReportElement>));
-                // Overwrites the whole file with the current list; if saving fails, the file keeps
-                // its older contents.
+                // Overwrites the whole file with the current list; if the file cannot be opened, it
+                // keeps its older contents.
                 TextWriter textWriter = new StreamWriter(xmlFile);
                 serializer.Serialize(textWriter, reportQueue);
                 textWriter.Close();
@@ -568,7 +568,7 @@ namespace Ixledor.Analytics
 
         private void TrackPageView(Dictionary<string, object> requestObjects, Dictionary<string, string> nameValuePairs)
         {
-            // Seconds since the epoch in local time; the value is computed but never put into the
+            // Seconds since the epoch; the value is computed but never put into the
             // URL.
             TimeSpan t = DateTime.Now - new DateTime(1970, 1, 1).ToLocalTime(); // relative to UTC
             double newLastVisit = t.TotalSeconds;
