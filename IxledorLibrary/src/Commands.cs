@@ -35,7 +35,7 @@ namespace Ixledor.Library
         {
             string output;
             // Passing 0 as the timeout turns into the 60 second INITIAL_TIMEOUT in the full
-            // overload, so this call does not wait forever despite the doc on the other overloads.
+            // overload, so this call does not wait forever.
             return ExecuteCommand(Command, directory, out output, 0, true);
         }
 
@@ -82,7 +82,7 @@ namespace Ixledor.Library
         /// </summary>
         /// <param name="Command">The program or console command to execute.</param>
         /// <param name="output">The output of the command.</param>
-        /// <param name="timeout">How long to wait for the command to finish. Passing 0 results in waiting forever.</param>
+        /// <param name="timeout">How long to wait for the command to finish. Passing 0 waits INITIAL_TIMEOUT; a negative value waits forever.</param>
         /// <returns>The error code the command exited with.</returns>
         public static int ExecuteCommand(string Command, out string output, int timeout)
         {
@@ -96,7 +96,7 @@ namespace Ixledor.Library
         /// <param name="Command">The program or console command to execute.</param>
         /// <param name="output">The output of the command.</param>
         /// <param name="timeout">How long to wait for the command to finish. 
-        /// Passing 0 results in waiting forever.</param>
+        /// Passing 0 waits INITIAL_TIMEOUT; a negative value waits forever.</param>
         /// <param name="echoOutput">Controls whether to display the output to the console or not.</param>
         /// <returns>The error code the command exited with.</returns>
         public static int ExecuteCommand(string Command, out string output, int timeout, bool echoOutput)
@@ -111,16 +111,13 @@ namespace Ixledor.Library
         /// <param name="directory">The working directory to use when starting the command.</param>
         /// <param name="output">The output of the command.</param>
         /// <param name="timeout">How long to wait for the command to finish. 
-        /// Passing 0 results in waiting forever.</param>
+        /// Passing 0 waits INITIAL_TIMEOUT; a negative value waits forever.</param>
         /// <param name="echoOutput">Controls whether to display the output to the console or not.</param>
         /// <returns>The error code the command exited with.</returns>
         public static int ExecuteCommand(string Command, string directory, out string output, int timeout,
             bool echoOutput)
         {
-            // The flag is copied into a local so the output handler delegate below captures it
-            // along with the rest of the call's state.
-            bool echoOutputCapture = echoOutput;
-            if (echoOutputCapture)
+            if (echoOutput)
             {
                 Console.WriteLine(Command);
             }
@@ -192,7 +189,7 @@ namespace Ixledor.Library
                     if (e.Data != null)
                     {
                         // Echo if the user wants
-                        if (echoOutputCapture)
+                        if (echoOutput)
                         {
                             Console.WriteLine(e.Data);
                         }
@@ -281,7 +278,7 @@ namespace Ixledor.Library
             }
             // Cleanup
             process.Close();
-            if (echoOutputCapture)
+            if (echoOutput)
             {
                 Console.WriteLine("Got exit code: " + commandResults);
             }
