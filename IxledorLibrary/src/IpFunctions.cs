@@ -2,7 +2,6 @@ using System;
 using System.Net.NetworkInformation;
 using System.Net;
 using System.Text;
-using BitConverter = System.BitConverter;
 
 namespace Ixledor.Library
 {
@@ -55,12 +54,12 @@ namespace Ixledor.Library
         {
             // The swap is unconditional, so this matches the network functions only on little
             // endian hosts. Example: 0x0A000002 becomes 0x0200000A.
-            uint PosByte1 = 0;
-            PosByte1 += ((network & 0xff000000) >> 24);
-            PosByte1 += ((network & 0xff0000) >> 8);
-            PosByte1 += ((network & 0xff00) << 8);
-            PosByte1 += ((network & 0xff) << 24);
-            return PosByte1;
+            uint host = 0;
+            host += ((network & 0xff000000) >> 24);
+            host += ((network & 0xff0000) >> 8);
+            host += ((network & 0xff00) << 8);
+            host += ((network & 0xff) << 24);
+            return host;
         }
     }
 }
