@@ -116,7 +116,7 @@ namespace Ixledor.Library
             public static readonly Guid KnownFolderId40 = new Guid("00000000-0000-0000-0000-000000000000");
             public static readonly Guid KnownFolderId41 = new Guid("00000000-0000-0000-0000-000000000000");
             public static readonly Guid KnownFolderId42 = new Guid("00000000-0000-0000-0000-000000000000");
-            public static readonly Guid KnownFolderId43 = new Guid("DE974D24-D9C6-4D3E-BF91-F4455120B917");
+            public static readonly Guid ProgramFilesCommonX86 = new Guid("DE974D24-D9C6-4D3E-BF91-F4455120B917");
             public static readonly Guid KnownFolderId44 = new Guid("00000000-0000-0000-0000-000000000000");
             public static readonly Guid KnownFolderId45 = new Guid("00000000-0000-0000-0000-000000000000");
             public static readonly Guid KnownFolderId46 = new Guid("00000000-0000-0000-0000-000000000000");
@@ -228,9 +228,9 @@ namespace Ixledor.Library
 
         #region Imports
 
-        /// <arg>
+        /// <summary>
         /// Retrieves the full path of a known folder identified by the folder's KNOWNFOLDERID.
-        /// </arg>
+        /// </summary>
         [DllImport("shell32.dll")]
         private static extern int SHGetKnownFolderPath(
             [MarshalAs(UnmanagedType.LPStruct)]Guid rfid,
@@ -238,9 +238,9 @@ namespace Ixledor.Library
             IntPtr hToken,
             out IntPtr pszPath);
 
-        /// <arg>
+        /// <summary>
         /// Retrieves the path of a folder. Deprecated API.
-        /// </arg>
+        /// </summary>
         [DllImport("shell32.dll")]
         private static extern int SHGetFolderPath(
             IntPtr hwndOwner,
@@ -267,7 +267,7 @@ namespace Ixledor.Library
                 if (string.IsNullOrEmpty(installDir))
                 {
                     // Fallback order: the known folder first, then the CSIDL program files folder.
-                    installDir = GetKnownFolderPath(KnownFolderIds.KnownFolderId43);
+                    installDir = GetKnownFolderPath(KnownFolderIds.ProgramFilesCommonX86);
                     if (string.IsNullOrEmpty(installDir))
                     {
                         installDir = GetSpecialFolder(SpecialFolderCSIDL.CSIDL_PROGRAM_FILES);
