@@ -208,14 +208,14 @@ namespace Ixledor.Library
                 {
 
                     // Output of a command call
-                    string addRuleOut;
+                    string addInboundRuleOut;
                     // Allow inbound traffic for this program
                     try
                     {
                         // netsh gets name and path inside double quotes, so StripQuotes must run
                         // on both to keep a value within its argument.
                         int firewallExitCode = Commands.ExecuteCommand("netsh advfirewall firewall add rule name=\""
-                            + StripQuotes(name) + "\" dir=in program=\"" + StripQuotes(path) + "\" action=allow", out addRuleOut);
+                            + StripQuotes(name) + "\" dir=in program=\"" + StripQuotes(path) + "\" action=allow", out addInboundRuleOut);
                         // A non-zero netsh exit code is only logged; the method still returns
                         // true.
                         if (firewallExitCode != 0)
@@ -229,14 +229,14 @@ namespace Ixledor.Library
                     }
 
                     // Output of a command call
-                    string addRuleOut2;
+                    string addOutboundRuleOut;
                     // Allow outbound traffic for this program
                     try
                     {
                         // Inbound and outbound rules are separate netsh calls; a failure in one
                         // does not stop the other.
                         int firewallExitCode = Commands.ExecuteCommand("netsh advfirewall firewall add rule name=\""
-                            + StripQuotes(name) + "\" dir=out program=\"" + StripQuotes(path) + "\" action=allow", out addRuleOut2);
+                            + StripQuotes(name) + "\" dir=out program=\"" + StripQuotes(path) + "\" action=allow", out addOutboundRuleOut);
                         if (firewallExitCode != 0)
                         {
                             log.Debug("Commands netsh exited with: " + firewallExitCode);
@@ -275,11 +275,11 @@ namespace Ixledor.Library
                     try
                     {
                         // Output of a command call
-                        string addRuleOut;
+                        string deleteRuleOut;
                         // netsh deletes every rule with this name, in both directions, so the pair
                         // added by AllowProgramThroughFirewall is removed together.
                         int firewallExitCode = Commands.ExecuteCommand("netsh advfirewall firewall delete rule name=\""
-                            + StripQuotes(name) + "\"", out addRuleOut);
+                            + StripQuotes(name) + "\"", out deleteRuleOut);
                         if (firewallExitCode != 0)
                         {
                             log.Debug("Commands netsh exited with: " + firewallExitCode);
