@@ -25,7 +25,7 @@ namespace Ixledor.Plugin {
         static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args) {
             string fileDll = args.Name.Split(new string[] { "," }, StringSplitOptions.None)[0];
 
-            string fileToFind = fileDll + "." + "dll";
+            string fileToFind = fileDll + ".dll";
 
             lock(PluginDlls)
             foreach (FileInfo file in PluginDlls) {
@@ -38,7 +38,7 @@ namespace Ixledor.Plugin {
             return null;
         }
 
-        private static void AddPlugin(IPluginHost host, string FileName, Type type, AvailablePlugins colAvailableDialerPlugins) {
+        private static void AddPlugin(IPluginHost host, string FileName, Type type, AvailablePlugins colAvailablePlugins) {
             Assembly pluginAssembly = Assembly.LoadFrom(FileName);
             bool success = false;
 
@@ -69,7 +69,7 @@ namespace Ixledor.Plugin {
                         if (newPlugin.Instance is Plugin.IPlugin) {
                             ((Plugin.IPlugin)newPlugin.Instance).Initialize();
                         }
-                        colAvailableDialerPlugins.Add(newPlugin);
+                        colAvailablePlugins.Add(newPlugin);
                         log.Debug("added plugin " + newPlugin.Instance.Name);
                         success = true;
                         newPlugin = null;
@@ -123,7 +123,7 @@ namespace Ixledor.Plugin {
     }
 
     /// <summary>
-    /// Calling this again loads the assemblies again and makes new instances, and each call returns
+    /// Each call of LoadPluginsOfType loads the assemblies again, makes new instances and returns
     /// a fresh collection.
     /// </summary>
     public class AvailablePlugins : System.Collections.CollectionBase {
