@@ -23,13 +23,13 @@ namespace Ixledor.Plugin.Settings {
         private static Dictionary<string, PluginSettingCollection> saveableDictionaryToPluginSettings(List<SaveableSettingCollection> savedFile) {
             Dictionary<string, PluginSettingCollection> loadedSettings = new Dictionary<string, PluginSettingCollection>();
 
-            foreach (SaveableSettingCollection collet in savedFile) {
+            foreach (SaveableSettingCollection savedCollection in savedFile) {
                 PluginSettingCollection newCollection = new PluginSettingCollection();
 
-                newCollection.guid = collet.guid;
-                newCollection.name = collet.name;
+                newCollection.guid = savedCollection.guid;
+                newCollection.name = savedCollection.name;
 
-                foreach (StringPluginSettingPair setting in collet.settings) {
+                foreach (StringPluginSettingPair setting in savedCollection.settings) {
                     // Add throws on duplicate keys or GUIDs, and LoadSettings catches that and
                     // returns an empty result.
                     newCollection.settings.Add(setting.key, setting.value);
@@ -82,8 +82,8 @@ namespace Ixledor.Plugin.Settings {
                 System.Xml.Serialization.XmlSerializer writer = new System.Xml.Serialization.XmlSerializer(typeof(List<SaveableSettingCollection>));
                 // StreamWriter overwrites the file. If the write fails, the file can be left
                 // partly written, and false is returned.
-                using (System.IO.TextWriter file1 = new System.IO.StreamWriter(file)) {
-                    writer.Serialize(file1, pluginSettingsToSaveableDictionary(settings));
+                using (System.IO.TextWriter textWriter = new System.IO.StreamWriter(file)) {
+                    writer.Serialize(textWriter, pluginSettingsToSaveableDictionary(settings));
                 }
                 return true;
             }
@@ -101,13 +101,11 @@ namespace Ixledor.Plugin.Settings {
             try {
                 if (System.IO.File.Exists(file)) {
                     System.Xml.Serialization.XmlSerializer reader = new System.Xml.Serialization.XmlSerializer(typeof(List<SaveableSettingCollection>));
-                    using (System.IO.TextReader file1 = new System.IO.StreamReader(file)) {
+                    using (System.IO.TextReader textReader = new System.IO.StreamReader(file)) {
                         log.Debug("assigning plugin settings");
-                        List<SaveableSettingCollection> overview = (List<SaveableSettingCollection>)reader.Deserialize(file1);
+                        List<SaveableSettingCollection> savedCollections = (List<SaveableSettingCollection>)reader.Deserialize(textReader);
 
-                        Dictionary<string, PluginSettingCollection> loadedSettings = saveableDictionaryToPluginSettings(overview);
-
-                        return loadedSettings;
+                        return saveableDictionaryToPluginSettings(savedCollections);
                     }
                 }
                 else {
