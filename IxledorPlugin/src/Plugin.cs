@@ -115,7 +115,7 @@ namespace Ixledor.Plugin {
         /// Same as LogDebug(Plugin,string), but you can pass an exception for diagnosis
         void LogDebug(IPlugin plugin, string message, Exception exception);
 
-        /// LogNotice creates a log of type notice - for low priority information
+        /// LogInfo creates a log of type info - for low priority information
         /// It will include the name of the plugin calling it so you can read
         /// your own messages.
         void LogInfo(IPlugin plugin, string message);

@@ -61,7 +61,7 @@ namespace Ixledor.Plugin.Settings.Validation {
 
     /// <summary>
     /// This class is a Validation class for integers (which includes short and long).
-    /// If min and max are both zero (the default constructor) the validation tests 
+    /// If isRanged is false (the default constructor) the validation tests 
     /// that the value is a short, int, or long.  If isRanged is true then setting 
     /// must be a short, int, or long, and greater than or equal to lower and less 
     /// than or equal to upper. 
