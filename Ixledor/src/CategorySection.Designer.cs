@@ -112,16 +112,16 @@ partial class CategorySection {
     // 
     // btnOverview
     // 
-    this.btnOverview.ActiveImage = ImageResources.GetBitmap02();
+    this.btnOverview.ActiveImage = ImageResources.GetOverviewImage();
     this.btnOverview.Anchor = System.Windows.Forms.AnchorStyles.None;
     this.btnOverview.DisabledImage = null;
-    this.btnOverview.HoverImage = ImageResources.GetBitmap04();
-    this.btnOverview.Image = ImageResources.GetBitmap02();
+    this.btnOverview.HoverImage = ImageResources.GetOverviewHoverImage();
+    this.btnOverview.Image = ImageResources.GetOverviewImage();
     this.btnOverview.Location = new System.Drawing.Point(183, 7);
     this.btnOverview.Margin = new System.Windows.Forms.Padding(3, 1, 3, 1);
     this.btnOverview.Name = "btnOverview";
-    this.btnOverview.PressedImage = ImageResources.GetBitmap03();
-    this.btnOverview.RestImage = ImageResources.GetBitmap02();
+    this.btnOverview.PressedImage = ImageResources.GetOverviewPressedImage();
+    this.btnOverview.RestImage = ImageResources.GetOverviewImage();
     this.btnOverview.Size = new System.Drawing.Size(29, 16);
     this.btnOverview.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
     this.btnOverview.TabIndex = 4;

@@ -2636,7 +2636,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_mode_error
 		//
-		this.i_mode_error.Image=ImageResources.GetBitmap06();
+		this.i_mode_error.Image=ImageResources.GetErrorImage();
 		this.i_mode_error.Location=new Point(89, 0);
 		this.i_mode_error.Margin=new Padding(0);
 		this.i_mode_error.Name=ResourceStrings.GetString(-1639326468);
@@ -2674,7 +2674,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_adapter_error
 		//
-		this.i_adapter_error.Image=ImageResources.GetBitmap06();
+		this.i_adapter_error.Image=ImageResources.GetErrorImage();
 		this.i_adapter_error.Location=new Point(74, 0);
 		this.i_adapter_error.Margin=new Padding(0);
 		this.i_adapter_error.Name=ResourceStrings.GetString(-1639326464);
@@ -2685,7 +2685,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_adapter_warning
 		//
-		this.i_adapter_warning.Image=ImageResources.GetBitmap12();
+		this.i_adapter_warning.Image=ImageResources.GetWarningImage();
 		this.i_adapter_warning.Location=new Point(90, 0);
 		this.i_adapter_warning.Margin=new Padding(0);
 		this.i_adapter_warning.Name=ResourceStrings.GetString(-1639326411);
@@ -2790,7 +2790,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// i_ssid_error
 		//
 		this.i_ssid_error.Anchor=AnchorStyles.Left;
-		this.i_ssid_error.Image=ImageResources.GetBitmap06();
+		this.i_ssid_error.Image=ImageResources.GetErrorImage();
 		this.i_ssid_error.Location=new Point(93, 0);
 		this.i_ssid_error.Margin=new Padding(0);
 		this.i_ssid_error.Name=ResourceStrings.GetString(-1639326280);
@@ -2801,7 +2801,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_ssid_warning
 		//
-		this.i_ssid_warning.Image=ImageResources.GetBitmap12();
+		this.i_ssid_warning.Image=ImageResources.GetWarningImage();
 		this.i_ssid_warning.Location=new Point(109, 0);
 		this.i_ssid_warning.Margin=new Padding(0);
 		this.i_ssid_warning.Name=ResourceStrings.GetString(-1639326296);
@@ -2851,7 +2851,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// i_password_error
 		//
 		this.i_password_error.Anchor=AnchorStyles.Left;
-		this.i_password_error.Image=ImageResources.GetBitmap06();
+		this.i_password_error.Image=ImageResources.GetErrorImage();
 		this.i_password_error.Location=new Point(71, 0);
 		this.i_password_error.Margin=new Padding(0);
 		this.i_password_error.Name=ResourceStrings.GetString(-1639326230);
@@ -2920,7 +2920,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_internet_error
 		//
-		this.i_internet_error.Image=ImageResources.GetBitmap06();
+		this.i_internet_error.Image=ImageResources.GetErrorImage();
 		this.i_internet_error.Location=new Point(57, 0);
 		this.i_internet_error.Margin=new Padding(0);
 		this.i_internet_error.Name=ResourceStrings.GetString(-1639326138);
@@ -2931,7 +2931,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_internet_warning
 		//
-		this.i_internet_warning.Image=ImageResources.GetBitmap12();
+		this.i_internet_warning.Image=ImageResources.GetWarningImage();
 		this.i_internet_warning.Location=new Point(73, 0);
 		this.i_internet_warning.Margin=new Padding(0);
 		this.i_internet_warning.Name=ResourceStrings.GetString(-1639326101);

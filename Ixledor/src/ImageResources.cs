@@ -37,19 +37,19 @@ internal sealed class ImageResources
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap GetBitmap02()
+	internal static System.Drawing.Bitmap GetOverviewImage()
 	{
 		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319512), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap GetBitmap03()
+	internal static System.Drawing.Bitmap GetOverviewPressedImage()
 	{
 		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319518), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap GetBitmap04()
+	internal static System.Drawing.Bitmap GetOverviewHoverImage()
 	{
 		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319469), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
@@ -61,7 +61,7 @@ internal sealed class ImageResources
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap GetBitmap06()
+	internal static System.Drawing.Bitmap GetErrorImage()
 	{
 		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319447), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
@@ -97,7 +97,7 @@ internal sealed class ImageResources
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap GetBitmap12()
+	internal static System.Drawing.Bitmap GetWarningImage()
 	{
 		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319310), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
