@@ -37,7 +37,7 @@ internal sealed class TrayAppForm : Form
 	public int ClickX;
 	public int ClickY;
 
-	private int _counter = 0;
+	private int _statusUpdateCount = 0;
 	private bool clicked = false;
 	private bool _iconRecreated = false;
 
@@ -343,13 +343,13 @@ internal sealed class TrayAppForm : Form
 
 	private static void ShowRunningInstance(string[] args)
 	{
-		Type type1 = typeof(Ixledor.ui.MyRemotableObject);
+		Type remotableType = typeof(Ixledor.ui.MyRemotableObject);
 		string chanel = currentUserName + "IPCServer";
 		string uri = @"ipc://" + chanel + "/Statusnow.rem";
 
 		_log.Debug("Conecting to " + uri);
 		Ixledor.ui.MyRemotableObject myRemotableObject =
-			(Ixledor.ui.MyRemotableObject)Activator.GetObject(type1,
+			(Ixledor.ui.MyRemotableObject)Activator.GetObject(remotableType,
 			uri);
 
 		myRemotableObject.Show(args);
@@ -570,10 +570,10 @@ internal sealed class TrayAppForm : Form
 
 		// The counter stops once it passes 12, so the tray icon is rebuilt at most once, on the
 		// twelfth status update, and only if the user has not clicked it before then.
-		if (_counter <= 12)
+		if (_statusUpdateCount <= 12)
 		{
-			_counter++;
-			if (_counter == 12 && !clicked)
+			_statusUpdateCount++;
+			if (_statusUpdateCount == 12 && !clicked)
 			{
 				_iconRecreated = true;
 				RecreateNotifyIcon();
