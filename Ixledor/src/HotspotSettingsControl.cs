@@ -101,7 +101,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#endregion //Constructor
 
 	/// <summary>
-	/// Statusspeicher f√ºr den "Ausklapp"-Zustand der Einstellungen
+	/// Statusspeicher für den "Ausklapp"-Zustand der Einstellungen
 	/// </summary>
 	/// <param name="o_sender"></param>
 	/// <param name="b_open"></param>
@@ -132,7 +132,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Setzt das Admin-Schild f√ºr den "Starten"-Button
+	/// Setzt das Admin-Schild für den "Starten"-Button
 	/// </summary>
 	/// <param name="btn">Button</param>
 	/// <param name="enabled">Enabled</param>
@@ -144,7 +144,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Pr√ºft, ob der Benutzer Administrator ist
+	/// Prüft, ob der Benutzer Administrator ist
 	/// </summary>
 	private bool IsAdministrator() {
 		WindowsIdentity identity=WindowsIdentity.GetCurrent();
@@ -178,7 +178,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#region Form-Interaction
 
 	/// <summary>
-	/// HotspotModus w√§hlen Men√º √∂ffnen
+	/// HotspotModus wählen Menü öffnen
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
@@ -234,21 +234,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr SSID-√Ñnderungen
+	/// Event-Handler für SSID-Änderungen
 	/// </summary>
 	private void tb_ssid_TextChanged(object sender, EventArgs e) {
 		ssidChanged();
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Passwort-√Ñnderungen
+	/// Event-Handler für Passwort-Änderungen
 	/// </summary>
 	private void tb_password_TextChanged(object sender, EventArgs e) {
 		passwordChanged();
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Adapter-Auswahl
+	/// Event-Handler für Adapter-Auswahl
 	/// </summary>
 	private void icb_secondary_connection_SelectedIndexChanged(object sender, EventArgs e) {
 		adapterChanged();
@@ -256,7 +256,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Internetverbindungs-Auswahl
+	/// Event-Handler für Internetverbindungs-Auswahl
 	/// </summary>
 	private void icb_primary_connection_SelectedIndexChanged(object sender, EventArgs e) {
 		internetConnectionChanged();
@@ -264,9 +264,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Mode-Auswahl
+	/// Event-Handler für Mode-Auswahl
 	/// </summary>
-	/// <param name="sender">Ausl√∂ser</param>
+	/// <param name="sender">Auslöser</param>
 	/// <param name="e">Event-Parameter</param>
 	private void cbMode_SelectedIndexChanged(object sender, EventArgs e) {
 		// On a mode change, the fields are enabled first so that validation sees the right Enabled
@@ -299,7 +299,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// √ñffnet die Pluginseinstellungen im vorgabegem√§√üen Popup
+	/// Öffnet die Pluginseinstellungen im vorgabegemäßen Popup
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
@@ -329,7 +329,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Reaktion auf √Ñnderungen in den Pluginseinstellungen
+	/// Reaktion auf Änderungen in den Pluginseinstellungen
 	/// </summary>
 	/// <param name="s_name">Name</param>
 	/// <param name="pluginSettingss_upstreams">neue Einstellungen</param>
@@ -425,7 +425,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// √ñffnet die Downstream-Pluginseinstellungen im passenden Popup
+	/// Öffnet die Downstream-Pluginseinstellungen im passenden Popup
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
@@ -452,9 +452,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Startet, stoppt oder l√§dt den Hotspot neu
+	/// Startet, stoppt oder lädt den Hotspot neu
 	/// </summary>
-	/// <param name="sender">Ausl√∂ser</param>
+	/// <param name="sender">Auslöser</param>
 	/// <param name="e">Event-Parameter</param>
 	private void bt_start_Click(object sender, EventArgs e) {
 		if(FeatureFlags2.GetInstance().GetEdition()==2&&string.IsNullOrEmpty(AppSettings.GetInstance().license)) {
@@ -594,7 +594,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Fehlertext f√ºr einen nicht geladenen Treiber
+	/// Fehlertext für einen nicht geladenen Treiber
 	/// </summary>
 	private static string GetDriverErrorText() {
 		string s_name=AppConfig.GetTheme().NameShort;
@@ -602,7 +602,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Zeigt Warnungen an und f√ºhrt danach den Zustandswechsel aus
+	/// Zeigt Warnungen an und führt danach den Zustandswechsel aus
 	/// </summary>
 	private void WarnAndExecute() {
 		// Warnings are shown only when starting or reloading, never when stopping a running
@@ -671,7 +671,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Pr√ºft die Registry auf st√∂rende Software
+	/// Prüft die Registry auf störende Software
 	/// </summary>
 	private void CheckConflictingSoftware() {
 		log.Debug(ResourceStrings.GetString(-1639327396));
@@ -691,7 +691,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Teilt dem Service den gew√ºnschten Zustand mit
+	/// Teilt dem Service den gewünschten Zustand mit
 	/// </summary>
 	private void ExecuteStateChange() {
 		// FAILED and STOPPED start, RUNNING stops, and MODIFIED reloads. Other states are left as
@@ -848,7 +848,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 	}
 	/// <summary>
-	/// Pr√ºft, ob der Eintrag der Hotspot-Eintrag ohne Internet ist
+	/// Prüft, ob der Eintrag der Hotspot-Eintrag ohne Internet ist
 	/// </summary>
 	/// <param name="s_o">Text des Eintrags</param>
 	/// <returns>ist das Interface im Modus "Hotspot"</returns>
@@ -856,7 +856,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		return s_o.Equals("No Internet [Shared Hotspot]")||s_o.Equals("No Internet");
 	}
 	/// <summary>
-	/// Gibt den Text f√ºr den Hotspot-Eintrag zur√ºck
+	/// Gibt den Text für den Hotspot-Eintrag zurück
 	/// </summary>
 	/// <returns>String, "Shared Hotspot"/"Hotspot"</returns>
 	private string GetHotspotModusString() {
@@ -1355,7 +1355,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert die Internetverbindung nach einer √Ñnderung
+	/// Validiert die Internetverbindung nach einer Änderung
 	/// </summary>
 	private void internetConnectionChanged() {
 		try {
@@ -1380,7 +1380,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert den Modus nach einer √Ñnderung
+	/// Validiert den Modus nach einer Änderung
 	/// </summary>
 	private void modeChanged() {
 		try {
@@ -1409,7 +1409,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert Passwort und SSID nach einer √Ñnderung
+	/// Validiert Passwort und SSID nach einer Änderung
 	/// </summary>
 	private void passwordChanged() {
 		try {
@@ -1432,7 +1432,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert den Adapter nach einer √Ñnderung
+	/// Validiert den Adapter nach einer Änderung
 	/// </summary>
 	private void adapterChanged() {
 		try {
@@ -1459,7 +1459,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert die SSID nach einer √Ñnderung
+	/// Validiert die SSID nach einer Änderung
 	/// </summary>
 	private void ssidChanged() {
 		try {
@@ -1481,9 +1481,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#endregion //Form-Interaction
 
 	#region Refresh Lists and Settings
-	/// <summary>F√ºllt die Combobox der Internetverbindungen</summary>
+	/// <summary>Füllt die Combobox der Internetverbindungen</summary>
 	/// <param name="s_connection_name">Guid der Internetverbindung</param>
-	/// <param name="i_is">zu √ºbergebende Interface</param>
+	/// <param name="i_is">zu übergebende Interface</param>
 	private void setPluginVals(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] i_is) {
 		this.icb_primary_connection.SuspendLayout();
 		// An empty or null interface list resets the box to the two fixed entries, with "no
@@ -1621,7 +1621,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Icon-Index f√ºr einen Interface-Typ
+	/// Icon-Index für einen Interface-Typ
 	/// </summary>
 	private int GetIconIndex(IxledorNOWServiceClient.InterfaceType type) {
 		// Wi-Fi uses image 1. Bluetooth and mobile use image 2. Everything else uses image 0.
@@ -1723,7 +1723,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Icon-Index f√ºr einen Modus
+	/// Icon-Index für einen Modus
 	/// </summary>
 	private int GetIconIndex(IxledorNOWServiceClient.SharingMode sm) {
 		switch(sm.mode) {
@@ -1736,7 +1736,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr den SSID-Tooltip laut Modus
+	/// setzt lifeupdate für den SSID-Tooltip laut Modus
 	/// </summary>
 	private void setEncryptionMode() {
 		try {
@@ -1764,7 +1764,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr den Passwort-Tooltip laut Verschl√ºsselung
+	/// setzt lifeupdate für den Passwort-Tooltip laut Verschlüsselung
 	/// </summary>
 	private void setPasswordMode() {
 		try {
@@ -1795,7 +1795,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// H√§lt die Adapter-Combobox auf dem Laufenden
+	/// Hält die Adapter-Combobox auf dem Laufenden
 	/// </summary>
 	/// <param name="s_connection_name"></param>
 	/// <param name="interfaceDatas"></param>
@@ -1964,7 +1964,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr SSID laut Modiauswahl
+	/// setzt lifeupdate für SSID laut Modiauswahl
 	/// </summary>
 	private void setSSIDEnabled() {
 		tb_ssid.Enabled=true;
@@ -1985,7 +1985,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr Passwort laut Encryptionmode
+	/// setzt lifeupdate für Passwort laut Encryptionmode
 	/// </summary>
 	private void setPasswordEnabled() {
 		bool b_enabled=true;
@@ -2039,7 +2039,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// L√§dt die Modi des gew√§hlten Adapters neu
+	/// Lädt die Modi des gewählten Adapters neu
 	/// </summary>
 	internal void ReloadSharingModes() {
 		setPasswordValues();
@@ -2061,7 +2061,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 	#region Form Helper
 	/// <summary>
-	/// √úbertr√§gt die Settings des Service in die Ansicht
+	/// Überträgt die Settings des Service in die Ansicht
 	/// </summary>
 	private void RefreshView() {
 		// Before the handle exists this does nothing. Off the UI thread it re-enters itself
@@ -2110,7 +2110,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 	}
 	/// <summary>
-	/// Zeigt die Warnungen und f√ºhrt den Zustandswechsel aus
+	/// Zeigt die Warnungen und führt den Zustandswechsel aus
 	/// </summary>
 	internal void ShowWarnings() {
 		WarnAndExecute();
