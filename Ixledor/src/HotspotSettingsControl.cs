@@ -312,7 +312,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 				SettingsDialog frm=new SettingsDialog(l_internet.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.upstreamSettings);
 				// The handler delegate is created once and reused for every popup.
 				if(upstreamHandler==null) {
-					upstreamHandler=new SettingsDialog.SettingsAppliedHandler(pf_ValuesChanged);
+					upstreamHandler=new SettingsDialog.SettingsAppliedHandler(OnPluginSettingsApplied);
 				}
 				frm.AddAppliedHandler(upstreamHandler);
 
@@ -332,29 +332,29 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// Reaktion auf Änderungen in den Pluginseinstellungen
 	/// </summary>
 	/// <param name="s_name">Name</param>
-	/// <param name="pluginSettingss_upstreams">neue Einstellungen</param>
-	void pf_ValuesChanged(string s_name, PluginSettingCollection[] pluginSettingss_upstreams) {
-		bool b1=false;
-		bool b2=false;
-		foreach(ImagedComboBoxItem icb_i in this.icb_primary_connection.Items) {
-			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b1=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b1;
+	/// <param name="appliedSettings">neue Einstellungen</param>
+	void OnPluginSettingsApplied(string s_name, PluginSettingCollection[] appliedSettings) {
+		bool internetSettingsApplied=false;
+		bool adapterSettingsApplied=false;
+		foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+			if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				internetSettingsApplied=ApplyNewSettings(appliedSettings, interfaceData)||internetSettingsApplied;
 			}
 		}
-		foreach(ImagedComboBoxItem icb_i in this.icb_secondary_connection.Items) {
-			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b2=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b2;
+		foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+			if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				adapterSettingsApplied=ApplyNewSettings(appliedSettings, interfaceData)||adapterSettingsApplied;
 			}
 		}
 		// After new plugin values are applied, only the side they touched is revalidated.
-		if(b1) {
+		if(internetSettingsApplied) {
 			bool b_error=false;
 			string s_error="";
 			start_validateInternetConnection(ref b_error, ref s_error);
 		}
-		if(b2) {
+		if(adapterSettingsApplied) {
 			bool b_error=false;
 			string s_error="";
 			start_validateNetwork(ref b_error, ref s_error);
@@ -364,29 +364,29 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// Wendet neue Einstellungen an
 	/// </summary>
-	/// <param name="pluginSettingss_upstreams">neue Einstellungen</param>
-	/// <param name="i_inter">Interface</param>
+	/// <param name="appliedSettings">neue Einstellungen</param>
+	/// <param name="interfaceData">Interface</param>
 	/// <returns>gibt an, ob die Einstellungen angewandt wurden</returns>
-	private static bool ApplyNewSettings(PluginSettingCollection[] pluginSettingss_upstreams, IxledorNOWServiceClient.InterfaceData i_inter) {
-		bool b=false;
+	private static bool ApplyNewSettings(PluginSettingCollection[] appliedSettings, IxledorNOWServiceClient.InterfaceData interfaceData) {
+		bool applied=false;
 		try {
-			if(i_inter.upstreamSettings!=null) {
-				for(int i=0;i<i_inter.upstreamSettings.Length;i++) {
-					for(int j=0;j<pluginSettingss_upstreams.Length;j++) {
-						PluginSettingCollection p_inter_c=i_inter.upstreamSettings[i];
-						PluginSettingCollection pluginSettings_user_c=pluginSettingss_upstreams[j];
+			if(interfaceData.upstreamSettings!=null) {
+				for(int i=0;i<interfaceData.upstreamSettings.Length;i++) {
+					for(int j=0;j<appliedSettings.Length;j++) {
+						PluginSettingCollection interfaceSettings=interfaceData.upstreamSettings[i];
+						PluginSettingCollection dialogSettings=appliedSettings[j];
 
-						if(Comparators.CompareGuidStrings(p_inter_c.guid, pluginSettings_user_c.guid)) {
+						if(Comparators.CompareGuidStrings(interfaceSettings.guid, dialogSettings.guid)) {
 							// Keys are copied first so that writing values cannot change the key
 							// collection being iterated.
-							string[] keys=new string[pluginSettings_user_c.settings.Keys.Count];
-							pluginSettings_user_c.settings.Keys.CopyTo(keys, 0);
+							string[] keys=new string[dialogSettings.settings.Keys.Count];
+							dialogSettings.settings.Keys.CopyTo(keys, 0);
 							foreach(string key in keys) {
 								// Only keys the interface already has are updated. Unknown keys
 								// from the dialog are ignored.
-								if(p_inter_c.settings.ContainsKey(key)) {
-									p_inter_c.settings[key]=pluginSettings_user_c.settings[key];
-									b=true;
+								if(interfaceSettings.settings.ContainsKey(key)) {
+									interfaceSettings.settings[key]=dialogSettings.settings[key];
+									applied=true;
 								}
 							}
 						}
@@ -399,19 +399,19 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// Downstream settings are applied in a separate try, so a failure in the upstream lists
 		// does not stop them.
 		try {
-			if(i_inter.downstreamSettings!=null) {
-				for(int i=0;i<i_inter.downstreamSettings.Length;i++) {
-					for(int j=0;j<pluginSettingss_upstreams.Length;j++) {
-						PluginSettingCollection p_inter_c=i_inter.downstreamSettings[i];
-						PluginSettingCollection pluginSettings_user_c=pluginSettingss_upstreams[j];
+			if(interfaceData.downstreamSettings!=null) {
+				for(int i=0;i<interfaceData.downstreamSettings.Length;i++) {
+					for(int j=0;j<appliedSettings.Length;j++) {
+						PluginSettingCollection interfaceSettings=interfaceData.downstreamSettings[i];
+						PluginSettingCollection dialogSettings=appliedSettings[j];
 
-						if(Comparators.CompareGuidStrings(p_inter_c.guid, pluginSettings_user_c.guid)) {
-							string[] keys=new string[pluginSettings_user_c.settings.Keys.Count];
-							pluginSettings_user_c.settings.Keys.CopyTo(keys, 0);
+						if(Comparators.CompareGuidStrings(interfaceSettings.guid, dialogSettings.guid)) {
+							string[] keys=new string[dialogSettings.settings.Keys.Count];
+							dialogSettings.settings.Keys.CopyTo(keys, 0);
 							foreach(string key in keys) {
-								if(p_inter_c.settings.ContainsKey(key)) {
-									p_inter_c.settings[key]=pluginSettings_user_c.settings[key];
-									b=true;
+								if(interfaceSettings.settings.ContainsKey(key)) {
+									interfaceSettings.settings[key]=dialogSettings.settings[key];
+									applied=true;
 								}
 							}
 						}
@@ -421,7 +421,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328901), e);
 		}
-		return b;
+		return applied;
 	}
 
 	/// <summary>
@@ -437,7 +437,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 				SettingsDialog frm=new SettingsDialog(l_adapter.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.downstreamSettings);
 				if(downstreamHandler==null) {
-					downstreamHandler=new SettingsDialog.SettingsAppliedHandler(pf_ValuesChanged);
+					downstreamHandler=new SettingsDialog.SettingsAppliedHandler(OnPluginSettingsApplied);
 				}
 				frm.AddAppliedHandler(downstreamHandler);
 
