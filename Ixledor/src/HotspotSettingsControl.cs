@@ -157,7 +157,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
-	private void uc_start_Paint(object sender, PaintEventArgs e) {
+	private void HotspotSettingsControl_Paint(object sender, PaintEventArgs e) {
 		using(Graphics g=icb_secondary_connection.CreateGraphics())
 		using(Pen p=new Pen(Brushes.Black, 2)) {
 			g.DrawRectangle(p, icb_secondary_connection.ClientRectangle);
@@ -191,7 +191,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
-	private void uc_start_Load(object sender, EventArgs e) {
+	private void HotspotSettingsControl_Load(object sender, EventArgs e) {
 		if(DesignMode) {
 			return;
 		}
@@ -751,7 +751,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// (De-) Aktiviert den Stop-Button
 	/// </summary>
-	private void checkStopAllownes() {
+	private void checkStopAllowance() {
 		// Only RUNNING and MODIFIED are toggled here. The method compares the form with the last
 		// applied settings and switches between the two states, which changes the start button
 		// into reload or stop.
@@ -954,8 +954,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 					throw new Exception(ResourceStrings.GetString(-1639325656));
 				}
 				IxledorNOWServiceClient.InterfaceData i_itf=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				// Mobile uplinks are an error unless feature flag 3 is enabled. setPluginVals
-				// marks these entries with an extra text suffix.
+				// Mobile uplinks are an error unless feature flag 3 is enabled.
+				// setInternetConnections marks these entries with an extra text suffix.
 				if(i_itf.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
 					s_error=ResourceStrings.GetString(-1639325625);
 					throw new Exception(ResourceStrings.GetString(-1639325525));
@@ -1368,7 +1368,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 				icb_primary_connection.Visible=true;
 			}
 
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323675);
@@ -1395,9 +1395,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 			// The SSID is revalidated after a mode change, because the SSID rules depend on the
 			// mode and encryption.
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			setPasswordMode();
-			setEncryptionMode();
-			checkStopAllownes();
+			setPasswordToolTip();
+			setSsidToolTip();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323609);
@@ -1420,7 +1420,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			start_validatePassword(ref b_error, ref s_btn_start_error);
 			s_btn_start_error="";
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323539);
@@ -1444,10 +1444,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 				l_adapter.Visible=true;
 				icb_secondary_connection.Visible=true;
 			}
-			checkStopAllownes();
+			checkStopAllowance();
 			// After the adapter changes, its modes are reloaded and the password and SSID tooltips
-			// refresh through setPasswordValues.
-			setPasswordValues();
+			// refresh through setModeValues.
+			setModeValues();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323461);
@@ -1466,7 +1466,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			bool b_error=true;
 			string s_btn_start_error="";
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323454);
@@ -1484,10 +1484,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>Füllt die Combobox der Internetverbindungen</summary>
 	/// <param name="s_connection_name">Guid der Internetverbindung</param>
 	/// <param name="i_is">zu übergebende Interface</param>
-	private void setPluginVals(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] i_is) {
+	private void setInternetConnections(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] i_is) {
 		this.icb_primary_connection.SuspendLayout();
 		// An empty or null interface list resets the box to the two fixed entries, with "no
-		// internet" selected, as uc_start_Load does.
+		// internet" selected, as HotspotSettingsControl_Load does.
 		if(i_is==null||i_is.Length<1) {
 			this.icb_primary_connection.Items.Clear();
 
@@ -1675,7 +1675,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// Aktualisierung der den Modi-ComboboxItems
 	/// </summary>
-	private void setPasswordValues() {
+	private void setModeValues() {
 		this.cbMode.SuspendLayout();
 		try {
 			IxledorNOWServiceClient.InterfaceData ni=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
@@ -1718,8 +1718,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 			log.Error(ResourceStrings.GetString(-1639323302), e);
 		}
 		this.cbMode.ResumeLayout();
-		setPasswordMode();
-		setEncryptionMode();
+		setPasswordToolTip();
+		setSsidToolTip();
 	}
 
 	/// <summary>
@@ -1738,7 +1738,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// setzt lifeupdate für den SSID-Tooltip laut Modus
 	/// </summary>
-	private void setEncryptionMode() {
+	private void setSsidToolTip() {
 		try {
 			if(cbMode.SelectedItem==null) {
 				return;
@@ -1766,7 +1766,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// setzt lifeupdate für den Passwort-Tooltip laut Verschlüsselung
 	/// </summary>
-	private void setPasswordMode() {
+	private void setPasswordToolTip() {
 		try {
 			if(cbMode.SelectedItem==null) {
 				return;
@@ -1799,7 +1799,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <param name="s_connection_name"></param>
 	/// <param name="interfaceDatas"></param>
-	private void setDownPluginVals(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
+	private void setAdapters(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
 		this.icb_secondary_connection.SuspendLayout();
 		// With no adapters, a single placeholder is shown and the box is disabled.
 		// start_validateNetwork then returns early because the box is disabled.
@@ -1956,7 +1956,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			}
 			// The mode list always follows the chosen adapter, because modes come from its
 			// SupportedModes.
-			setPasswordValues();
+			setModeValues();
 		}
 		showAdapterControls();
 		updateDownPluginButton();
@@ -2042,7 +2042,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// Lädt die Modi des gewählten Adapters neu
 	/// </summary>
 	internal void ReloadSharingModes() {
-		setPasswordValues();
+		setModeValues();
 	}
 
 	/// <summary>
@@ -2078,18 +2078,18 @@ internal sealed class HotspotSettingsControl:UserControl {
 			try {
 				// The adapter box is refreshed before the uplink box, so uplink validation can
 				// compare against the adapter already selected.
-				setDownPluginVals(hotspotSettings.currentAPGuid, interfaceDatas);
+				setAdapters(hotspotSettings.currentAPGuid, interfaceDatas);
 			} catch(Exception e) {
 				log.Error(ResourceStrings.GetString(-1639326988), e);
 				throw;
 			}
 			try {
-				setPluginVals(hotspotSettings.internetGuid, interfaceDatas);
+				setInternetConnections(hotspotSettings.internetGuid, interfaceDatas);
 			} catch(Exception e) {
 				log.Error(ResourceStrings.GetString(-1639326953), e);
 				throw;
 			}
-			setPasswordValues();
+			setModeValues();
 			string s_error;
 			start_ValidateInputdata(out s_error);
 		}
@@ -2998,8 +2998,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 		this.Controls.Add(this.tlp_body);
 		this.Name=ResourceStrings.GetString(-1639325995);
 		this.Size=new Size(310, 387);
-		this.Load+=new EventHandler(this.uc_start_Load);
-		this.Paint+=new PaintEventHandler(this.uc_start_Paint);
+		this.Load+=new EventHandler(this.HotspotSettingsControl_Load);
+		this.Paint+=new PaintEventHandler(this.HotspotSettingsControl_Paint);
 		this.tlp_body.ResumeLayout(false);
 		this.tlp_body.PerformLayout();
 		this.tlp_settings.ResumeLayout(false);
