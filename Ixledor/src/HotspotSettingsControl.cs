@@ -758,12 +758,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 		if(ConnectionManager.Instance().GetState()!=ConnectionManager.ServiceState.RUNNING&&ConnectionManager.Instance().GetState()!=ConnectionManager.ServiceState.MODIFIED) {
 			return;//nothing to do
 		}
-		bool b=false;
+		bool modified=false;
 		try {
 			string ssid=tb_ssid.Text;
 			if(!ssid.Equals(hotspotSettings.ssid)) {			//ssid changed
 				Console.WriteLine("ssid changed.");
-				b=true;
+				modified=true;
 			}
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
@@ -772,19 +772,19 @@ internal sealed class HotspotSettingsControl:UserControl {
 			string password=tb_password.Text;
 			if(!password.Equals(hotspotSettings.password)) {	//password changed
 				Console.WriteLine("password changed.");
-				b=true;
+				modified=true;
 			}
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
 		}
 		try {
 			if(icb_secondary_connection.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=icb_secondary_connection.SelectedItem;
-				if(icb_item.Tag is IxledorNOWServiceClient.InterfaceData) {
-					IxledorNOWServiceClient.InterfaceData secondary_interface=(IxledorNOWServiceClient.InterfaceData)icb_item.Tag;
+				ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+				if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+					IxledorNOWServiceClient.InterfaceData secondary_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 					if(!Comparators.CompareGuidStrings(secondary_interface.Guid, hotspotSettings.currentAPGuid)) { //currentAP changed
 						Console.WriteLine("currentAP changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -793,12 +793,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 		try {
 			if(cbMode.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=cbMode.SelectedItem;
-				if(icb_item.Tag is IxledorNOWServiceClient.SharingMode) {
-					IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_item.Tag;
+				ImagedComboBoxItem item=cbMode.SelectedItem;
+				if(item.Tag is IxledorNOWServiceClient.SharingMode) {
+					IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 					if(!sm.mode.Equals(hotspotSettings.currentAPMode.mode)||!sm.enc.Equals(hotspotSettings.currentAPMode.enc)) { //Mode or encryption changed
 						Console.WriteLine("Mode or encryption changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -807,28 +807,28 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 		try {
 			if(icb_primary_connection.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=icb_primary_connection.SelectedItem;
+				ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
 				// Entries with a null Tag are the two fixed entries. They are compared against the
 				// sentinel GUIDs "DISABLED" and the resource string, not against an interface
 				// GUID.
-				if(icb_item.Tag==null) {
-					if(isAccessPointModus(icb_item.Text.ToString())) {
+				if(item.Tag==null) {
+					if(isAccessPointModus(item.Text.ToString())) {
 						if(!hotspotSettings.internetGuid.Equals("DISABLED")) {
 							Console.WriteLine("Mode or encryption changed.");
-							b=true;
+							modified=true;
 						}
 					}
-					if(icb_item.Text.ToString().Equals("Runs without WiFi")) {
+					if(item.Text.ToString().Equals("Runs without WiFi")) {
 						if(!hotspotSettings.internetGuid.Equals(ResourceStrings.GetString(-1639359999))) {
 							Console.WriteLine("Mode or encryption changed.");
-							b=true;
+							modified=true;
 						}
 					}
-				} else if(icb_item.Tag is IxledorNOWServiceClient.InterfaceData) {
-					IxledorNOWServiceClient.InterfaceData _if=(IxledorNOWServiceClient.InterfaceData)icb_item.Tag;
-					if(!_if.Guid.Equals(hotspotSettings.internetGuid)) {
+				} else if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+					IxledorNOWServiceClient.InterfaceData internetInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					if(!internetInterface.Guid.Equals(hotspotSettings.internetGuid)) {
 						Console.WriteLine("Mode or encryption changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -836,11 +836,11 @@ internal sealed class HotspotSettingsControl:UserControl {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
 		}
 
-		Console.WriteLine("stopButton is set to: "+b);
+		Console.WriteLine("stopButton is set to: "+modified);
 
 		// With any difference the state becomes MODIFIED. With none it falls back to RUNNING, so
 		// undoing an edit restores the stop action.
-		if(b) {
+		if(modified) {
 			ConnectionManager.Instance().SetState(ConnectionManager.ServiceState.MODIFIED);
 		} else {
 			ConnectionManager.Instance().SetState(ConnectionManager.ServiceState.RUNNING);
@@ -850,10 +850,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// Prüft, ob der Eintrag der Hotspot-Eintrag ohne Internet ist
 	/// </summary>
-	/// <param name="s_o">Text des Eintrags</param>
+	/// <param name="text">Text des Eintrags</param>
 	/// <returns>ist das Interface im Modus "Hotspot"</returns>
-	private bool isAccessPointModus(string s_o) {
-		return s_o.Equals("No Internet [Shared Hotspot]")||s_o.Equals("No Internet");
+	private bool isAccessPointModus(string text) {
+		return text.Equals("No Internet [Shared Hotspot]")||text.Equals("No Internet");
 	}
 	/// <summary>
 	/// Gibt den Text für den Hotspot-Eintrag zurück
@@ -872,47 +872,47 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="s_btn_start_error">Fehler als Ausgeabe</param>
 	/// <returns>gibt aus, ob alle Validierungen Erfolg hatten</returns>
 	private bool start_ValidateInputdata(out string s_btn_start_error) {
-		bool b=false;
+		bool failed=false;
 		s_btn_start_error="";
-		string s_e="";
+		string fieldError="";
 
-		// s_e is reset to "" after each validator. Otherwise a message from one field would be
+		// fieldError is reset to "" after each validator. Otherwise a message from one field would be
 		// appended again under the next field.
-		start_validateSSID(ref b, ref s_e);
-		if(!s_e.Equals("")) {
+		start_validateSSID(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
 			// Messages are joined with a newline each. For example, an SSID error and a password
 			// error give "ssid-msg\npassword-msg\n".
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validatePassword(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validatePassword(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateNetwork(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateNetwork(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateMode(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateMode(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateInternetConnection(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateInternetConnection(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
 
-		// b starts false and each validator sets it true on failure, so the method returns true
+		// failed starts false and each validator sets it true on failure, so the method returns true
 		// only if none failed. All five validators always run, so every field's label and icon are
 		// refreshed, not just the first failing one.
-		return !b;
+		return !failed;
 	}
 
 	/// <summary>
@@ -940,39 +940,39 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(icb_primary_connection.SelectedItem==null) {
 				throw new Exception("Please select a valid connection.");
 			}
-			ImagedComboBoxItem icb_i=icb_primary_connection.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item==null) {
 				throw new Exception(ResourceStrings.GetString(-1639325656));
 			}
 			// The "no internet" hotspot entry is an error unless feature flag 2 is enabled.
-			if(isAccessPointModus(icb_i.Text.ToString())&&!FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
+			if(isAccessPointModus(item.Text.ToString())&&!FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
 				s_error=ResourceStrings.GetString(-1639325625);
 				throw new Exception(ResourceStrings.GetString(-1639325588));
 			}
-			if(icb_i.Tag!=null) {
-				if(!(icb_i.Tag is IxledorNOWServiceClient.InterfaceData)) {
+			if(item.Tag!=null) {
+				if(!(item.Tag is IxledorNOWServiceClient.InterfaceData)) {
 					throw new Exception(ResourceStrings.GetString(-1639325656));
 				}
-				IxledorNOWServiceClient.InterfaceData i_itf=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+				IxledorNOWServiceClient.InterfaceData internetInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 				// Mobile uplinks are an error unless feature flag 3 is enabled.
 				// setInternetConnections marks these entries with an extra text suffix.
-				if(i_itf.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
+				if(internetInterface.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
 					s_error=ResourceStrings.GetString(-1639325625);
 					throw new Exception(ResourceStrings.GetString(-1639325525));
 				}
 				// This branch is a warning, not an error. It records InternetReachable=false, and
 				// WarnAndExecute reads that later to decide whether to show the no-internet
 				// dialog.
-				if(!i_itf.hasInternet&&i_itf.WarnNoInternet) {
+				if(!internetInterface.hasInternet&&internetInterface.WarnNoInternet) {
 					InternetReachable=false;
-					i_internet_warning.SetError(ResourceStrings.GetString(-1639325418)+i_itf.Name, GetHelpUrl(ResourceStrings.GetString(-1639325458)));
+					i_internet_warning.SetError(ResourceStrings.GetString(-1639325418)+internetInterface.Name, GetHelpUrl(ResourceStrings.GetString(-1639325458)));
 					s_error="No internet connection for your selected Internet connection. ";
 					c=SystemColors.WindowText;
 				} else {
 					InternetReachable=true;
 					// An uplink found by TextHelpers.InterfaceIsInList gets a warning icon only.
 					// The start is not blocked.
-					if(TextHelpers.InterfaceIsInList(i_itf.Guid, ConnectionManager.Instance().Status.interfaceList)) {
+					if(TextHelpers.InterfaceIsInList(internetInterface.Guid, ConnectionManager.Instance().Status.interfaceList)) {
 						i_internet_warning.SetError("Internet connections from other vendors are not supported. You may not get an internet connection using that one.", GetHelpUrl(ResourceStrings.GetString(-1639325352)));
 						s_error="Your connection type is not in our interface list. ";
 						c=SystemColors.WindowText;
@@ -987,8 +987,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 					// adapter must differ. Choosing the same GUID for both is an error.
 					if(sm.mode==IxledorNOWServiceClient.SharingType.ACCESSPOINT||sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
 						if(icb_secondary_connection.SelectedItem!=null&&icb_secondary_connection.SelectedItem.Tag is IxledorNOWServiceClient.InterfaceData) {
-							IxledorNOWServiceClient.InterfaceData inter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
-							if(inter!=null&&Comparators.CompareGuidStrings(inter.Guid, i_itf.Guid)) {
+							IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
+							if(adapter!=null&&Comparators.CompareGuidStrings(adapter.Guid, internetInterface.Guid)) {
 								s_error="Your chosen uplink is the same as your selected downlink. ";
 								throw new Exception(TextHelpers.ModeToString(sm.mode)+ResourceStrings.GetString(-1639325311));
 							}
@@ -998,24 +998,24 @@ internal sealed class HotspotSettingsControl:UserControl {
 				// Each plugin setting that has a Validation is checked. All failing settings are
 				// collected into one message before throwing, so the user sees every bad value at
 				// once.
-				if(i_itf.upstreamSettings.Length>0) {
-					string s_error_s=l_internet.Text+" contain no valid values:\n";
-					bool b=false;
-					foreach(PluginSettingCollection psc in i_itf.upstreamSettings) {
+				if(internetInterface.upstreamSettings.Length>0) {
+					string pluginErrors=l_internet.Text+" contain no valid values:\n";
+					bool invalid=false;
+					foreach(PluginSettingCollection psc in internetInterface.upstreamSettings) {
 						foreach(string s in psc.settings.Keys) {
 							PluginSetting ps=psc.settings[s];
 							if(ps!=null&&ps.Validation!=null) {
 								string s_err=ps.Validation.IsValid(ps.Value);
 								if(s_err!=null) {
-									b=true;
+									invalid=true;
 									s_error="Your plugin settings contain error:";
-									s_error_s+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639325138)+s_err;
+									pluginErrors+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639325138)+s_err;
 								}
 							}
 						}
 					}
-					if(b) {
-						throw new Exception(s_error_s);
+					if(invalid) {
+						throw new Exception(pluginErrors);
 					}
 				}
 			} else {
@@ -1267,45 +1267,45 @@ internal sealed class HotspotSettingsControl:UserControl {
 				s_error="Please select a network adaptor.";
 				throw new Exception("Please select a network adaptor.");
 			}
-			ImagedComboBoxItem icb_i=icb_secondary_connection.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item==null) {
 				s_error=ResourceStrings.GetString(-1639324976);
 				throw new Exception("Can't get Item.");
 			}
-			if(icb_i.Tag==null) {
+			if(item.Tag==null) {
 				s_error=ResourceStrings.GetString(-1639324976);
 				throw new Exception("Can't get Item.");
 			}
-			if(!(icb_i.Tag is IxledorNOWServiceClient.InterfaceData)) {
+			if(!(item.Tag is IxledorNOWServiceClient.InterfaceData)) {
 				s_error="Please select a network adaptor.";
 				throw new Exception("Please select a network adaptor.");
 			}
-			IxledorNOWServiceClient.InterfaceData nai=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 			bool b_adhoc=false;
-			foreach(IxledorNOWServiceClient.SharingMode sm in nai.SupportedModes) {
+			foreach(IxledorNOWServiceClient.SharingMode sm in adapter.SupportedModes) {
 				if(sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
 					b_adhoc=true;
 				}
 			}
 			// A Wi-Fi adapter with no ADHOC mode on Windows 7 or later only gets a warning. The
 			// later checks may still turn the result into an error.
-			if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi&&!b_adhoc&&OS.IsAtLeastWin7()) {
+			if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi&&!b_adhoc&&OS.IsAtLeastWin7()) {
 				i_adapter_warning.SetError(ResourceStrings.GetString(-1639324870), GetHelpUrl(ResourceStrings.GetString(-1639324898)));
 				c=SystemColors.WindowText;
 				s_error=ResourceStrings.GetString(-1639324889);
 			}
 			// A Wi-Fi adapter that is connected or connecting cannot broadcast, so this is an
 			// error. Wired adapters in that state pass.
-			if(nai.State==IxledorNOWServiceClient.InterfaceState.CONNECTED||nai.State==IxledorNOWServiceClient.InterfaceState.CONNECTING) {
-				if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
+			if(adapter.State==IxledorNOWServiceClient.InterfaceState.CONNECTED||adapter.State==IxledorNOWServiceClient.InterfaceState.CONNECTING) {
+				if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
 					s_error=ResourceStrings.GetString(-1639324852);
 					throw new Exception(ResourceStrings.GetString(-1639324813));
 				}
 			}
 
 			#region Modern channel checking
-			if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
-				IxledorNOWServiceClient.WirelessInterfaceInformation wifi=nai.ExtraData as IxledorNOWServiceClient.WirelessInterfaceInformation;
+			if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
+				IxledorNOWServiceClient.WirelessInterfaceInformation wifi=adapter.ExtraData as IxledorNOWServiceClient.WirelessInterfaceInformation;
 				// Channels above 30 only produce a warning. The label text here overwrites any
 				// earlier warning text.
 				if(wifi!=null&&wifi.Channel>30) {
@@ -1318,24 +1318,24 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 			// Same plugin-setting check as for the uplink, but over the adapter's
 			// downstreamSettings.
-			if(nai.downstreamSettings.Length>0) {
-				string s_error_s=l_adapter.Text+" contain no valid values:\n";
-				bool b=false;
-				foreach(PluginSettingCollection psc in nai.downstreamSettings) {
+			if(adapter.downstreamSettings.Length>0) {
+				string pluginErrors=l_adapter.Text+" contain no valid values:\n";
+				bool invalid=false;
+				foreach(PluginSettingCollection psc in adapter.downstreamSettings) {
 					foreach(string s in psc.settings.Keys) {
 						PluginSetting ps=psc.settings[s];
 						if(ps!=null&&ps.Validation!=null) {
 							string s_err=ps.Validation.IsValid(ps.Value);
 							if(s_err!=null) {
-								b=true;
+								invalid=true;
 								s_error="Your plugin settings contain error:";
-								s_error_s+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639324666)+s_err;
+								pluginErrors+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639324666)+s_err;
 							}
 						}
 					}
 				}
-				if(b) {
-					throw new Exception(s_error_s);
+				if(invalid) {
+					throw new Exception(pluginErrors);
 				}
 			}
 		} catch(Exception e) {
@@ -2161,21 +2161,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(!cbMode.Enabled) {
 					return;
 				}
-				bool finded=false;
-				int i_index=0;
+				bool found=false;
+				int index=0;
 				foreach(ImagedComboBoxItem icbi in cbMode.Items) {
 					if(icbi!=null&&icbi.Tag is IxledorNOWServiceClient.SharingMode) {
 						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
 						// Selects the WPA2 ADHOC entry. If more than one matches, the last one
 						// wins, because the loop does not break.
 						if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP&&sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
-							cbMode.SelectedIndex=i_index;
-							finded=true;
+							cbMode.SelectedIndex=index;
+							found=true;
 						}
-						i_index++;
+						index++;
 					}
 				}
-				if(!finded) {
+				if(!found) {
 					Ixledor.Errors error=new Ixledor.Errors();
 					error.errorCode=3473944578u;
 					error.errorText="Couldn't parse values set from native instance. You are maybe using an old version of Ixledor Hotspot, that couldn't supported at this time.";
