@@ -197,15 +197,15 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 
 		//ICB items connect to
-		ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-		icbi.Text="Runs without WiFi";
-		icbi.Tag=null;
-		icb_primary_connection.Items.Add(icbi);
+		ImagedComboBoxItem item=new ImagedComboBoxItem();
+		item.Text="Runs without WiFi";
+		item.Tag=null;
+		icb_primary_connection.Items.Add(item);
 
-		icbi=new ImagedComboBoxItem();
-		icbi.Text=GetHotspotModusString();
-		icbi.Tag=null;
-		icb_primary_connection.Items.Add(icbi);
+		item=new ImagedComboBoxItem();
+		item.Text=GetHotspotModusString();
+		item.Tag=null;
+		icb_primary_connection.Items.Add(item);
 
 		// The initial selection is the "no internet" entry at index 1, until the service reports
 		// interfaces.
@@ -305,9 +305,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="e">Parameter</param>
 	private void bt_up_plugin_Click(object sender, EventArgs e) {
 		if(icb_primary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icb_i=icb_primary_connection.SelectedItem;
-			if(icb_i!=null&&icb_i.Tag!=null&&icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 
 				SettingsDialog frm=new SettingsDialog(l_internet.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.upstreamSettings);
 				// The handler delegate is created once and reused for every popup.
@@ -431,9 +431,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="e">Parameter</param>
 	private void bt_down_plugin_Click(object sender, EventArgs e) {
 		if(icb_secondary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icb_i=icb_secondary_connection.SelectedItem;
-			if(icb_i!=null&&icb_i.Tag!=null&&icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 
 				SettingsDialog frm=new SettingsDialog(l_adapter.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.downstreamSettings);
 				if(downstreamHandler==null) {
@@ -529,8 +529,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 					// Each field has its own try. A bad selection in one box shows its own error,
 					// but the other values are still copied and the worker still starts.
 					try {
-						ImagedComboBoxItem icbi=icb_secondary_connection.SelectedItem;
-						IxledorNOWServiceClient.InterfaceData i_ap=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
+						ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+						IxledorNOWServiceClient.InterfaceData i_ap=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 						hotspotSettings.currentAPGuid=i_ap.Guid;
 					} catch(Exception ex) {
 						Ixledor.Errors error=new Ixledor.Errors();
@@ -540,12 +540,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 						ConnectionManager.Instance().RefreshMenu();
 					}
 					try {
-						ImagedComboBoxItem icbi=icb_primary_connection.SelectedItem;
+						ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
 						// A null Tag means one of the two fixed entries. The "no internet" entry
 						// maps to "DISABLED" with internet=true, and the other maps to the
 						// resource sentinel with internet=false.
-						if(icbi.Tag==null) {
-							if(icbi.Text.ToString().Contains(ResourceStrings.GetString(-1639328138))) {
+						if(item.Tag==null) {
+							if(item.Text.ToString().Contains(ResourceStrings.GetString(-1639328138))) {
 								hotspotSettings.internetGuid="DISABLED";
 								hotspotSettings.internet=true;
 							} else {
@@ -553,7 +553,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 								hotspotSettings.internet=false;
 							}
 						} else {
-							IxledorNOWServiceClient.InterfaceData i_internet=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
+							IxledorNOWServiceClient.InterfaceData i_internet=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 							hotspotSettings.internetGuid=i_internet.Guid;
 							hotspotSettings.internet=true;
 						}
@@ -565,8 +565,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 						ConnectionManager.Instance().RefreshMenu();
 					}
 					try {
-						ImagedComboBoxItem icbi=cbMode.SelectedItem;
-						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+						ImagedComboBoxItem item=cbMode.SelectedItem;
+						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 						hotspotSettings.currentAPMode=sm;
 					} catch(Exception ex) {
 						Ixledor.Errors error=new Ixledor.Errors();
@@ -644,9 +644,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(!InternetReachable) {
 					bool b_warn=true;
 					try {
-						foreach(IxledorNOWServiceClient.InterfaceData i in ConnectionManager.Instance().Status.interfaceList) {
-							if(Comparators.CompareGuidStrings(i.Guid, hotspotSettings.internetGuid)) {
-								b_warn=i.WarnNoInternet;
+						foreach(IxledorNOWServiceClient.InterfaceData interfaceData in ConnectionManager.Instance().Status.interfaceList) {
+							if(Comparators.CompareGuidStrings(interfaceData.Guid, hotspotSettings.internetGuid)) {
+								b_warn=interfaceData.WarnNoInternet;
 							}
 						}
 					} catch(Exception) {
@@ -1056,14 +1056,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(cbMode.SelectedItem==null) {
 				throw new Exception("Please select a valid connection.");
 			}
-			ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=cbMode.SelectedItem;
+			if(item==null) {
 				throw new Exception(ResourceStrings.GetString(-1639325116));
 			}
-			if(!(icb_i.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				throw new Exception("Please select a valid connection.");
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_i.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			// WIFI_SHARING mode needs feature flag 9.
 			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING&&!FeatureFlags2.GetInstance().IsFeatureAvailable(9)) {
 				s_error=ResourceStrings.GetString(-1639325625);
@@ -1095,14 +1095,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(cbMode.SelectedItem==null) {
 					throw new Exception("Please select a encryption type.");
 				}
-				ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-				if(icb_i==null) {
+				ImagedComboBoxItem item=cbMode.SelectedItem;
+				if(item==null) {
 					throw new Exception("Please select a encryption type.");
 				}
-				if(!(icb_i.Tag is IxledorNOWServiceClient.SharingMode)) {
+				if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 					throw new Exception("Please select a valid connection.");
 				}
-				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_i.Tag;
+				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 				if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP) {
 					#region PSK
 					// An empty password is reported separately from "too short", so the user sees
@@ -1192,9 +1192,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 				IxledorNOWServiceClient.SharingMode sm=null;
 				IxledorNOWServiceClient.SharingMode oldsm=null;
 				if(cbMode.Items.Count>=1&&cbMode.SelectedItem!=null) {
-					ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-					if(icb_i!=null&&icb_i.Tag is IxledorNOWServiceClient.SharingMode) {
-						sm=((IxledorNOWServiceClient.SharingMode)icb_i.Tag);
+					ImagedComboBoxItem item=cbMode.SelectedItem;
+					if(item!=null&&item.Tag is IxledorNOWServiceClient.SharingMode) {
+						sm=((IxledorNOWServiceClient.SharingMode)item.Tag);
 					}
 				}
 
@@ -1483,44 +1483,43 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#region Refresh Lists and Settings
 	/// <summary>Füllt die Combobox der Internetverbindungen</summary>
 	/// <param name="s_connection_name">Guid der Internetverbindung</param>
-	/// <param name="i_is">zu übergebende Interface</param>
-	private void setInternetConnections(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] i_is) {
+	/// <param name="interfaceDatas">zu übergebende Interface</param>
+	private void setInternetConnections(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
 		this.icb_primary_connection.SuspendLayout();
 		// An empty or null interface list resets the box to the two fixed entries, with "no
 		// internet" selected, as HotspotSettingsControl_Load does.
-		if(i_is==null||i_is.Length<1) {
+		if(interfaceDatas==null||interfaceDatas.Length<1) {
 			this.icb_primary_connection.Items.Clear();
 
-			ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-			icbi.Text="Runs without WiFi";
-			icbi.Tag=null;
-			this.icb_primary_connection.Items.Add(icbi);
-			icbi=new ImagedComboBoxItem();
-			icbi.Text=GetHotspotModusString();
-			icbi.Tag=null;
-			this.icb_primary_connection.Items.Add(icbi);
+			ImagedComboBoxItem item=new ImagedComboBoxItem();
+			item.Text="Runs without WiFi";
+			item.Tag=null;
+			this.icb_primary_connection.Items.Add(item);
+			item=new ImagedComboBoxItem();
+			item.Text=GetHotspotModusString();
+			item.Tag=null;
+			this.icb_primary_connection.Items.Add(item);
 			this.icb_primary_connection.SelectedIndex=1;
 		} else {
 			// The items are copied to an array first, because removing from the collection while
 			// enumerating it would throw.
-			var icbis = new ImagedComboBoxItem[icb_primary_connection.Items.Count];
-			int i_counter=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-				icbis[i_counter]=icbi;
-				i_counter++;
+			var items = new ImagedComboBoxItem[icb_primary_connection.Items.Count];
+			int itemIndex=0;
+			foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+				items[itemIndex]=item;
+				itemIndex++;
 			}
-			foreach(ImagedComboBoxItem icbi in icbis) {
+			foreach(ImagedComboBoxItem item in items) {
 				bool b_in=false;
 				try {
-					ImagedComboBoxItem icbi_w=icbi;
 					// The fixed entries (null Tag) are always kept. Interface entries are kept
 					// only if their GUID is still in the new list.
-					if(icbi_w.Tag==null) {
+					if(item.Tag==null) {
 						b_in=true;
 					} else {
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						foreach(IxledorNOWServiceClient.InterfaceData i in i_is) {
-							if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+							if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 								b_in=true;
 								break;
 							}
@@ -1529,28 +1528,27 @@ internal sealed class HotspotSettingsControl:UserControl {
 				} catch(Exception) {
 				}
 				if(!b_in) {
-					this.icb_primary_connection.Items.Remove(icbi);
+					this.icb_primary_connection.Items.Remove(item);
 				}
 			}
 			Graphics g=this.icb_primary_connection.CreateGraphics();
 			float f_width=this.icb_primary_connection.Width;
-			foreach(IxledorNOWServiceClient.InterfaceData i in i_is) {
-				if(i==null) {
+			foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+				if(interfaceData==null) {
 					continue;
 				}
 				bool b_is_there=false;
 
-				foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					if(icbi_w.Tag!=null) {
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+				foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+					if(item.Tag!=null) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 							// A matching entry gets the fresh InterfaceData object, so plugin
 							// settings and state stay current. If it is the selected entry, it is
 							// revalidated right away.
-							icbi_w.Tag=i;
+							item.Tag=interfaceData;
 							b_is_there=true;
-							if(this.icb_primary_connection.SelectedItem==icbi) {
+							if(this.icb_primary_connection.SelectedItem==item) {
 								bool b_error=false;
 								string s_error="";
 								start_validateInternetConnection(ref b_error, ref s_error);
@@ -1561,18 +1559,18 @@ internal sealed class HotspotSettingsControl:UserControl {
 				}
 				if(!b_is_there) {
 					try {
-						ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-						icbi.Text=i.Name;
-						if(i.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
-							icbi.Text=icbi.Text+ResourceStrings.GetString(-1639323374);
+						ImagedComboBoxItem item=new ImagedComboBoxItem();
+						item.Text=interfaceData.Name;
+						if(interfaceData.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
+							item.Text=item.Text+ResourceStrings.GetString(-1639323374);
 						}
-						icbi.Icon=GetIconIndex(i.Type);
-						icbi.Tag=i;
-						Console.WriteLine(ResourceStrings.GetString(-1639323335)+icbi.Text.ToString());
-						this.icb_primary_connection.Items.Add(icbi);
+						item.Icon=GetIconIndex(interfaceData.Type);
+						item.Tag=interfaceData;
+						Console.WriteLine(ResourceStrings.GetString(-1639323335)+item.Text.ToString());
+						this.icb_primary_connection.Items.Add(item);
 						// The drop-down width grows to fit the widest new name. It never drops
 						// below the box width.
-						float w=g.MeasureString(i.Name, this.icb_primary_connection.Font).Width;
+						float w=g.MeasureString(interfaceData.Name, this.icb_primary_connection.Font).Width;
 						if(w>f_width) {
 							f_width=w;
 						}
@@ -1585,20 +1583,20 @@ internal sealed class HotspotSettingsControl:UserControl {
 			g.Dispose();
 
 			int index=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-				if(icbi.Tag==null) {
+			foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+				if(item.Tag==null) {
 					// Restores the applied uplink: the sentinel GUIDs select the matching fixed
 					// entry, and a real GUID selects its interface. Setting SelectedIndex only on
 					// change avoids firing the change handler needlessly.
-					if((this.hotspotSettings.internetGuid==ResourceStrings.GetString(-1639359999)&&icbi.Text.ToString()=="Runs without WiFi")||(this.hotspotSettings.internetGuid=="DISABLED"&&this.isAccessPointModus(icbi.Text.ToString()))) {
+					if((this.hotspotSettings.internetGuid==ResourceStrings.GetString(-1639359999)&&item.Text.ToString()=="Runs without WiFi")||(this.hotspotSettings.internetGuid=="DISABLED"&&this.isAccessPointModus(item.Text.ToString()))) {
 						if(this.icb_primary_connection.SelectedIndex!=index) {
 							this.icb_primary_connection.SelectedIndex=index;
 						}
 						break;
 					}
 				} else {
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-					if(Comparators.CompareGuidStrings(i.Guid, this.hotspotSettings.internetGuid)) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					if(Comparators.CompareGuidStrings(interfaceData.Guid, this.hotspotSettings.internetGuid)) {
 						if(this.icb_primary_connection.SelectedIndex!=index) {
 							this.icb_primary_connection.SelectedIndex=index;
 						}
@@ -1642,10 +1640,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void updateUpPluginButton() {
 		bool b_visible=false;
 		if(icb_primary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icbi=icb_primary_connection.SelectedItem;
-			if(icbi!=null&&icbi.Tag!=null&&icbi.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-				if(i.upstreamSettings.Length>0) {
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(interfaceData.upstreamSettings.Length>0) {
 					b_visible=true;
 				}
 			}
@@ -1660,10 +1658,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void updateDownPluginButton() {
 		bool b_visible=false;
 		if(icb_secondary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icbi=icb_secondary_connection.SelectedItem;
-			if(icbi!=null&&icbi.Tag!=null&&icbi.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-				if(i.downstreamSettings.Length>0) {
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(interfaceData.downstreamSettings.Length>0) {
 					b_visible=true;
 				}
 			}
@@ -1678,25 +1676,24 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void setModeValues() {
 		this.cbMode.SuspendLayout();
 		try {
-			IxledorNOWServiceClient.InterfaceData ni=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
+			IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
 			// The mode list is rebuilt from scratch each time. The entry matching the applied mode
 			// and encryption is reselected, and otherwise the first entry is used.
 			this.cbMode.Items.Clear();
-			if(ni!=null) {
-				foreach(IxledorNOWServiceClient.SharingMode sm in ni.SupportedModes) {
-					ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-					icbi.Tag=sm;
-					icbi.Icon=GetIconIndex(sm);
-					icbi.Text=TextHelpers.MethodToString(sm, ',');
-					this.cbMode.Items.Add(icbi);
+			if(adapter!=null) {
+				foreach(IxledorNOWServiceClient.SharingMode sm in adapter.SupportedModes) {
+					ImagedComboBoxItem item=new ImagedComboBoxItem();
+					item.Tag=sm;
+					item.Icon=GetIconIndex(sm);
+					item.Text=TextHelpers.MethodToString(sm, ',');
+					this.cbMode.Items.Add(item);
 				}
 
 				int index=0;
-				foreach(ImagedComboBoxItem icbi in this.cbMode.Items) {
+				foreach(ImagedComboBoxItem item in this.cbMode.Items) {
 					try {
-						ImagedComboBoxItem icbi_w=icbi;
-						if(icbi_w!=null) {
-							IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi_w.Tag;
+						if(item!=null) {
+							IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 							// A match needs both mode and encryption to be equal. For example,
 							// ACCESSPOINT with WEP does not match ACCESSPOINT with WPA2.
 							if(sm.mode.Equals(hotspotSettings.currentAPMode.mode)&&sm.enc.Equals(hotspotSettings.currentAPMode.enc)) {
@@ -1743,14 +1740,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(cbMode.SelectedItem==null) {
 				return;
 			}
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi==null) {
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item==null) {
 				return;
 			}
-			if(!(icbi.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				return;
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
 				toolTip1.SetToolTip(l_ssid, "Wifi Sharing is not configurable.");
 				toolTip1.SetToolTip(tb_ssid, "Wifi Sharing is not configurable.");
@@ -1771,14 +1768,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(cbMode.SelectedItem==null) {
 				return;
 			}
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi==null) {
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item==null) {
 				return;
 			}
-			if(!(icbi.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				return;
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP) {
 				toolTip1.SetToolTip(l_password, "Used when shared network requires a WPA2 password.");
 				toolTip1.SetToolTip(tb_password, "Used when shared network requires a WPA2 password.");
@@ -1806,29 +1803,28 @@ internal sealed class HotspotSettingsControl:UserControl {
 		if(interfaceDatas==null||interfaceDatas.Length<1) {
 			this.icb_secondary_connection.Items.Clear();
 
-			ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-			icbi.Text=ResourceStrings.GetString(-1639322931);
-			icbi.Tag=null;
-			this.icb_secondary_connection.Items.Add(icbi);
+			ImagedComboBoxItem item=new ImagedComboBoxItem();
+			item.Text=ResourceStrings.GetString(-1639322931);
+			item.Tag=null;
+			this.icb_secondary_connection.Items.Add(item);
 			this.icb_secondary_connection.SelectedIndex=0;
 			this.icb_secondary_connection.Enabled=false;
 		} else {
 			this.icb_secondary_connection.Enabled=true;
-			var icbis = new ImagedComboBoxItem[icb_secondary_connection.Items.Count];
-			int i_counter=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-				icbis[i_counter]=icbi;
-				i_counter++;
+			var items = new ImagedComboBoxItem[icb_secondary_connection.Items.Count];
+			int itemIndex=0;
+			foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+				items[itemIndex]=item;
+				itemIndex++;
 			}
-			foreach(ImagedComboBoxItem icbi in icbis) {
+			foreach(ImagedComboBoxItem item in items) {
 				bool b_in=false;
 				try {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.InterfaceData i in interfaceDatas) {
+					IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
 						// Adapters without any supported mode are removed and are never added,
 						// since they cannot broadcast.
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)&&i.SupportedModes.Length>0) {
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)&&interfaceData.SupportedModes.Length>0) {
 							b_in=true;
 							break;
 						}
@@ -1836,22 +1832,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 				} catch(Exception) {
 				}
 				if(!b_in) {
-					this.icb_secondary_connection.Items.Remove(icbi);
+					this.icb_secondary_connection.Items.Remove(item);
 				}
 			}
 			Graphics g=this.icb_secondary_connection.CreateGraphics();
 			float f_width=this.icb_secondary_connection.Width;
-			foreach(IxledorNOWServiceClient.InterfaceData i in interfaceDatas) {
-				if(i!=null&&i.SupportedModes.Length>0) {
+			foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+				if(interfaceData!=null&&interfaceData.SupportedModes.Length>0) {
 					bool b_is_there=false;
 
-					foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-						ImagedComboBoxItem icbi_w=icbi;
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+					foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 							b_is_there=true;
-							icbi_w.Tag=i;
-							if(this.icb_secondary_connection.SelectedItem==icbi) {
+							item.Tag=interfaceData;
+							if(this.icb_secondary_connection.SelectedItem==item) {
 								bool b_error=false;
 								string s_error="";
 								start_validateNetwork(ref b_error, ref s_error);
@@ -1861,12 +1856,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 					}
 					if(!b_is_there) {
 						try {
-							ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-							icbi.Text=i.Name;
-							icbi.Icon=GetIconIndex(i.Type);
-							icbi.Tag=i;
-							this.icb_secondary_connection.Items.Add(icbi);
-							float w=g.MeasureString(i.Name, this.icb_secondary_connection.Font).Width;
+							ImagedComboBoxItem item=new ImagedComboBoxItem();
+							item.Text=interfaceData.Name;
+							item.Icon=GetIconIndex(interfaceData.Type);
+							item.Tag=interfaceData;
+							this.icb_secondary_connection.Items.Add(item);
+							float w=g.MeasureString(interfaceData.Name, this.icb_secondary_connection.Font).Width;
 							if(w>f_width) {
 								f_width=w;
 							}
@@ -1882,10 +1877,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 			// then ACCESSPOINT, then WIFI_SHARING, then index 0.
 			Boolean connectionSelected=false;
 			int index=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-				ImagedComboBoxItem icbi_w=icbi;
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-				if(Comparators.CompareGuidStrings(i.Guid, this.hotspotSettings.currentAPGuid)) {
+			foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(Comparators.CompareGuidStrings(interfaceData.Guid, this.hotspotSettings.currentAPGuid)) {
 					if(this.icb_secondary_connection.SelectedIndex!=index) {
 						this.icb_secondary_connection.SelectedIndex=index;
 					}
@@ -1896,13 +1890,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 			}
 
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1911,17 +1904,16 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.ACCESSPOINT) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1929,17 +1921,16 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1947,7 +1938,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			this.icb_secondary_connection.DropDownWidth=Convert.ToInt32(f_width);
@@ -1969,9 +1960,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void setSSIDEnabled() {
 		tb_ssid.Enabled=true;
 		try {
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi!=null) {
-				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item!=null) {
+				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 				// The SSID box is disabled only for WIFI_SHARING. A Tag that is not a SharingMode
 				// throws and is ignored, leaving the box enabled.
 				if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
@@ -1990,8 +1981,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void setPasswordEnabled() {
 		bool b_enabled=true;
 		try {
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			// WPA2_NONE disables the password box. If the cast fails, for example with no
 			// selection, the box stays enabled.
 			if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_NONE) {
@@ -2163,9 +2154,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 				}
 				bool found=false;
 				int index=0;
-				foreach(ImagedComboBoxItem icbi in cbMode.Items) {
-					if(icbi!=null&&icbi.Tag is IxledorNOWServiceClient.SharingMode) {
-						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+				foreach(ImagedComboBoxItem item in cbMode.Items) {
+					if(item!=null&&item.Tag is IxledorNOWServiceClient.SharingMode) {
+						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 						// Selects the WPA2 ADHOC entry. If more than one matches, the last one
 						// wins, because the loop does not break.
 						if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP&&sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
