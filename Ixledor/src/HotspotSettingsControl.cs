@@ -101,7 +101,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#endregion //Constructor
 
 	/// <summary>
-	/// Statusspeicher f√ºr den "Ausklapp"-Zustand der Einstellungen
+	/// Statusspeicher für den "Ausklapp"-Zustand der Einstellungen
 	/// </summary>
 	/// <param name="o_sender"></param>
 	/// <param name="b_open"></param>
@@ -132,7 +132,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Setzt das Admin-Schild f√ºr den "Starten"-Button
+	/// Setzt das Admin-Schild für den "Starten"-Button
 	/// </summary>
 	/// <param name="btn">Button</param>
 	/// <param name="enabled">Enabled</param>
@@ -144,7 +144,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Pr√ºft, ob der Benutzer Administrator ist
+	/// Prüft, ob der Benutzer Administrator ist
 	/// </summary>
 	private bool IsAdministrator() {
 		WindowsIdentity identity=WindowsIdentity.GetCurrent();
@@ -157,7 +157,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
-	private void uc_start_Paint(object sender, PaintEventArgs e) {
+	private void HotspotSettingsControl_Paint(object sender, PaintEventArgs e) {
 		using(Graphics g=icb_secondary_connection.CreateGraphics())
 		using(Pen p=new Pen(Brushes.Black, 2)) {
 			g.DrawRectangle(p, icb_secondary_connection.ClientRectangle);
@@ -178,7 +178,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#region Form-Interaction
 
 	/// <summary>
-	/// HotspotModus w√§hlen Men√º √∂ffnen
+	/// HotspotModus wählen Menü öffnen
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
@@ -191,21 +191,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
-	private void uc_start_Load(object sender, EventArgs e) {
+	private void HotspotSettingsControl_Load(object sender, EventArgs e) {
 		if(DesignMode) {
 			return;
 		}
 
 		//ICB items connect to
-		ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-		icbi.Text="Runs without WiFi";
-		icbi.Tag=null;
-		icb_primary_connection.Items.Add(icbi);
+		ImagedComboBoxItem item=new ImagedComboBoxItem();
+		item.Text="Runs without WiFi";
+		item.Tag=null;
+		icb_primary_connection.Items.Add(item);
 
-		icbi=new ImagedComboBoxItem();
-		icbi.Text=GetHotspotModusString();
-		icbi.Tag=null;
-		icb_primary_connection.Items.Add(icbi);
+		item=new ImagedComboBoxItem();
+		item.Text=GetHotspotModusString();
+		item.Tag=null;
+		icb_primary_connection.Items.Add(item);
 
 		// The initial selection is the "no internet" entry at index 1, until the service reports
 		// interfaces.
@@ -234,21 +234,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr SSID-√Ñnderungen
+	/// Event-Handler für SSID-Änderungen
 	/// </summary>
 	private void tb_ssid_TextChanged(object sender, EventArgs e) {
 		ssidChanged();
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Passwort-√Ñnderungen
+	/// Event-Handler für Passwort-Änderungen
 	/// </summary>
 	private void tb_password_TextChanged(object sender, EventArgs e) {
 		passwordChanged();
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Adapter-Auswahl
+	/// Event-Handler für Adapter-Auswahl
 	/// </summary>
 	private void icb_secondary_connection_SelectedIndexChanged(object sender, EventArgs e) {
 		adapterChanged();
@@ -256,7 +256,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Internetverbindungs-Auswahl
+	/// Event-Handler für Internetverbindungs-Auswahl
 	/// </summary>
 	private void icb_primary_connection_SelectedIndexChanged(object sender, EventArgs e) {
 		internetConnectionChanged();
@@ -264,9 +264,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Event-Handler f√ºr Mode-Auswahl
+	/// Event-Handler für Mode-Auswahl
 	/// </summary>
-	/// <param name="sender">Ausl√∂ser</param>
+	/// <param name="sender">Auslöser</param>
 	/// <param name="e">Event-Parameter</param>
 	private void cbMode_SelectedIndexChanged(object sender, EventArgs e) {
 		// On a mode change, the fields are enabled first so that validation sees the right Enabled
@@ -299,20 +299,20 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// √ñffnet die Pluginseinstellungen im vorgabegem√§√üen Popup
+	/// Öffnet die Pluginseinstellungen im vorgabegemäßen Popup
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
 	private void bt_up_plugin_Click(object sender, EventArgs e) {
 		if(icb_primary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icb_i=icb_primary_connection.SelectedItem;
-			if(icb_i!=null&&icb_i.Tag!=null&&icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 
 				SettingsDialog frm=new SettingsDialog(l_internet.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.upstreamSettings);
 				// The handler delegate is created once and reused for every popup.
 				if(upstreamHandler==null) {
-					upstreamHandler=new SettingsDialog.SettingsAppliedHandler(pf_ValuesChanged);
+					upstreamHandler=new SettingsDialog.SettingsAppliedHandler(OnPluginSettingsApplied);
 				}
 				frm.AddAppliedHandler(upstreamHandler);
 
@@ -329,32 +329,32 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Reaktion auf √Ñnderungen in den Pluginseinstellungen
+	/// Reaktion auf Änderungen in den Pluginseinstellungen
 	/// </summary>
 	/// <param name="s_name">Name</param>
-	/// <param name="pluginSettingss_upstreams">neue Einstellungen</param>
-	void pf_ValuesChanged(string s_name, PluginSettingCollection[] pluginSettingss_upstreams) {
-		bool b1=false;
-		bool b2=false;
-		foreach(ImagedComboBoxItem icb_i in this.icb_primary_connection.Items) {
-			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b1=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b1;
+	/// <param name="appliedSettings">neue Einstellungen</param>
+	void OnPluginSettingsApplied(string s_name, PluginSettingCollection[] appliedSettings) {
+		bool internetSettingsApplied=false;
+		bool adapterSettingsApplied=false;
+		foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+			if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				internetSettingsApplied=ApplyNewSettings(appliedSettings, interfaceData)||internetSettingsApplied;
 			}
 		}
-		foreach(ImagedComboBoxItem icb_i in this.icb_secondary_connection.Items) {
-			if(icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				b2=ApplyNewSettings(pluginSettingss_upstreams, i_inter)||b2;
+		foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+			if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				adapterSettingsApplied=ApplyNewSettings(appliedSettings, interfaceData)||adapterSettingsApplied;
 			}
 		}
 		// After new plugin values are applied, only the side they touched is revalidated.
-		if(b1) {
+		if(internetSettingsApplied) {
 			bool b_error=false;
 			string s_error="";
 			start_validateInternetConnection(ref b_error, ref s_error);
 		}
-		if(b2) {
+		if(adapterSettingsApplied) {
 			bool b_error=false;
 			string s_error="";
 			start_validateNetwork(ref b_error, ref s_error);
@@ -364,29 +364,29 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// Wendet neue Einstellungen an
 	/// </summary>
-	/// <param name="pluginSettingss_upstreams">neue Einstellungen</param>
-	/// <param name="i_inter">Interface</param>
+	/// <param name="appliedSettings">neue Einstellungen</param>
+	/// <param name="interfaceData">Interface</param>
 	/// <returns>gibt an, ob die Einstellungen angewandt wurden</returns>
-	private static bool ApplyNewSettings(PluginSettingCollection[] pluginSettingss_upstreams, IxledorNOWServiceClient.InterfaceData i_inter) {
-		bool b=false;
+	private static bool ApplyNewSettings(PluginSettingCollection[] appliedSettings, IxledorNOWServiceClient.InterfaceData interfaceData) {
+		bool applied=false;
 		try {
-			if(i_inter.upstreamSettings!=null) {
-				for(int i=0;i<i_inter.upstreamSettings.Length;i++) {
-					for(int j=0;j<pluginSettingss_upstreams.Length;j++) {
-						PluginSettingCollection p_inter_c=i_inter.upstreamSettings[i];
-						PluginSettingCollection pluginSettings_user_c=pluginSettingss_upstreams[j];
+			if(interfaceData.upstreamSettings!=null) {
+				for(int i=0;i<interfaceData.upstreamSettings.Length;i++) {
+					for(int j=0;j<appliedSettings.Length;j++) {
+						PluginSettingCollection interfaceSettings=interfaceData.upstreamSettings[i];
+						PluginSettingCollection dialogSettings=appliedSettings[j];
 
-						if(Comparators.CompareGuidStrings(p_inter_c.guid, pluginSettings_user_c.guid)) {
+						if(Comparators.CompareGuidStrings(interfaceSettings.guid, dialogSettings.guid)) {
 							// Keys are copied first so that writing values cannot change the key
 							// collection being iterated.
-							string[] keys=new string[pluginSettings_user_c.settings.Keys.Count];
-							pluginSettings_user_c.settings.Keys.CopyTo(keys, 0);
+							string[] keys=new string[dialogSettings.settings.Keys.Count];
+							dialogSettings.settings.Keys.CopyTo(keys, 0);
 							foreach(string key in keys) {
 								// Only keys the interface already has are updated. Unknown keys
 								// from the dialog are ignored.
-								if(p_inter_c.settings.ContainsKey(key)) {
-									p_inter_c.settings[key]=pluginSettings_user_c.settings[key];
-									b=true;
+								if(interfaceSettings.settings.ContainsKey(key)) {
+									interfaceSettings.settings[key]=dialogSettings.settings[key];
+									applied=true;
 								}
 							}
 						}
@@ -399,19 +399,19 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// Downstream settings are applied in a separate try, so a failure in the upstream lists
 		// does not stop them.
 		try {
-			if(i_inter.downstreamSettings!=null) {
-				for(int i=0;i<i_inter.downstreamSettings.Length;i++) {
-					for(int j=0;j<pluginSettingss_upstreams.Length;j++) {
-						PluginSettingCollection p_inter_c=i_inter.downstreamSettings[i];
-						PluginSettingCollection pluginSettings_user_c=pluginSettingss_upstreams[j];
+			if(interfaceData.downstreamSettings!=null) {
+				for(int i=0;i<interfaceData.downstreamSettings.Length;i++) {
+					for(int j=0;j<appliedSettings.Length;j++) {
+						PluginSettingCollection interfaceSettings=interfaceData.downstreamSettings[i];
+						PluginSettingCollection dialogSettings=appliedSettings[j];
 
-						if(Comparators.CompareGuidStrings(p_inter_c.guid, pluginSettings_user_c.guid)) {
-							string[] keys=new string[pluginSettings_user_c.settings.Keys.Count];
-							pluginSettings_user_c.settings.Keys.CopyTo(keys, 0);
+						if(Comparators.CompareGuidStrings(interfaceSettings.guid, dialogSettings.guid)) {
+							string[] keys=new string[dialogSettings.settings.Keys.Count];
+							dialogSettings.settings.Keys.CopyTo(keys, 0);
 							foreach(string key in keys) {
-								if(p_inter_c.settings.ContainsKey(key)) {
-									p_inter_c.settings[key]=pluginSettings_user_c.settings[key];
-									b=true;
+								if(interfaceSettings.settings.ContainsKey(key)) {
+									interfaceSettings.settings[key]=dialogSettings.settings[key];
+									applied=true;
 								}
 							}
 						}
@@ -421,23 +421,23 @@ internal sealed class HotspotSettingsControl:UserControl {
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328901), e);
 		}
-		return b;
+		return applied;
 	}
 
 	/// <summary>
-	/// √ñffnet die Downstream-Pluginseinstellungen im passenden Popup
+	/// Öffnet die Downstream-Pluginseinstellungen im passenden Popup
 	/// </summary>
 	/// <param name="sender">Sender</param>
 	/// <param name="e">Parameter</param>
 	private void bt_down_plugin_Click(object sender, EventArgs e) {
 		if(icb_secondary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icb_i=icb_secondary_connection.SelectedItem;
-			if(icb_i!=null&&icb_i.Tag!=null&&icb_i.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData i_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 
 				SettingsDialog frm=new SettingsDialog(l_adapter.Text+ResourceStrings.GetString(-1639328930), i_interface.Guid, i_interface.downstreamSettings);
 				if(downstreamHandler==null) {
-					downstreamHandler=new SettingsDialog.SettingsAppliedHandler(pf_ValuesChanged);
+					downstreamHandler=new SettingsDialog.SettingsAppliedHandler(OnPluginSettingsApplied);
 				}
 				frm.AddAppliedHandler(downstreamHandler);
 
@@ -452,9 +452,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Startet, stoppt oder l√§dt den Hotspot neu
+	/// Startet, stoppt oder lädt den Hotspot neu
 	/// </summary>
-	/// <param name="sender">Ausl√∂ser</param>
+	/// <param name="sender">Auslöser</param>
 	/// <param name="e">Event-Parameter</param>
 	private void bt_start_Click(object sender, EventArgs e) {
 		if(FeatureFlags2.GetInstance().GetEdition()==2&&string.IsNullOrEmpty(AppSettings.GetInstance().license)) {
@@ -529,8 +529,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 					// Each field has its own try. A bad selection in one box shows its own error,
 					// but the other values are still copied and the worker still starts.
 					try {
-						ImagedComboBoxItem icbi=icb_secondary_connection.SelectedItem;
-						IxledorNOWServiceClient.InterfaceData i_ap=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
+						ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+						IxledorNOWServiceClient.InterfaceData i_ap=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 						hotspotSettings.currentAPGuid=i_ap.Guid;
 					} catch(Exception ex) {
 						Ixledor.Errors error=new Ixledor.Errors();
@@ -540,12 +540,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 						ConnectionManager.Instance().RefreshMenu();
 					}
 					try {
-						ImagedComboBoxItem icbi=icb_primary_connection.SelectedItem;
+						ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
 						// A null Tag means one of the two fixed entries. The "no internet" entry
 						// maps to "DISABLED" with internet=true, and the other maps to the
 						// resource sentinel with internet=false.
-						if(icbi.Tag==null) {
-							if(icbi.Text.ToString().Contains(ResourceStrings.GetString(-1639328138))) {
+						if(item.Tag==null) {
+							if(item.Text.ToString().Contains(ResourceStrings.GetString(-1639328138))) {
 								hotspotSettings.internetGuid="DISABLED";
 								hotspotSettings.internet=true;
 							} else {
@@ -553,7 +553,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 								hotspotSettings.internet=false;
 							}
 						} else {
-							IxledorNOWServiceClient.InterfaceData i_internet=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
+							IxledorNOWServiceClient.InterfaceData i_internet=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 							hotspotSettings.internetGuid=i_internet.Guid;
 							hotspotSettings.internet=true;
 						}
@@ -565,8 +565,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 						ConnectionManager.Instance().RefreshMenu();
 					}
 					try {
-						ImagedComboBoxItem icbi=cbMode.SelectedItem;
-						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+						ImagedComboBoxItem item=cbMode.SelectedItem;
+						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 						hotspotSettings.currentAPMode=sm;
 					} catch(Exception ex) {
 						Ixledor.Errors error=new Ixledor.Errors();
@@ -594,7 +594,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Fehlertext f√ºr einen nicht geladenen Treiber
+	/// Fehlertext für einen nicht geladenen Treiber
 	/// </summary>
 	private static string GetDriverErrorText() {
 		string s_name=AppConfig.GetTheme().NameShort;
@@ -602,7 +602,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Zeigt Warnungen an und f√ºhrt danach den Zustandswechsel aus
+	/// Zeigt Warnungen an und führt danach den Zustandswechsel aus
 	/// </summary>
 	private void WarnAndExecute() {
 		// Warnings are shown only when starting or reloading, never when stopping a running
@@ -644,9 +644,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(!InternetReachable) {
 					bool b_warn=true;
 					try {
-						foreach(IxledorNOWServiceClient.InterfaceData i in ConnectionManager.Instance().Status.interfaceList) {
-							if(Comparators.CompareGuidStrings(i.Guid, hotspotSettings.internetGuid)) {
-								b_warn=i.WarnNoInternet;
+						foreach(IxledorNOWServiceClient.InterfaceData interfaceData in ConnectionManager.Instance().Status.interfaceList) {
+							if(Comparators.CompareGuidStrings(interfaceData.Guid, hotspotSettings.internetGuid)) {
+								b_warn=interfaceData.WarnNoInternet;
 							}
 						}
 					} catch(Exception) {
@@ -671,7 +671,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Pr√ºft die Registry auf st√∂rende Software
+	/// Prüft die Registry auf störende Software
 	/// </summary>
 	private void CheckConflictingSoftware() {
 		log.Debug(ResourceStrings.GetString(-1639327396));
@@ -691,7 +691,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Teilt dem Service den gew√ºnschten Zustand mit
+	/// Teilt dem Service den gewünschten Zustand mit
 	/// </summary>
 	private void ExecuteStateChange() {
 		// FAILED and STOPPED start, RUNNING stops, and MODIFIED reloads. Other states are left as
@@ -751,19 +751,19 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// (De-) Aktiviert den Stop-Button
 	/// </summary>
-	private void checkStopAllownes() {
+	private void checkStopAllowance() {
 		// Only RUNNING and MODIFIED are toggled here. The method compares the form with the last
 		// applied settings and switches between the two states, which changes the start button
 		// into reload or stop.
 		if(ConnectionManager.Instance().GetState()!=ConnectionManager.ServiceState.RUNNING&&ConnectionManager.Instance().GetState()!=ConnectionManager.ServiceState.MODIFIED) {
 			return;//nothing to do
 		}
-		bool b=false;
+		bool modified=false;
 		try {
 			string ssid=tb_ssid.Text;
 			if(!ssid.Equals(hotspotSettings.ssid)) {			//ssid changed
 				Console.WriteLine("ssid changed.");
-				b=true;
+				modified=true;
 			}
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
@@ -772,19 +772,19 @@ internal sealed class HotspotSettingsControl:UserControl {
 			string password=tb_password.Text;
 			if(!password.Equals(hotspotSettings.password)) {	//password changed
 				Console.WriteLine("password changed.");
-				b=true;
+				modified=true;
 			}
 		} catch(Exception e) {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
 		}
 		try {
 			if(icb_secondary_connection.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=icb_secondary_connection.SelectedItem;
-				if(icb_item.Tag is IxledorNOWServiceClient.InterfaceData) {
-					IxledorNOWServiceClient.InterfaceData secondary_interface=(IxledorNOWServiceClient.InterfaceData)icb_item.Tag;
+				ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+				if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+					IxledorNOWServiceClient.InterfaceData secondary_interface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 					if(!Comparators.CompareGuidStrings(secondary_interface.Guid, hotspotSettings.currentAPGuid)) { //currentAP changed
 						Console.WriteLine("currentAP changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -793,12 +793,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 		try {
 			if(cbMode.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=cbMode.SelectedItem;
-				if(icb_item.Tag is IxledorNOWServiceClient.SharingMode) {
-					IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_item.Tag;
+				ImagedComboBoxItem item=cbMode.SelectedItem;
+				if(item.Tag is IxledorNOWServiceClient.SharingMode) {
+					IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 					if(!sm.mode.Equals(hotspotSettings.currentAPMode.mode)||!sm.enc.Equals(hotspotSettings.currentAPMode.enc)) { //Mode or encryption changed
 						Console.WriteLine("Mode or encryption changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -807,28 +807,28 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 		try {
 			if(icb_primary_connection.SelectedItem!=null) {
-				ImagedComboBoxItem icb_item=icb_primary_connection.SelectedItem;
+				ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
 				// Entries with a null Tag are the two fixed entries. They are compared against the
 				// sentinel GUIDs "DISABLED" and the resource string, not against an interface
 				// GUID.
-				if(icb_item.Tag==null) {
-					if(isAccessPointModus(icb_item.Text.ToString())) {
+				if(item.Tag==null) {
+					if(isAccessPointModus(item.Text.ToString())) {
 						if(!hotspotSettings.internetGuid.Equals("DISABLED")) {
 							Console.WriteLine("Mode or encryption changed.");
-							b=true;
+							modified=true;
 						}
 					}
-					if(icb_item.Text.ToString().Equals("Runs without WiFi")) {
+					if(item.Text.ToString().Equals("Runs without WiFi")) {
 						if(!hotspotSettings.internetGuid.Equals(ResourceStrings.GetString(-1639359999))) {
 							Console.WriteLine("Mode or encryption changed.");
-							b=true;
+							modified=true;
 						}
 					}
-				} else if(icb_item.Tag is IxledorNOWServiceClient.InterfaceData) {
-					IxledorNOWServiceClient.InterfaceData _if=(IxledorNOWServiceClient.InterfaceData)icb_item.Tag;
-					if(!_if.Guid.Equals(hotspotSettings.internetGuid)) {
+				} else if(item.Tag is IxledorNOWServiceClient.InterfaceData) {
+					IxledorNOWServiceClient.InterfaceData internetInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					if(!internetInterface.Guid.Equals(hotspotSettings.internetGuid)) {
 						Console.WriteLine("Mode or encryption changed.");
-						b=true;
+						modified=true;
 					}
 				}
 			}
@@ -836,11 +836,11 @@ internal sealed class HotspotSettingsControl:UserControl {
 			log.Error(ResourceStrings.GetString(-1639328892), e);
 		}
 
-		Console.WriteLine("stopButton is set to: "+b);
+		Console.WriteLine("stopButton is set to: "+modified);
 
 		// With any difference the state becomes MODIFIED. With none it falls back to RUNNING, so
 		// undoing an edit restores the stop action.
-		if(b) {
+		if(modified) {
 			ConnectionManager.Instance().SetState(ConnectionManager.ServiceState.MODIFIED);
 		} else {
 			ConnectionManager.Instance().SetState(ConnectionManager.ServiceState.RUNNING);
@@ -848,15 +848,15 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 	}
 	/// <summary>
-	/// Pr√ºft, ob der Eintrag der Hotspot-Eintrag ohne Internet ist
+	/// Prüft, ob der Eintrag der Hotspot-Eintrag ohne Internet ist
 	/// </summary>
-	/// <param name="s_o">Text des Eintrags</param>
+	/// <param name="text">Text des Eintrags</param>
 	/// <returns>ist das Interface im Modus "Hotspot"</returns>
-	private bool isAccessPointModus(string s_o) {
-		return s_o.Equals("No Internet [Shared Hotspot]")||s_o.Equals("No Internet");
+	private bool isAccessPointModus(string text) {
+		return text.Equals("No Internet [Shared Hotspot]")||text.Equals("No Internet");
 	}
 	/// <summary>
-	/// Gibt den Text f√ºr den Hotspot-Eintrag zur√ºck
+	/// Gibt den Text für den Hotspot-Eintrag zurück
 	/// </summary>
 	/// <returns>String, "Shared Hotspot"/"Hotspot"</returns>
 	private string GetHotspotModusString() {
@@ -872,47 +872,47 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <param name="s_btn_start_error">Fehler als Ausgeabe</param>
 	/// <returns>gibt aus, ob alle Validierungen Erfolg hatten</returns>
 	private bool start_ValidateInputdata(out string s_btn_start_error) {
-		bool b=false;
+		bool failed=false;
 		s_btn_start_error="";
-		string s_e="";
+		string fieldError="";
 
-		// s_e is reset to "" after each validator. Otherwise a message from one field would be
+		// fieldError is reset to "" after each validator. Otherwise a message from one field would be
 		// appended again under the next field.
-		start_validateSSID(ref b, ref s_e);
-		if(!s_e.Equals("")) {
+		start_validateSSID(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
 			// Messages are joined with a newline each. For example, an SSID error and a password
 			// error give "ssid-msg\npassword-msg\n".
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validatePassword(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validatePassword(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateNetwork(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateNetwork(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateMode(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateMode(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
-		s_e="";
+		fieldError="";
 
-		start_validateInternetConnection(ref b, ref s_e);
-		if(!s_e.Equals("")) {
-			s_btn_start_error=s_btn_start_error+s_e+"\n";
+		start_validateInternetConnection(ref failed, ref fieldError);
+		if(!fieldError.Equals("")) {
+			s_btn_start_error=s_btn_start_error+fieldError+"\n";
 		}
 
-		// b starts false and each validator sets it true on failure, so the method returns true
+		// failed starts false and each validator sets it true on failure, so the method returns true
 		// only if none failed. All five validators always run, so every field's label and icon are
 		// refreshed, not just the first failing one.
-		return !b;
+		return !failed;
 	}
 
 	/// <summary>
@@ -940,39 +940,39 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(icb_primary_connection.SelectedItem==null) {
 				throw new Exception("Please select a valid connection.");
 			}
-			ImagedComboBoxItem icb_i=icb_primary_connection.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item==null) {
 				throw new Exception(ResourceStrings.GetString(-1639325656));
 			}
 			// The "no internet" hotspot entry is an error unless feature flag 2 is enabled.
-			if(isAccessPointModus(icb_i.Text.ToString())&&!FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
+			if(isAccessPointModus(item.Text.ToString())&&!FeatureFlags2.GetInstance().IsFeatureAvailable(2)) {
 				s_error=ResourceStrings.GetString(-1639325625);
 				throw new Exception(ResourceStrings.GetString(-1639325588));
 			}
-			if(icb_i.Tag!=null) {
-				if(!(icb_i.Tag is IxledorNOWServiceClient.InterfaceData)) {
+			if(item.Tag!=null) {
+				if(!(item.Tag is IxledorNOWServiceClient.InterfaceData)) {
 					throw new Exception(ResourceStrings.GetString(-1639325656));
 				}
-				IxledorNOWServiceClient.InterfaceData i_itf=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
-				// Mobile uplinks are an error unless feature flag 3 is enabled. setPluginVals
-				// marks these entries with an extra text suffix.
-				if(i_itf.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
+				IxledorNOWServiceClient.InterfaceData internetInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				// Mobile uplinks are an error unless feature flag 3 is enabled.
+				// setInternetConnections marks these entries with an extra text suffix.
+				if(internetInterface.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
 					s_error=ResourceStrings.GetString(-1639325625);
 					throw new Exception(ResourceStrings.GetString(-1639325525));
 				}
 				// This branch is a warning, not an error. It records InternetReachable=false, and
 				// WarnAndExecute reads that later to decide whether to show the no-internet
 				// dialog.
-				if(!i_itf.hasInternet&&i_itf.WarnNoInternet) {
+				if(!internetInterface.hasInternet&&internetInterface.WarnNoInternet) {
 					InternetReachable=false;
-					i_internet_warning.SetError(ResourceStrings.GetString(-1639325418)+i_itf.Name, GetHelpUrl(ResourceStrings.GetString(-1639325458)));
+					i_internet_warning.SetError(ResourceStrings.GetString(-1639325418)+internetInterface.Name, GetHelpUrl(ResourceStrings.GetString(-1639325458)));
 					s_error="No internet connection for your selected Internet connection. ";
 					c=SystemColors.WindowText;
 				} else {
 					InternetReachable=true;
 					// An uplink found by TextHelpers.InterfaceIsInList gets a warning icon only.
 					// The start is not blocked.
-					if(TextHelpers.InterfaceIsInList(i_itf.Guid, ConnectionManager.Instance().Status.interfaceList)) {
+					if(TextHelpers.InterfaceIsInList(internetInterface.Guid, ConnectionManager.Instance().Status.interfaceList)) {
 						i_internet_warning.SetError("Internet connections from other vendors are not supported. You may not get an internet connection using that one.", GetHelpUrl(ResourceStrings.GetString(-1639325352)));
 						s_error="Your connection type is not in our interface list. ";
 						c=SystemColors.WindowText;
@@ -987,8 +987,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 					// adapter must differ. Choosing the same GUID for both is an error.
 					if(sm.mode==IxledorNOWServiceClient.SharingType.ACCESSPOINT||sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
 						if(icb_secondary_connection.SelectedItem!=null&&icb_secondary_connection.SelectedItem.Tag is IxledorNOWServiceClient.InterfaceData) {
-							IxledorNOWServiceClient.InterfaceData inter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
-							if(inter!=null&&Comparators.CompareGuidStrings(inter.Guid, i_itf.Guid)) {
+							IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
+							if(adapter!=null&&Comparators.CompareGuidStrings(adapter.Guid, internetInterface.Guid)) {
 								s_error="Your chosen uplink is the same as your selected downlink. ";
 								throw new Exception(TextHelpers.ModeToString(sm.mode)+ResourceStrings.GetString(-1639325311));
 							}
@@ -998,24 +998,24 @@ internal sealed class HotspotSettingsControl:UserControl {
 				// Each plugin setting that has a Validation is checked. All failing settings are
 				// collected into one message before throwing, so the user sees every bad value at
 				// once.
-				if(i_itf.upstreamSettings.Length>0) {
-					string s_error_s=l_internet.Text+" contain no valid values:\n";
-					bool b=false;
-					foreach(PluginSettingCollection psc in i_itf.upstreamSettings) {
+				if(internetInterface.upstreamSettings.Length>0) {
+					string pluginErrors=l_internet.Text+" contain no valid values:\n";
+					bool invalid=false;
+					foreach(PluginSettingCollection psc in internetInterface.upstreamSettings) {
 						foreach(string s in psc.settings.Keys) {
 							PluginSetting ps=psc.settings[s];
 							if(ps!=null&&ps.Validation!=null) {
 								string s_err=ps.Validation.IsValid(ps.Value);
 								if(s_err!=null) {
-									b=true;
+									invalid=true;
 									s_error="Your plugin settings contain error:";
-									s_error_s+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639325138)+s_err;
+									pluginErrors+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639325138)+s_err;
 								}
 							}
 						}
 					}
-					if(b) {
-						throw new Exception(s_error_s);
+					if(invalid) {
+						throw new Exception(pluginErrors);
 					}
 				}
 			} else {
@@ -1056,14 +1056,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 			if(cbMode.SelectedItem==null) {
 				throw new Exception("Please select a valid connection.");
 			}
-			ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=cbMode.SelectedItem;
+			if(item==null) {
 				throw new Exception(ResourceStrings.GetString(-1639325116));
 			}
-			if(!(icb_i.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				throw new Exception("Please select a valid connection.");
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_i.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			// WIFI_SHARING mode needs feature flag 9.
 			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING&&!FeatureFlags2.GetInstance().IsFeatureAvailable(9)) {
 				s_error=ResourceStrings.GetString(-1639325625);
@@ -1095,14 +1095,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(cbMode.SelectedItem==null) {
 					throw new Exception("Please select a encryption type.");
 				}
-				ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-				if(icb_i==null) {
+				ImagedComboBoxItem item=cbMode.SelectedItem;
+				if(item==null) {
 					throw new Exception("Please select a encryption type.");
 				}
-				if(!(icb_i.Tag is IxledorNOWServiceClient.SharingMode)) {
+				if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 					throw new Exception("Please select a valid connection.");
 				}
-				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icb_i.Tag;
+				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 				if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP) {
 					#region PSK
 					// An empty password is reported separately from "too short", so the user sees
@@ -1192,9 +1192,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 				IxledorNOWServiceClient.SharingMode sm=null;
 				IxledorNOWServiceClient.SharingMode oldsm=null;
 				if(cbMode.Items.Count>=1&&cbMode.SelectedItem!=null) {
-					ImagedComboBoxItem icb_i=cbMode.SelectedItem;
-					if(icb_i!=null&&icb_i.Tag is IxledorNOWServiceClient.SharingMode) {
-						sm=((IxledorNOWServiceClient.SharingMode)icb_i.Tag);
+					ImagedComboBoxItem item=cbMode.SelectedItem;
+					if(item!=null&&item.Tag is IxledorNOWServiceClient.SharingMode) {
+						sm=((IxledorNOWServiceClient.SharingMode)item.Tag);
 					}
 				}
 
@@ -1267,45 +1267,45 @@ internal sealed class HotspotSettingsControl:UserControl {
 				s_error="Please select a network adaptor.";
 				throw new Exception("Please select a network adaptor.");
 			}
-			ImagedComboBoxItem icb_i=icb_secondary_connection.SelectedItem;
-			if(icb_i==null) {
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item==null) {
 				s_error=ResourceStrings.GetString(-1639324976);
 				throw new Exception("Can't get Item.");
 			}
-			if(icb_i.Tag==null) {
+			if(item.Tag==null) {
 				s_error=ResourceStrings.GetString(-1639324976);
 				throw new Exception("Can't get Item.");
 			}
-			if(!(icb_i.Tag is IxledorNOWServiceClient.InterfaceData)) {
+			if(!(item.Tag is IxledorNOWServiceClient.InterfaceData)) {
 				s_error="Please select a network adaptor.";
 				throw new Exception("Please select a network adaptor.");
 			}
-			IxledorNOWServiceClient.InterfaceData nai=(IxledorNOWServiceClient.InterfaceData)icb_i.Tag;
+			IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)item.Tag;
 			bool b_adhoc=false;
-			foreach(IxledorNOWServiceClient.SharingMode sm in nai.SupportedModes) {
+			foreach(IxledorNOWServiceClient.SharingMode sm in adapter.SupportedModes) {
 				if(sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
 					b_adhoc=true;
 				}
 			}
 			// A Wi-Fi adapter with no ADHOC mode on Windows 7 or later only gets a warning. The
 			// later checks may still turn the result into an error.
-			if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi&&!b_adhoc&&OS.IsAtLeastWin7()) {
+			if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi&&!b_adhoc&&OS.IsAtLeastWin7()) {
 				i_adapter_warning.SetError(ResourceStrings.GetString(-1639324870), GetHelpUrl(ResourceStrings.GetString(-1639324898)));
 				c=SystemColors.WindowText;
 				s_error=ResourceStrings.GetString(-1639324889);
 			}
 			// A Wi-Fi adapter that is connected or connecting cannot broadcast, so this is an
 			// error. Wired adapters in that state pass.
-			if(nai.State==IxledorNOWServiceClient.InterfaceState.CONNECTED||nai.State==IxledorNOWServiceClient.InterfaceState.CONNECTING) {
-				if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
+			if(adapter.State==IxledorNOWServiceClient.InterfaceState.CONNECTED||adapter.State==IxledorNOWServiceClient.InterfaceState.CONNECTING) {
+				if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
 					s_error=ResourceStrings.GetString(-1639324852);
 					throw new Exception(ResourceStrings.GetString(-1639324813));
 				}
 			}
 
 			#region Modern channel checking
-			if(nai.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
-				IxledorNOWServiceClient.WirelessInterfaceInformation wifi=nai.ExtraData as IxledorNOWServiceClient.WirelessInterfaceInformation;
+			if(adapter.Type==IxledorNOWServiceClient.InterfaceType.Wifi) {
+				IxledorNOWServiceClient.WirelessInterfaceInformation wifi=adapter.ExtraData as IxledorNOWServiceClient.WirelessInterfaceInformation;
 				// Channels above 30 only produce a warning. The label text here overwrites any
 				// earlier warning text.
 				if(wifi!=null&&wifi.Channel>30) {
@@ -1318,24 +1318,24 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 			// Same plugin-setting check as for the uplink, but over the adapter's
 			// downstreamSettings.
-			if(nai.downstreamSettings.Length>0) {
-				string s_error_s=l_adapter.Text+" contain no valid values:\n";
-				bool b=false;
-				foreach(PluginSettingCollection psc in nai.downstreamSettings) {
+			if(adapter.downstreamSettings.Length>0) {
+				string pluginErrors=l_adapter.Text+" contain no valid values:\n";
+				bool invalid=false;
+				foreach(PluginSettingCollection psc in adapter.downstreamSettings) {
 					foreach(string s in psc.settings.Keys) {
 						PluginSetting ps=psc.settings[s];
 						if(ps!=null&&ps.Validation!=null) {
 							string s_err=ps.Validation.IsValid(ps.Value);
 							if(s_err!=null) {
-								b=true;
+								invalid=true;
 								s_error="Your plugin settings contain error:";
-								s_error_s+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639324666)+s_err;
+								pluginErrors+=ResourceStrings.GetString(-1639325121)+ps.Name+ResourceStrings.GetString(-1639324666)+s_err;
 							}
 						}
 					}
 				}
-				if(b) {
-					throw new Exception(s_error_s);
+				if(invalid) {
+					throw new Exception(pluginErrors);
 				}
 			}
 		} catch(Exception e) {
@@ -1355,7 +1355,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert die Internetverbindung nach einer √Ñnderung
+	/// Validiert die Internetverbindung nach einer Änderung
 	/// </summary>
 	private void internetConnectionChanged() {
 		try {
@@ -1368,7 +1368,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 				icb_primary_connection.Visible=true;
 			}
 
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323675);
@@ -1380,7 +1380,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert den Modus nach einer √Ñnderung
+	/// Validiert den Modus nach einer Änderung
 	/// </summary>
 	private void modeChanged() {
 		try {
@@ -1395,9 +1395,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 			// The SSID is revalidated after a mode change, because the SSID rules depend on the
 			// mode and encryption.
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			setPasswordMode();
-			setEncryptionMode();
-			checkStopAllownes();
+			setPasswordToolTip();
+			setSsidToolTip();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323609);
@@ -1409,7 +1409,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert Passwort und SSID nach einer √Ñnderung
+	/// Validiert Passwort und SSID nach einer Änderung
 	/// </summary>
 	private void passwordChanged() {
 		try {
@@ -1420,7 +1420,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			start_validatePassword(ref b_error, ref s_btn_start_error);
 			s_btn_start_error="";
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323539);
@@ -1432,7 +1432,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert den Adapter nach einer √Ñnderung
+	/// Validiert den Adapter nach einer Änderung
 	/// </summary>
 	private void adapterChanged() {
 		try {
@@ -1444,10 +1444,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 				l_adapter.Visible=true;
 				icb_secondary_connection.Visible=true;
 			}
-			checkStopAllownes();
+			checkStopAllowance();
 			// After the adapter changes, its modes are reloaded and the password and SSID tooltips
-			// refresh through setPasswordValues.
-			setPasswordValues();
+			// refresh through setModeValues.
+			setModeValues();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323461);
@@ -1459,14 +1459,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Validiert die SSID nach einer √Ñnderung
+	/// Validiert die SSID nach einer Änderung
 	/// </summary>
 	private void ssidChanged() {
 		try {
 			bool b_error=true;
 			string s_btn_start_error="";
 			start_validateSSID(ref b_error, ref s_btn_start_error);
-			checkStopAllownes();
+			checkStopAllowance();
 		} catch(Exception ex) {
 			Ixledor.Errors error=new Ixledor.Errors();
 			error.errorText=ResourceStrings.GetString(-1639323454);
@@ -1481,46 +1481,45 @@ internal sealed class HotspotSettingsControl:UserControl {
 	#endregion //Form-Interaction
 
 	#region Refresh Lists and Settings
-	/// <summary>F√ºllt die Combobox der Internetverbindungen</summary>
+	/// <summary>Füllt die Combobox der Internetverbindungen</summary>
 	/// <param name="s_connection_name">Guid der Internetverbindung</param>
-	/// <param name="i_is">zu √ºbergebende Interface</param>
-	private void setPluginVals(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] i_is) {
+	/// <param name="interfaceDatas">zu übergebende Interface</param>
+	private void setInternetConnections(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
 		this.icb_primary_connection.SuspendLayout();
 		// An empty or null interface list resets the box to the two fixed entries, with "no
-		// internet" selected, as uc_start_Load does.
-		if(i_is==null||i_is.Length<1) {
+		// internet" selected, as HotspotSettingsControl_Load does.
+		if(interfaceDatas==null||interfaceDatas.Length<1) {
 			this.icb_primary_connection.Items.Clear();
 
-			ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-			icbi.Text="Runs without WiFi";
-			icbi.Tag=null;
-			this.icb_primary_connection.Items.Add(icbi);
-			icbi=new ImagedComboBoxItem();
-			icbi.Text=GetHotspotModusString();
-			icbi.Tag=null;
-			this.icb_primary_connection.Items.Add(icbi);
+			ImagedComboBoxItem item=new ImagedComboBoxItem();
+			item.Text="Runs without WiFi";
+			item.Tag=null;
+			this.icb_primary_connection.Items.Add(item);
+			item=new ImagedComboBoxItem();
+			item.Text=GetHotspotModusString();
+			item.Tag=null;
+			this.icb_primary_connection.Items.Add(item);
 			this.icb_primary_connection.SelectedIndex=1;
 		} else {
 			// The items are copied to an array first, because removing from the collection while
 			// enumerating it would throw.
-			var icbis = new ImagedComboBoxItem[icb_primary_connection.Items.Count];
-			int i_counter=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-				icbis[i_counter]=icbi;
-				i_counter++;
+			var items = new ImagedComboBoxItem[icb_primary_connection.Items.Count];
+			int itemIndex=0;
+			foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+				items[itemIndex]=item;
+				itemIndex++;
 			}
-			foreach(ImagedComboBoxItem icbi in icbis) {
+			foreach(ImagedComboBoxItem item in items) {
 				bool b_in=false;
 				try {
-					ImagedComboBoxItem icbi_w=icbi;
 					// The fixed entries (null Tag) are always kept. Interface entries are kept
 					// only if their GUID is still in the new list.
-					if(icbi_w.Tag==null) {
+					if(item.Tag==null) {
 						b_in=true;
 					} else {
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						foreach(IxledorNOWServiceClient.InterfaceData i in i_is) {
-							if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+							if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 								b_in=true;
 								break;
 							}
@@ -1529,28 +1528,27 @@ internal sealed class HotspotSettingsControl:UserControl {
 				} catch(Exception) {
 				}
 				if(!b_in) {
-					this.icb_primary_connection.Items.Remove(icbi);
+					this.icb_primary_connection.Items.Remove(item);
 				}
 			}
 			Graphics g=this.icb_primary_connection.CreateGraphics();
 			float f_width=this.icb_primary_connection.Width;
-			foreach(IxledorNOWServiceClient.InterfaceData i in i_is) {
-				if(i==null) {
+			foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+				if(interfaceData==null) {
 					continue;
 				}
 				bool b_is_there=false;
 
-				foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					if(icbi_w.Tag!=null) {
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+				foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+					if(item.Tag!=null) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 							// A matching entry gets the fresh InterfaceData object, so plugin
 							// settings and state stay current. If it is the selected entry, it is
 							// revalidated right away.
-							icbi_w.Tag=i;
+							item.Tag=interfaceData;
 							b_is_there=true;
-							if(this.icb_primary_connection.SelectedItem==icbi) {
+							if(this.icb_primary_connection.SelectedItem==item) {
 								bool b_error=false;
 								string s_error="";
 								start_validateInternetConnection(ref b_error, ref s_error);
@@ -1561,18 +1559,18 @@ internal sealed class HotspotSettingsControl:UserControl {
 				}
 				if(!b_is_there) {
 					try {
-						ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-						icbi.Text=i.Name;
-						if(i.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
-							icbi.Text=icbi.Text+ResourceStrings.GetString(-1639323374);
+						ImagedComboBoxItem item=new ImagedComboBoxItem();
+						item.Text=interfaceData.Name;
+						if(interfaceData.Type==IxledorNOWServiceClient.InterfaceType.Mobile&&!FeatureFlags2.GetInstance().IsFeatureAvailable(3)) {
+							item.Text=item.Text+ResourceStrings.GetString(-1639323374);
 						}
-						icbi.Icon=GetIconIndex(i.Type);
-						icbi.Tag=i;
-						Console.WriteLine(ResourceStrings.GetString(-1639323335)+icbi.Text.ToString());
-						this.icb_primary_connection.Items.Add(icbi);
+						item.Icon=GetIconIndex(interfaceData.Type);
+						item.Tag=interfaceData;
+						Console.WriteLine(ResourceStrings.GetString(-1639323335)+item.Text.ToString());
+						this.icb_primary_connection.Items.Add(item);
 						// The drop-down width grows to fit the widest new name. It never drops
 						// below the box width.
-						float w=g.MeasureString(i.Name, this.icb_primary_connection.Font).Width;
+						float w=g.MeasureString(interfaceData.Name, this.icb_primary_connection.Font).Width;
 						if(w>f_width) {
 							f_width=w;
 						}
@@ -1585,20 +1583,20 @@ internal sealed class HotspotSettingsControl:UserControl {
 			g.Dispose();
 
 			int index=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_primary_connection.Items) {
-				if(icbi.Tag==null) {
+			foreach(ImagedComboBoxItem item in this.icb_primary_connection.Items) {
+				if(item.Tag==null) {
 					// Restores the applied uplink: the sentinel GUIDs select the matching fixed
 					// entry, and a real GUID selects its interface. Setting SelectedIndex only on
 					// change avoids firing the change handler needlessly.
-					if((this.hotspotSettings.internetGuid==ResourceStrings.GetString(-1639359999)&&icbi.Text.ToString()=="Runs without WiFi")||(this.hotspotSettings.internetGuid=="DISABLED"&&this.isAccessPointModus(icbi.Text.ToString()))) {
+					if((this.hotspotSettings.internetGuid==ResourceStrings.GetString(-1639359999)&&item.Text.ToString()=="Runs without WiFi")||(this.hotspotSettings.internetGuid=="DISABLED"&&this.isAccessPointModus(item.Text.ToString()))) {
 						if(this.icb_primary_connection.SelectedIndex!=index) {
 							this.icb_primary_connection.SelectedIndex=index;
 						}
 						break;
 					}
 				} else {
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-					if(Comparators.CompareGuidStrings(i.Guid, this.hotspotSettings.internetGuid)) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					if(Comparators.CompareGuidStrings(interfaceData.Guid, this.hotspotSettings.internetGuid)) {
 						if(this.icb_primary_connection.SelectedIndex!=index) {
 							this.icb_primary_connection.SelectedIndex=index;
 						}
@@ -1621,7 +1619,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// Icon-Index f√ºr einen Interface-Typ
+	/// Icon-Index für einen Interface-Typ
 	/// </summary>
 	private int GetIconIndex(IxledorNOWServiceClient.InterfaceType type) {
 		// Wi-Fi uses image 1. Bluetooth and mobile use image 2. Everything else uses image 0.
@@ -1642,10 +1640,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void updateUpPluginButton() {
 		bool b_visible=false;
 		if(icb_primary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icbi=icb_primary_connection.SelectedItem;
-			if(icbi!=null&&icbi.Tag!=null&&icbi.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-				if(i.upstreamSettings.Length>0) {
+			ImagedComboBoxItem item=icb_primary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(interfaceData.upstreamSettings.Length>0) {
 					b_visible=true;
 				}
 			}
@@ -1660,10 +1658,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	private void updateDownPluginButton() {
 		bool b_visible=false;
 		if(icb_secondary_connection.SelectedItem!=null) {
-			ImagedComboBoxItem icbi=icb_secondary_connection.SelectedItem;
-			if(icbi!=null&&icbi.Tag!=null&&icbi.Tag is IxledorNOWServiceClient.InterfaceData) {
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi.Tag;
-				if(i.downstreamSettings.Length>0) {
+			ImagedComboBoxItem item=icb_secondary_connection.SelectedItem;
+			if(item!=null&&item.Tag!=null&&item.Tag is IxledorNOWServiceClient.InterfaceData) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(interfaceData.downstreamSettings.Length>0) {
 					b_visible=true;
 				}
 			}
@@ -1675,28 +1673,27 @@ internal sealed class HotspotSettingsControl:UserControl {
 	/// <summary>
 	/// Aktualisierung der den Modi-ComboboxItems
 	/// </summary>
-	private void setPasswordValues() {
+	private void setModeValues() {
 		this.cbMode.SuspendLayout();
 		try {
-			IxledorNOWServiceClient.InterfaceData ni=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
+			IxledorNOWServiceClient.InterfaceData adapter=(IxledorNOWServiceClient.InterfaceData)icb_secondary_connection.SelectedItem.Tag;
 			// The mode list is rebuilt from scratch each time. The entry matching the applied mode
 			// and encryption is reselected, and otherwise the first entry is used.
 			this.cbMode.Items.Clear();
-			if(ni!=null) {
-				foreach(IxledorNOWServiceClient.SharingMode sm in ni.SupportedModes) {
-					ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-					icbi.Tag=sm;
-					icbi.Icon=GetIconIndex(sm);
-					icbi.Text=TextHelpers.MethodToString(sm, ',');
-					this.cbMode.Items.Add(icbi);
+			if(adapter!=null) {
+				foreach(IxledorNOWServiceClient.SharingMode sm in adapter.SupportedModes) {
+					ImagedComboBoxItem item=new ImagedComboBoxItem();
+					item.Tag=sm;
+					item.Icon=GetIconIndex(sm);
+					item.Text=TextHelpers.MethodToString(sm, ',');
+					this.cbMode.Items.Add(item);
 				}
 
 				int index=0;
-				foreach(ImagedComboBoxItem icbi in this.cbMode.Items) {
+				foreach(ImagedComboBoxItem item in this.cbMode.Items) {
 					try {
-						ImagedComboBoxItem icbi_w=icbi;
-						if(icbi_w!=null) {
-							IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi_w.Tag;
+						if(item!=null) {
+							IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 							// A match needs both mode and encryption to be equal. For example,
 							// ACCESSPOINT with WEP does not match ACCESSPOINT with WPA2.
 							if(sm.mode.Equals(hotspotSettings.currentAPMode.mode)&&sm.enc.Equals(hotspotSettings.currentAPMode.enc)) {
@@ -1718,12 +1715,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 			log.Error(ResourceStrings.GetString(-1639323302), e);
 		}
 		this.cbMode.ResumeLayout();
-		setPasswordMode();
-		setEncryptionMode();
+		setPasswordToolTip();
+		setSsidToolTip();
 	}
 
 	/// <summary>
-	/// Icon-Index f√ºr einen Modus
+	/// Icon-Index für einen Modus
 	/// </summary>
 	private int GetIconIndex(IxledorNOWServiceClient.SharingMode sm) {
 		switch(sm.mode) {
@@ -1736,21 +1733,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr den SSID-Tooltip laut Modus
+	/// setzt lifeupdate für den SSID-Tooltip laut Modus
 	/// </summary>
-	private void setEncryptionMode() {
+	private void setSsidToolTip() {
 		try {
 			if(cbMode.SelectedItem==null) {
 				return;
 			}
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi==null) {
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item==null) {
 				return;
 			}
-			if(!(icbi.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				return;
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
 				toolTip1.SetToolTip(l_ssid, "Wifi Sharing is not configurable.");
 				toolTip1.SetToolTip(tb_ssid, "Wifi Sharing is not configurable.");
@@ -1764,21 +1761,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr den Passwort-Tooltip laut Verschl√ºsselung
+	/// setzt lifeupdate für den Passwort-Tooltip laut Verschlüsselung
 	/// </summary>
-	private void setPasswordMode() {
+	private void setPasswordToolTip() {
 		try {
 			if(cbMode.SelectedItem==null) {
 				return;
 			}
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi==null) {
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item==null) {
 				return;
 			}
-			if(!(icbi.Tag is IxledorNOWServiceClient.SharingMode)) {
+			if(!(item.Tag is IxledorNOWServiceClient.SharingMode)) {
 				return;
 			}
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP) {
 				toolTip1.SetToolTip(l_password, "Used when shared network requires a WPA2 password.");
 				toolTip1.SetToolTip(tb_password, "Used when shared network requires a WPA2 password.");
@@ -1795,40 +1792,39 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// H√§lt die Adapter-Combobox auf dem Laufenden
+	/// Hält die Adapter-Combobox auf dem Laufenden
 	/// </summary>
 	/// <param name="s_connection_name"></param>
 	/// <param name="interfaceDatas"></param>
-	private void setDownPluginVals(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
+	private void setAdapters(string s_connection_name, IxledorNOWServiceClient.InterfaceData[] interfaceDatas) {
 		this.icb_secondary_connection.SuspendLayout();
 		// With no adapters, a single placeholder is shown and the box is disabled.
 		// start_validateNetwork then returns early because the box is disabled.
 		if(interfaceDatas==null||interfaceDatas.Length<1) {
 			this.icb_secondary_connection.Items.Clear();
 
-			ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-			icbi.Text=ResourceStrings.GetString(-1639322931);
-			icbi.Tag=null;
-			this.icb_secondary_connection.Items.Add(icbi);
+			ImagedComboBoxItem item=new ImagedComboBoxItem();
+			item.Text=ResourceStrings.GetString(-1639322931);
+			item.Tag=null;
+			this.icb_secondary_connection.Items.Add(item);
 			this.icb_secondary_connection.SelectedIndex=0;
 			this.icb_secondary_connection.Enabled=false;
 		} else {
 			this.icb_secondary_connection.Enabled=true;
-			var icbis = new ImagedComboBoxItem[icb_secondary_connection.Items.Count];
-			int i_counter=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-				icbis[i_counter]=icbi;
-				i_counter++;
+			var items = new ImagedComboBoxItem[icb_secondary_connection.Items.Count];
+			int itemIndex=0;
+			foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+				items[itemIndex]=item;
+				itemIndex++;
 			}
-			foreach(ImagedComboBoxItem icbi in icbis) {
+			foreach(ImagedComboBoxItem item in items) {
 				bool b_in=false;
 				try {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.InterfaceData i in interfaceDatas) {
+					IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
 						// Adapters without any supported mode are removed and are never added,
 						// since they cannot broadcast.
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)&&i.SupportedModes.Length>0) {
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)&&interfaceData.SupportedModes.Length>0) {
 							b_in=true;
 							break;
 						}
@@ -1836,22 +1832,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 				} catch(Exception) {
 				}
 				if(!b_in) {
-					this.icb_secondary_connection.Items.Remove(icbi);
+					this.icb_secondary_connection.Items.Remove(item);
 				}
 			}
 			Graphics g=this.icb_secondary_connection.CreateGraphics();
 			float f_width=this.icb_secondary_connection.Width;
-			foreach(IxledorNOWServiceClient.InterfaceData i in interfaceDatas) {
-				if(i!=null&&i.SupportedModes.Length>0) {
+			foreach(IxledorNOWServiceClient.InterfaceData interfaceData in interfaceDatas) {
+				if(interfaceData!=null&&interfaceData.SupportedModes.Length>0) {
 					bool b_is_there=false;
 
-					foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-						ImagedComboBoxItem icbi_w=icbi;
-						IxledorNOWServiceClient.InterfaceData i_inter=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-						if(Comparators.CompareGuidStrings(i_inter.Guid, i.Guid)) {
+					foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+						IxledorNOWServiceClient.InterfaceData listedInterface=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+						if(Comparators.CompareGuidStrings(listedInterface.Guid, interfaceData.Guid)) {
 							b_is_there=true;
-							icbi_w.Tag=i;
-							if(this.icb_secondary_connection.SelectedItem==icbi) {
+							item.Tag=interfaceData;
+							if(this.icb_secondary_connection.SelectedItem==item) {
 								bool b_error=false;
 								string s_error="";
 								start_validateNetwork(ref b_error, ref s_error);
@@ -1861,12 +1856,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 					}
 					if(!b_is_there) {
 						try {
-							ImagedComboBoxItem icbi=new ImagedComboBoxItem();
-							icbi.Text=i.Name;
-							icbi.Icon=GetIconIndex(i.Type);
-							icbi.Tag=i;
-							this.icb_secondary_connection.Items.Add(icbi);
-							float w=g.MeasureString(i.Name, this.icb_secondary_connection.Font).Width;
+							ImagedComboBoxItem item=new ImagedComboBoxItem();
+							item.Text=interfaceData.Name;
+							item.Icon=GetIconIndex(interfaceData.Type);
+							item.Tag=interfaceData;
+							this.icb_secondary_connection.Items.Add(item);
+							float w=g.MeasureString(interfaceData.Name, this.icb_secondary_connection.Font).Width;
 							if(w>f_width) {
 								f_width=w;
 							}
@@ -1882,10 +1877,9 @@ internal sealed class HotspotSettingsControl:UserControl {
 			// then ACCESSPOINT, then WIFI_SHARING, then index 0.
 			Boolean connectionSelected=false;
 			int index=0;
-			foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-				ImagedComboBoxItem icbi_w=icbi;
-				IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-				if(Comparators.CompareGuidStrings(i.Guid, this.hotspotSettings.currentAPGuid)) {
+			foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+				IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+				if(Comparators.CompareGuidStrings(interfaceData.Guid, this.hotspotSettings.currentAPGuid)) {
 					if(this.icb_secondary_connection.SelectedIndex!=index) {
 						this.icb_secondary_connection.SelectedIndex=index;
 					}
@@ -1896,13 +1890,12 @@ internal sealed class HotspotSettingsControl:UserControl {
 			}
 
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1911,17 +1904,16 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.ACCESSPOINT) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1929,17 +1921,16 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			if(!connectionSelected) {
-				int index1=0;
-				foreach(ImagedComboBoxItem icbi in this.icb_secondary_connection.Items) {
-					ImagedComboBoxItem icbi_w=icbi;
-					IxledorNOWServiceClient.InterfaceData i=(IxledorNOWServiceClient.InterfaceData)icbi_w.Tag;
-					foreach(IxledorNOWServiceClient.SharingMode sm in i.SupportedModes) {
+				int candidateIndex=0;
+				foreach(ImagedComboBoxItem item in this.icb_secondary_connection.Items) {
+					IxledorNOWServiceClient.InterfaceData interfaceData=(IxledorNOWServiceClient.InterfaceData)item.Tag;
+					foreach(IxledorNOWServiceClient.SharingMode sm in interfaceData.SupportedModes) {
 						if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
-							this.icb_secondary_connection.SelectedIndex=index1;
+							this.icb_secondary_connection.SelectedIndex=candidateIndex;
 							connectionSelected=true;
 							break;
 						}
@@ -1947,7 +1938,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 					if(connectionSelected) {
 						break;
 					}
-					index1++;
+					candidateIndex++;
 				}
 			}
 			this.icb_secondary_connection.DropDownWidth=Convert.ToInt32(f_width);
@@ -1956,7 +1947,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 			}
 			// The mode list always follows the chosen adapter, because modes come from its
 			// SupportedModes.
-			setPasswordValues();
+			setModeValues();
 		}
 		showAdapterControls();
 		updateDownPluginButton();
@@ -1964,14 +1955,14 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr SSID laut Modiauswahl
+	/// setzt lifeupdate für SSID laut Modiauswahl
 	/// </summary>
 	private void setSSIDEnabled() {
 		tb_ssid.Enabled=true;
 		try {
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			if(icbi!=null) {
-				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			if(item!=null) {
+				IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 				// The SSID box is disabled only for WIFI_SHARING. A Tag that is not a SharingMode
 				// throws and is ignored, leaving the box enabled.
 				if(sm.mode==IxledorNOWServiceClient.SharingType.WIFI_SHARING) {
@@ -1985,13 +1976,13 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// setzt lifeupdate f√ºr Passwort laut Encryptionmode
+	/// setzt lifeupdate für Passwort laut Encryptionmode
 	/// </summary>
 	private void setPasswordEnabled() {
 		bool b_enabled=true;
 		try {
-			ImagedComboBoxItem icbi=this.cbMode.SelectedItem;
-			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+			ImagedComboBoxItem item=this.cbMode.SelectedItem;
+			IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 			// WPA2_NONE disables the password box. If the cast fails, for example with no
 			// selection, the box stays enabled.
 			if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_NONE) {
@@ -2039,10 +2030,10 @@ internal sealed class HotspotSettingsControl:UserControl {
 	}
 
 	/// <summary>
-	/// L√§dt die Modi des gew√§hlten Adapters neu
+	/// Lädt die Modi des gewählten Adapters neu
 	/// </summary>
 	internal void ReloadSharingModes() {
-		setPasswordValues();
+		setModeValues();
 	}
 
 	/// <summary>
@@ -2061,7 +2052,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 
 	#region Form Helper
 	/// <summary>
-	/// √úbertr√§gt die Settings des Service in die Ansicht
+	/// Überträgt die Settings des Service in die Ansicht
 	/// </summary>
 	private void RefreshView() {
 		// Before the handle exists this does nothing. Off the UI thread it re-enters itself
@@ -2078,18 +2069,18 @@ internal sealed class HotspotSettingsControl:UserControl {
 			try {
 				// The adapter box is refreshed before the uplink box, so uplink validation can
 				// compare against the adapter already selected.
-				setDownPluginVals(hotspotSettings.currentAPGuid, interfaceDatas);
+				setAdapters(hotspotSettings.currentAPGuid, interfaceDatas);
 			} catch(Exception e) {
 				log.Error(ResourceStrings.GetString(-1639326988), e);
 				throw;
 			}
 			try {
-				setPluginVals(hotspotSettings.internetGuid, interfaceDatas);
+				setInternetConnections(hotspotSettings.internetGuid, interfaceDatas);
 			} catch(Exception e) {
 				log.Error(ResourceStrings.GetString(-1639326953), e);
 				throw;
 			}
-			setPasswordValues();
+			setModeValues();
 			string s_error;
 			start_ValidateInputdata(out s_error);
 		}
@@ -2110,7 +2101,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		}
 	}
 	/// <summary>
-	/// Zeigt die Warnungen und f√ºhrt den Zustandswechsel aus
+	/// Zeigt die Warnungen und führt den Zustandswechsel aus
 	/// </summary>
 	internal void ShowWarnings() {
 		WarnAndExecute();
@@ -2161,21 +2152,21 @@ internal sealed class HotspotSettingsControl:UserControl {
 				if(!cbMode.Enabled) {
 					return;
 				}
-				bool finded=false;
-				int i_index=0;
-				foreach(ImagedComboBoxItem icbi in cbMode.Items) {
-					if(icbi!=null&&icbi.Tag is IxledorNOWServiceClient.SharingMode) {
-						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)icbi.Tag;
+				bool found=false;
+				int index=0;
+				foreach(ImagedComboBoxItem item in cbMode.Items) {
+					if(item!=null&&item.Tag is IxledorNOWServiceClient.SharingMode) {
+						IxledorNOWServiceClient.SharingMode sm=(IxledorNOWServiceClient.SharingMode)item.Tag;
 						// Selects the WPA2 ADHOC entry. If more than one matches, the last one
 						// wins, because the loop does not break.
 						if(sm.enc==IxledorNOWServiceClient.EncryptionMethod.WPA2_PSK_CCMP&&sm.mode==IxledorNOWServiceClient.SharingType.ADHOC) {
-							cbMode.SelectedIndex=i_index;
-							finded=true;
+							cbMode.SelectedIndex=index;
+							found=true;
 						}
-						i_index++;
+						index++;
 					}
 				}
-				if(!finded) {
+				if(!found) {
 					Ixledor.Errors error=new Ixledor.Errors();
 					error.errorCode=3473944578u;
 					error.errorText="Couldn't parse values set from native instance. You are maybe using an old version of Ixledor Hotspot, that couldn't supported at this time.";
@@ -2636,7 +2627,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_mode_error
 		//
-		this.i_mode_error.Image=ImageResources.GetBitmap06();
+		this.i_mode_error.Image=ImageResources.GetErrorImage();
 		this.i_mode_error.Location=new Point(89, 0);
 		this.i_mode_error.Margin=new Padding(0);
 		this.i_mode_error.Name=ResourceStrings.GetString(-1639326468);
@@ -2674,7 +2665,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_adapter_error
 		//
-		this.i_adapter_error.Image=ImageResources.GetBitmap06();
+		this.i_adapter_error.Image=ImageResources.GetErrorImage();
 		this.i_adapter_error.Location=new Point(74, 0);
 		this.i_adapter_error.Margin=new Padding(0);
 		this.i_adapter_error.Name=ResourceStrings.GetString(-1639326464);
@@ -2685,7 +2676,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_adapter_warning
 		//
-		this.i_adapter_warning.Image=ImageResources.GetBitmap12();
+		this.i_adapter_warning.Image=ImageResources.GetWarningImage();
 		this.i_adapter_warning.Location=new Point(90, 0);
 		this.i_adapter_warning.Margin=new Padding(0);
 		this.i_adapter_warning.Name=ResourceStrings.GetString(-1639326411);
@@ -2790,7 +2781,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// i_ssid_error
 		//
 		this.i_ssid_error.Anchor=AnchorStyles.Left;
-		this.i_ssid_error.Image=ImageResources.GetBitmap06();
+		this.i_ssid_error.Image=ImageResources.GetErrorImage();
 		this.i_ssid_error.Location=new Point(93, 0);
 		this.i_ssid_error.Margin=new Padding(0);
 		this.i_ssid_error.Name=ResourceStrings.GetString(-1639326280);
@@ -2801,7 +2792,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_ssid_warning
 		//
-		this.i_ssid_warning.Image=ImageResources.GetBitmap12();
+		this.i_ssid_warning.Image=ImageResources.GetWarningImage();
 		this.i_ssid_warning.Location=new Point(109, 0);
 		this.i_ssid_warning.Margin=new Padding(0);
 		this.i_ssid_warning.Name=ResourceStrings.GetString(-1639326296);
@@ -2851,7 +2842,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		// i_password_error
 		//
 		this.i_password_error.Anchor=AnchorStyles.Left;
-		this.i_password_error.Image=ImageResources.GetBitmap06();
+		this.i_password_error.Image=ImageResources.GetErrorImage();
 		this.i_password_error.Location=new Point(71, 0);
 		this.i_password_error.Margin=new Padding(0);
 		this.i_password_error.Name=ResourceStrings.GetString(-1639326230);
@@ -2920,7 +2911,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_internet_error
 		//
-		this.i_internet_error.Image=ImageResources.GetBitmap06();
+		this.i_internet_error.Image=ImageResources.GetErrorImage();
 		this.i_internet_error.Location=new Point(57, 0);
 		this.i_internet_error.Margin=new Padding(0);
 		this.i_internet_error.Name=ResourceStrings.GetString(-1639326138);
@@ -2931,7 +2922,7 @@ internal sealed class HotspotSettingsControl:UserControl {
 		//
 		// i_internet_warning
 		//
-		this.i_internet_warning.Image=ImageResources.GetBitmap12();
+		this.i_internet_warning.Image=ImageResources.GetWarningImage();
 		this.i_internet_warning.Location=new Point(73, 0);
 		this.i_internet_warning.Margin=new Padding(0);
 		this.i_internet_warning.Name=ResourceStrings.GetString(-1639326101);
@@ -2998,8 +2989,8 @@ internal sealed class HotspotSettingsControl:UserControl {
 		this.Controls.Add(this.tlp_body);
 		this.Name=ResourceStrings.GetString(-1639325995);
 		this.Size=new Size(310, 387);
-		this.Load+=new EventHandler(this.uc_start_Load);
-		this.Paint+=new PaintEventHandler(this.uc_start_Paint);
+		this.Load+=new EventHandler(this.HotspotSettingsControl_Load);
+		this.Paint+=new PaintEventHandler(this.HotspotSettingsControl_Paint);
 		this.tlp_body.ResumeLayout(false);
 		this.tlp_body.PerformLayout();
 		this.tlp_settings.ResumeLayout(false);

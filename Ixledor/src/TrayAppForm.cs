@@ -37,7 +37,7 @@ internal sealed class TrayAppForm : Form
 	public int ClickX;
 	public int ClickY;
 
-	private int _counter = 0;
+	private int _statusUpdateCount = 0;
 	private bool clicked = false;
 	private bool _iconRecreated = false;
 
@@ -343,13 +343,13 @@ internal sealed class TrayAppForm : Form
 
 	private static void ShowRunningInstance(string[] args)
 	{
-		Type type1 = typeof(Ixledor.ui.MyRemotableObject);
+		Type remotableType = typeof(Ixledor.ui.MyRemotableObject);
 		string chanel = currentUserName + "IPCServer";
 		string uri = @"ipc://" + chanel + "/Statusnow.rem";
 
 		_log.Debug("Conecting to " + uri);
 		Ixledor.ui.MyRemotableObject myRemotableObject =
-			(Ixledor.ui.MyRemotableObject)Activator.GetObject(type1,
+			(Ixledor.ui.MyRemotableObject)Activator.GetObject(remotableType,
 			uri);
 
 		myRemotableObject.Show(args);
@@ -570,10 +570,10 @@ internal sealed class TrayAppForm : Form
 
 		// The counter stops once it passes 12, so the tray icon is rebuilt at most once, on the
 		// twelfth status update, and only if the user has not clicked it before then.
-		if (_counter <= 12)
+		if (_statusUpdateCount <= 12)
 		{
-			_counter++;
-			if (_counter == 12 && !clicked)
+			_statusUpdateCount++;
+			if (_statusUpdateCount == 12 && !clicked)
 			{
 				_iconRecreated = true;
 				RecreateNotifyIcon();
@@ -917,110 +917,4 @@ internal sealed class TrayAppForm : Form
 	private delegate void IntCallback(int value);
 
 	public delegate void SharingStatusCallback(SharingStatus status, HotspotSettings hotspotSettings, bool hotspotIsDHCP, int numOfUsers);
-}
-
-[System.Diagnostics.DebuggerNonUserCode()]
-[global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
-internal sealed class ImageResources
-{
-	private static global::System.Resources.ResourceManager resourceMan;
-
-	private static global::System.Globalization.CultureInfo resourceCulture;
-
-	internal ImageResources()
-	{
-	}
-
-	internal static global::System.Resources.ResourceManager GetResourceManager()
-	{
-		// The resource manager is created lazily on first use and cached in a static field.
-		if (object.ReferenceEquals(resourceMan, null))
-		{
-			global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Ixledor.resources.resources", typeof(ImageResources).Assembly);
-			resourceMan = temp;
-		}
-		return resourceMan;
-	}
-
-	internal static global::System.Globalization.CultureInfo GetResourceCulture()
-	{
-		return resourceCulture;
-	}
-
-	internal static void SetResourceCulture(global::System.Globalization.CultureInfo value)
-	{
-		resourceCulture = value;
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap01()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319489), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap02()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319512), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap03()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319518), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap04()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319469), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap05()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319488), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap06()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319447), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap07()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319398), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap08()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319420), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap09()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319381), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap10()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319333), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap11()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319347), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
-
-	internal static System.Drawing.Bitmap GetBitmap12()
-	{
-		object obj = GetResourceManager().GetObject(ResourceStrings.Get(-1639319310), resourceCulture);
-		return ((System.Drawing.Bitmap)(obj));
-	}
 }
