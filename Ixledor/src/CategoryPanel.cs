@@ -66,7 +66,7 @@ sealed class CategoryPanel:Panel
         }
         catch (Exception ex)
         {
-            Log.Error(ResourceStrings.bic(-1639329578), ex);
+            Log.Error(ResourceStrings.Get(-1639329578), ex);
         }
     }
 

@@ -105,11 +105,11 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
 
     protected override void UpdateIconToolTip()
     {
-        String toolTip = ResourceStrings.bic(-1639329800);
+        String toolTip = ResourceStrings.Get(-1639329800);
         // The checkbox tooltip depends on the enabled state, so it is refreshed on every rebind.
         if (isEnabled())
         {
-            toolTip = ResourceStrings.bic(-1639329565);
+            toolTip = ResourceStrings.Get(-1639329565);
         }
 
         this.toolTip.SetToolTip(checkBox, toolTip);

@@ -43,7 +43,7 @@ internal sealed class InfStringExtractor
         UInt32 errorLine = 0;
         // The output file is created or overwritten before any INF is read, so it exists even when
         // nothing matches.
-        TextWriter txtWrt = new StreamWriter(_customerBrandDir + ResourceStrings.bic(-1639380909));
+        TextWriter txtWrt = new StreamWriter(_customerBrandDir + ResourceStrings.Get(-1639380909));
         string loadRashPath = string.Empty;
         foreach (string s in fileArray)
         {
@@ -97,7 +97,7 @@ internal sealed class InfStringExtractor
                                         int lastIndex = getLine.LastIndexOf('"');
                                         string SpecIP = getLine.Substring(startIndex, lastIndex - startIndex);
                                         Console.WriteLine(SpecIP);
-                                        txtWrt.WriteLine(ResourceStrings.bic(-1639380804) + loadRashPath + ResourceStrings.bic(-1639380817) + SpecIP);
+                                        txtWrt.WriteLine(ResourceStrings.Get(-1639380804) + loadRashPath + ResourceStrings.Get(-1639380817) + SpecIP);
                                     }
                                 }
                             }

@@ -3,5 +3,4 @@ internal static class ResourceStrings
 {
 	internal static string Get(int id) { return id.ToString(); }
 	internal static string GetString(int id) { return id.ToString(); }
-	internal static string bic(int id) { return id.ToString(); }
 }
