@@ -179,7 +179,7 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         // lock is held.
         if (update)
         {
-            ConnectionManager.Instance().tc(this);
+            ConnectionManager.Instance().EntryLabelsChanged(this);
         }
     }
 
@@ -192,37 +192,37 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
     {
         // Every mouse and paint handler forwards the same arguments, so all of these events share
         // one shared handler.
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnPaint(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseEnter(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseLeave(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseMove(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseDown(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseUp(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     internal bool MatchesClient(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData clientData)

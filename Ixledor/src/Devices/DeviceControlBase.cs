@@ -86,7 +86,7 @@ internal abstract class DeviceControlBase : UserControl
 	protected virtual void OnMouseUp(object sender, EventArgs e) { }
 
 	/// <summary>Highlights the row under the mouse (its address and service are its status line).</summary>
-	internal static void mx(DeviceControlBase row, string ip, Scannify.BaseServiceData service)
+	internal static void UpdateHoverHighlight(DeviceControlBase row, string ip, Scannify.BaseServiceData service)
 	{
 		bool inside = row.ClientRectangle.Contains(row.PointToClient(Control.MousePosition));
 		if (inside && hovered != row)

@@ -266,7 +266,7 @@ internal sealed class ConnectionManager : Form
 	}
 
 	/// <summary>An entry's labels changed: its list is sorted again.</summary>
-	public void tc(DeviceEntry entry)
+	public void EntryLabelsChanged(DeviceEntry entry)
 	{
 		Ixledor.UiElements.ListPanel list = entry.Parent as Ixledor.UiElements.ListPanel;
 		if (list != null) list.Update(entry);
