@@ -115,7 +115,7 @@ sealed class CategoryPanel:Panel
         }
     }
 
-    internal void ReplaceDeviceEntry(DeviceEntry service)
+    internal void RemoveDeviceEntry(DeviceEntry service)
     {
         CategoryServiceData category = service.GetCategory();
         foreach (CategorySection subpanel in Controls)

@@ -81,11 +81,11 @@ internal sealed partial class CategorySection : UserControl {
   /// <summary>
   /// Removes a client from the list panel.
   /// </summary>
-  internal void RemoveItem(DeviceEntry clientBranding) {
+  internal void RemoveItem(DeviceEntry entry) {
     // The count changes only when the panel really held the entry, so removing an unknown entry
     // leaves numClients as it is.
-    if (listpanel.Contains(clientBranding)) {
-      this.listpanel.Remove(clientBranding);
+    if (listpanel.Contains(entry)) {
+      this.listpanel.Remove(entry);
       numClients--;
 
       UpdateHeaderText();
@@ -95,10 +95,10 @@ internal sealed partial class CategorySection : UserControl {
   /// <summary>
   /// Places a client into the list panel.
   /// </summary>
-  internal void AddItem(DeviceEntry clientBranding) {
+  internal void AddItem(DeviceEntry entry) {
     // Adding the same entry twice neither duplicates it nor raises the count.
-    if (!listpanel.Contains(clientBranding)) {
-      this.listpanel.Add(clientBranding);
+    if (!listpanel.Contains(entry)) {
+      this.listpanel.Add(entry);
       numClients++;
 
       UpdateHeaderText();
@@ -109,10 +109,10 @@ internal sealed partial class CategorySection : UserControl {
   /// <summary>
   /// Returns the client with specific client and service data.
   /// </summary>
-  internal DeviceEntry FindItem(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData ctfClientData, BaseServiceData serviceData) {
+  internal DeviceEntry FindItem(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData clientData, BaseServiceData serviceData) {
     // Returns the first match in panel order, or null when nothing matches.
     foreach (DeviceEntry client in listpanel.Controls) {
-      if (client.MatchesDevice(ctfClientData, serviceData)) {
+      if (client.MatchesDevice(clientData, serviceData)) {
         return client;
       }  // End of if.
     }    // End of foreach().
@@ -122,13 +122,13 @@ internal sealed partial class CategorySection : UserControl {
   /// <summary>
   /// Finds all service data matching the provided client data, and removes them from the list.
   /// </summary>
-  internal void RemoveItemsFor(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData ctfClientData) {
+  internal void RemoveItemsFor(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData clientData) {
     // Matches are collected first so that listpanel is not changed while its Controls are
     // enumerated.
     List<DeviceEntry> matchingClients = new List<DeviceEntry>();
 
     foreach (DeviceEntry client in listpanel.Controls) {
-      if (client.MatchesClient(ctfClientData)) {
+      if (client.MatchesClient(clientData)) {
         matchingClients.Add(client);
       }  // End of if.
     }    // End of foreach().
@@ -144,9 +144,9 @@ internal sealed partial class CategorySection : UserControl {
   }  // End of RemoveItemsFor()
 
 
-  internal void UpdateItem(DeviceEntry clientBranding) {
-    if (listpanel.Contains(clientBranding)) {
-      this.listpanel.Update(clientBranding);
+  internal void UpdateItem(DeviceEntry entry) {
+    if (listpanel.Contains(entry)) {
+      this.listpanel.Update(entry);
     }
   }
 

@@ -236,14 +236,14 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
 
     public int CompareTo(object obj)
     {
-        DeviceEntry ipLabel = obj as DeviceEntry;
-        if (ipLabel == null)
+        DeviceEntry otherEntry = obj as DeviceEntry;
+        if (otherEntry == null)
         {
             // A non-entry or an entry without client data always sorts this entry first.
             return -1;
         }
 
-        Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData otherClientData = ipLabel.clientData;
+        Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData otherClientData = otherEntry.clientData;
 
         if (otherClientData == null)
         {
@@ -259,16 +259,16 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         {
             // An entry without an address sorts before those with one; two without go by service.
             return ipAddresses1.Count == ipAddresses2.Count ?
-                serviceData.CompareTo(ipLabel.serviceData) : (ipAddresses1.Count < 1 ? -1 : 1);
+                serviceData.CompareTo(otherEntry.serviceData) : (ipAddresses1.Count < 1 ? -1 : 1);
         }
-        int compareMacAddress =
+        int compareIpAddress =
             ipAddresses1[0].CompareTo(ipAddresses2[0]);
-        if (compareMacAddress != 0)
+        if (compareIpAddress != 0)
         {
-            return compareMacAddress;
+            return compareIpAddress;
         }
 
-        return serviceData.CompareTo(ipLabel.serviceData);
+        return serviceData.CompareTo(otherEntry.serviceData);
     }
     
     protected override void Dispose(bool disposing)

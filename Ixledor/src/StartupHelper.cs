@@ -23,7 +23,7 @@ internal sealed partial class StartupHelper
 	/// <summary>
 	/// Open the browser in full screen kiosk mode.
 	/// </summary>
-	public static void LaunchVerbose ()
+	public static void LaunchFullScreen ()
 	{
 		Launch (true);
 	}
