@@ -39,7 +39,7 @@ sealed class CategoryPanel:Panel
                     Log.Debug("Creating Panel:" + category);
                     CategorySection subPanel =
                         new CategorySection(
-                        (Scannify.CategoryServiceData)category
+                        category
                         );
                     subPanel.Dock = System.Windows.Forms.DockStyle.Top;
 

@@ -47,10 +47,8 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         }
         // A match needs both the same MAC string and a service that compares equal; the same MAC
         // with a different service is a separate entry.
-        bool rc = this.clientData.MacString.Equals(clientData.MacString) &&
+        return this.clientData.MacString.Equals(clientData.MacString) &&
                    this.serviceData.CompareTo(serviceData) == 0;
-
-        return rc;
     }
 
     /// <summary>

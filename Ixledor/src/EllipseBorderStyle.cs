@@ -30,14 +30,13 @@ public sealed class EllipseBorderStyle : RendererBase
     {
         if ( loweredBackground )
         {
-            Brush backgroundBrush = null ;
             // The brush and pen are created and disposed on each call, with nothing cached.
-            backgroundBrush = new SolidBrush( backgroundColor ) ;
-            g.FillEllipse( backgroundBrush , 0 , 0 , ( float ) size.Width , ( float ) size.Height ) ;
+            Brush backgroundBrush = new SolidBrush( backgroundColor ) ;
+            g.FillEllipse( backgroundBrush , 0 , 0 , size.Width , size.Height ) ;
             backgroundBrush.Dispose( ) ;
             {
                 Pen bp = new Pen(borderColor);
-                g.DrawEllipse( bp, 0, 0, (float)size.Width, (float)size.Height );
+                g.DrawEllipse( bp, 0, 0, size.Width, size.Height );
                 bp.Dispose();
             }
         }

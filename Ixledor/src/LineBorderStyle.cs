@@ -69,7 +69,7 @@ public sealed class LineBorderStyle : RendererBase
 		if (loweredBackground)
 		{
 			// The fill reaches one pixel past size.Height.
-			g.FillRectangle(backgroundBrush, 0, 0, (float) size.Width, (float) size.Height + 1);
+			g.FillRectangle(backgroundBrush, 0, 0, size.Width, size.Height + 1);
 
 			// Each orientation draws different edges in dark and light pens. An orientation
 			// outside these four gets only the fill.
@@ -78,24 +78,24 @@ public sealed class LineBorderStyle : RendererBase
 				default :
 					break;
 				case DockStyle.Bottom:
-					g.DrawLine(darkPen, (float) size.Width, 0, (float) size.Width, (float) size.Height);
-					g.DrawLine(lightPen, 0, 0, 0, (float) size.Height);
-					g.DrawLine(lightPen, 0, 0, (float) size.Width, 0);
+					g.DrawLine(darkPen, size.Width, 0, size.Width, size.Height);
+					g.DrawLine(lightPen, 0, 0, 0, size.Height);
+					g.DrawLine(lightPen, 0, 0, size.Width, 0);
 					break;
 				case DockStyle.Top:
-					g.DrawLine(darkPen, 0, 0, (float) size.Width, 0);
-					g.DrawLine(darkPen, 0, 0, 0, (float) size.Height);
-					g.DrawLine(lightPen, (float) size.Width, 0, (float) size.Width, (float) size.Height);
+					g.DrawLine(darkPen, 0, 0, size.Width, 0);
+					g.DrawLine(darkPen, 0, 0, 0, size.Height);
+					g.DrawLine(lightPen, size.Width, 0, size.Width, size.Height);
 					break;
 				case DockStyle.Left:
-					g.DrawLine(darkPen, 0, 0, (float) size.Width, 0);
-					g.DrawLine(lightPen, 0, 0, 0, (float) size.Height);
-					g.DrawLine(darkPen, (float) size.Width, 0, (float) size.Width, (float) size.Height);
+					g.DrawLine(darkPen, 0, 0, size.Width, 0);
+					g.DrawLine(lightPen, 0, 0, 0, size.Height);
+					g.DrawLine(darkPen, size.Width, 0, size.Width, size.Height);
 					break;
 				case DockStyle.Right:
-					g.DrawLine(lightPen, 0, 0, (float) size.Width, 0);
-					g.DrawLine(darkPen, 0, 0, 0, (float) size.Height);
-					g.DrawLine(lightPen, (float) size.Width, 0, (float) size.Width, (float) size.Height);
+					g.DrawLine(lightPen, 0, 0, size.Width, 0);
+					g.DrawLine(darkPen, 0, 0, 0, size.Height);
+					g.DrawLine(lightPen, size.Width, 0, size.Width, size.Height);
 					break;
 			} // switch (orientation);
 		}
@@ -103,7 +103,7 @@ public sealed class LineBorderStyle : RendererBase
 		{
 			// An unlowered tab gets a single background-coloured line on its right edge, from 1 to
 			// Height-1.
-			g.DrawLine(backPen, (float) size.Width, 1, (float) size.Width, (float) size.Height-1);
+			g.DrawLine(backPen, size.Width, 1, size.Width, size.Height-1);
 		}
 	}
 
