@@ -15,7 +15,7 @@ public sealed class AppConfig
 	/// </summary>
 	public static Theme GetTheme ()
 	{
-		// Built on first call and cached; later language changes do not affect the returned theme.
+		// Built on first call and cached; later edition changes do not affect the returned theme.
 		if (theme == null) {
 			theme = ThemeFactory.GetCurrentTheme (Ixledor.BuildProps.Props.beta ? "beta" : string.Empty, FeatureFlags2.GetInstance ().GetEditionName ());
 		}

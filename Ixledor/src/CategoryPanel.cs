@@ -46,16 +46,16 @@ sealed class CategoryPanel:Panel
                     string categoryName = category.ToString();
                     FeatureFlags2 featureFlags = FeatureFlags2.GetInstance();
 
-                    // The section is shown only when feature flag 7 is off and the category is not
-                    // named UNSUPPORTED; otherwise it is added but left unshown.
+                    // When feature 7 is not available and the category is not named UNSUPPORTED,
+                    // the section shows only its header, with the overview button.
                     if (!featureFlags.IsFeatureAvailable(7) &&
                         !categoryName.Equals("UNSUPPORTED"))
                     {
                         subPanel.ShowExpandButton();
                     }
                     
-                    // Every section is added even if unshown, because the lookups below match
-                    // devices against these controls by category.
+                    // Every section is added, also one cut to its header, because the lookups below
+                    // match devices against these controls by category.
                     this.Controls.Add(subPanel);
                 }
                 catch (Exception ex)

@@ -17,7 +17,8 @@ using Ixledor.Plugin;
 /// </summary>
 internal sealed partial class CategorySection : UserControl {
   /// <summary>
-  /// Cached once here because the header text is rebuilt on every add and remove.
+  /// The section's category; its name below is cached once because the header text is rebuilt
+  /// on every add and remove.
   /// </summary>
   private CategoryServiceData serviceData;
   // Keeps track of how many clients are in the listpanel

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public static partial class NativeTaskbar
 {
-	// add missing rect struct
+	// the native RECT
 	public struct Rect
 	{
 		public int Left;
@@ -14,7 +14,7 @@ public static partial class NativeTaskbar
 		public int Bottom;
 	}
 
-	// add missing struct
+	// the native APPBARDATA
 	public struct AppBarData
 	{
 		/// <summary>
