@@ -1,0 +1,4 @@
+public static partial class NativeTaskbar
+{
+	public enum TaskbarEdge { Left, Top, Right, Bottom }
+}
