@@ -3,48 +3,8 @@ using System.Threading;
 using System.Windows.Forms;
 using log4net;
 
-namespace Ixledor
-{
-	/// <summary>An error shown to the user: its code and text.</summary>
-	public sealed class Errors
-	{
-		public uint errorCode;
-		public string errorText;
-	}
-}
-
 namespace Ixledor.ui
 {
-	/// <summary>
-	/// Registered by the first copy of the program; a second copy calls Show to bring the first
-	/// one's window up.
-	/// </summary>
-	public sealed class MyRemotableObject : MarshalByRefObject
-	{
-		public void Show(string[] args)
-		{
-			UiThread.Run(delegate { TrayAppForm.Controller.ShowMainWindow(); });
-		}
-
-		public override object InitializeLifetimeService()
-		{
-			return null;
-		}
-	}
-
-	/// <summary>Runs code on the thread of the program's windows (dialogs must not be shown from workers).</summary>
-	internal static class UiThread
-	{
-		internal static void Run(MethodInvoker action)
-		{
-			Form owner = TrayAppForm.Controller;
-			if (owner != null && owner.IsHandleCreated && owner.InvokeRequired)
-				owner.Invoke(action);
-			else
-				action();
-		}
-	}
-
 	/// <summary>Shows errors and warnings to the user and logs them.</summary>
 	internal static class Exceptions
 	{
