@@ -1,0 +1,4 @@
+namespace Scannify
+{
+	public enum CategoryServiceData { HTTP, DNS, WIFI, NTP, UNSUPPORTED }
+}
