@@ -126,9 +126,9 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
                 // The icon name from the client data picks an embedded resource; if none exists
                 // the stream is null, the Bitmap constructor throws, and the error is logged while
                 // the old image stays; a replaced image is disposed.
-                Stream serverUnknown = assem.GetManifestResourceStream("Ixledor.Resources.Images." + this.clientData.icon);
+                Stream iconStream = assem.GetManifestResourceStream("Ixledor.Resources.Images." + this.clientData.icon);
                 Image oldImage = picbox.Image;
-                picbox.Image = new System.Drawing.Bitmap(serverUnknown);
+                picbox.Image = new System.Drawing.Bitmap(iconStream);
                 if (oldImage != null)
                 {
                     oldImage.Dispose();

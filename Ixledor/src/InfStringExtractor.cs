@@ -38,8 +38,8 @@ internal sealed class InfStringExtractor
         {
             System.Console.WriteLine("Failed to get System32 dir (for MS recommendations).");
         }
-        string readFile = path.ToString() + "\\system32\\oobe";
-        string[] fileArray = Directory.GetFiles(readFile, "Netsrc.*");
+        string oobeFolder = path.ToString() + "\\system32\\oobe";
+        string[] fileArray = Directory.GetFiles(oobeFolder, "Netsrc.*");
         UInt32 errorLine = 0;
         // The output file is created or overwritten before any INF is read, so it exists even when
         // nothing matches.
