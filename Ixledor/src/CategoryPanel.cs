@@ -39,23 +39,23 @@ sealed class CategoryPanel:Panel
                     Log.Debug("Creating Panel:" + category);
                     CategorySection subPanel =
                         new CategorySection(
-                        (Scannify.CategoryServiceData)category
+                        category
                         );
                     subPanel.Dock = System.Windows.Forms.DockStyle.Top;
 
                     string categoryName = category.ToString();
                     FeatureFlags2 featureFlags = FeatureFlags2.GetInstance();
 
-                    // The section is shown only when feature flag 7 is off and the category is not
-                    // named UNSUPPORTED; otherwise it is added but left unshown.
+                    // When feature 7 is not available and the category is not named UNSUPPORTED,
+                    // the section shows only its header, with the overview button.
                     if (!featureFlags.IsFeatureAvailable(7) &&
                         !categoryName.Equals("UNSUPPORTED"))
                     {
                         subPanel.ShowExpandButton();
                     }
                     
-                    // Every section is added even if unshown, because the lookups below match
-                    // devices against these controls by category.
+                    // Every section is added, also one cut to its header, because the lookups below
+                    // match devices against these controls by category.
                     this.Controls.Add(subPanel);
                 }
                 catch (Exception ex)
@@ -66,7 +66,7 @@ sealed class CategoryPanel:Panel
         }
         catch (Exception ex)
         {
-            Log.Error(ResourceStrings.bic(-1639329578), ex);
+            Log.Error(ResourceStrings.Get(-1639329578), ex);
         }
     }
 
@@ -115,7 +115,7 @@ sealed class CategoryPanel:Panel
         }
     }
 
-    internal void ReplaceDeviceEntry(DeviceEntry service)
+    internal void RemoveDeviceEntry(DeviceEntry service)
     {
         CategoryServiceData category = service.GetCategory();
         foreach (CategorySection subpanel in Controls)

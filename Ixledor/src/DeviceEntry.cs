@@ -47,10 +47,8 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         }
         // A match needs both the same MAC string and a service that compares equal; the same MAC
         // with a different service is a separate entry.
-        bool rc = this.clientData.MacString.Equals(clientData.MacString) &&
+        return this.clientData.MacString.Equals(clientData.MacString) &&
                    this.serviceData.CompareTo(serviceData) == 0;
-
-        return rc;
     }
 
     /// <summary>
@@ -105,11 +103,11 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
 
     protected override void UpdateIconToolTip()
     {
-        String toolTip = ResourceStrings.bic(-1639329800);
+        String toolTip = ResourceStrings.Get(-1639329800);
         // The checkbox tooltip depends on the enabled state, so it is refreshed on every rebind.
         if (isEnabled())
         {
-            toolTip = ResourceStrings.bic(-1639329565);
+            toolTip = ResourceStrings.Get(-1639329565);
         }
 
         this.toolTip.SetToolTip(checkBox, toolTip);
@@ -128,9 +126,9 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
                 // The icon name from the client data picks an embedded resource; if none exists
                 // the stream is null, the Bitmap constructor throws, and the error is logged while
                 // the old image stays; a replaced image is disposed.
-                Stream serverUnknown = assem.GetManifestResourceStream("Ixledor.Resources.Images." + this.clientData.icon);
+                Stream iconStream = assem.GetManifestResourceStream("Ixledor.Resources.Images." + this.clientData.icon);
                 Image oldImage = picbox.Image;
-                picbox.Image = new System.Drawing.Bitmap(serverUnknown);
+                picbox.Image = new System.Drawing.Bitmap(iconStream);
                 if (oldImage != null)
                 {
                     oldImage.Dispose();
@@ -179,7 +177,7 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         // lock is held.
         if (update)
         {
-            ConnectionManager.Instance().tc(this);
+            ConnectionManager.Instance().EntryLabelsChanged(this);
         }
     }
 
@@ -192,37 +190,37 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
     {
         // Every mouse and paint handler forwards the same arguments, so all of these events share
         // one shared handler.
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnPaint(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseEnter(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseLeave(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseMove(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseDown(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     protected override void OnMouseUp(object sender, EventArgs e)
     {
-        DeviceControlBase.mx(this, clientData.IP, serviceData);
+        DeviceControlBase.UpdateHoverHighlight(this, clientData.IP, serviceData);
     }
 
     internal bool MatchesClient(Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData clientData)
@@ -236,14 +234,14 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
 
     public int CompareTo(object obj)
     {
-        DeviceEntry ipLabel = obj as DeviceEntry;
-        if (ipLabel == null)
+        DeviceEntry otherEntry = obj as DeviceEntry;
+        if (otherEntry == null)
         {
             // A non-entry or an entry without client data always sorts this entry first.
             return -1;
         }
 
-        Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData otherClientData = ipLabel.clientData;
+        Ixledor.ServiceComms.IxledorNOWServiceClient.IxledorNOWClientData otherClientData = otherEntry.clientData;
 
         if (otherClientData == null)
         {
@@ -259,16 +257,16 @@ sealed class DeviceEntry : DeviceControlBase, IComparable
         {
             // An entry without an address sorts before those with one; two without go by service.
             return ipAddresses1.Count == ipAddresses2.Count ?
-                serviceData.CompareTo(ipLabel.serviceData) : (ipAddresses1.Count < 1 ? -1 : 1);
+                serviceData.CompareTo(otherEntry.serviceData) : (ipAddresses1.Count < 1 ? -1 : 1);
         }
-        int compareMacAddress =
+        int compareIpAddress =
             ipAddresses1[0].CompareTo(ipAddresses2[0]);
-        if (compareMacAddress != 0)
+        if (compareIpAddress != 0)
         {
-            return compareMacAddress;
+            return compareIpAddress;
         }
 
-        return serviceData.CompareTo(ipLabel.serviceData);
+        return serviceData.CompareTo(otherEntry.serviceData);
     }
     
     protected override void Dispose(bool disposing)
