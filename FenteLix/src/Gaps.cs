@@ -41,8 +41,8 @@ internal sealed partial class HotspotManager
                 Log.Debug("hosted network start: " + reason + " active: " + succeeded);
                 if (!succeeded)
                 {
-                    ErrorReporter.cc(3472887814u);
-                    ErrorReporter.cc(WifiHelper.cq(reason));
+                    ErrorReporter.ReportError(3472887814u);
+                    ErrorReporter.ReportError(WifiHelper.cq(reason));
                 }
             }
             catch (Exception ex)

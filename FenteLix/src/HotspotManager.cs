@@ -349,8 +349,8 @@ internal sealed partial class HotspotManager
 		catch (Exception ex)
 		{
 			Log.Error(ResourceStrings.jr(1354748050), ex);
-			ErrorReporter.cc(ResourceStrings.jr(1354748135));
-			ErrorReporter.cc(3472887814u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
@@ -363,8 +363,8 @@ internal sealed partial class HotspotManager
 		catch (Exception ex)
 		{
 			Log.Error(ResourceStrings.jr(1354748050), ex);
-			ErrorReporter.cc(ResourceStrings.jr(1354748135));
-			ErrorReporter.cc(3472887814u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
@@ -389,16 +389,16 @@ internal sealed partial class HotspotManager
 			// returns false.
 			if (stopResult == WifiHelper.HostedNetworkUnavailableCode && !WifiHelper.cq())
 			{
-				ErrorReporter.cc(ResourceStrings.jr(1354752308));
-				ErrorReporter.cc(3472887817u);
+				ErrorReporter.ReportError(ResourceStrings.jr(1354752308));
+				ErrorReporter.ReportError(3472887817u);
 				return false;
 			}
 		}
 		catch (Exception ex)
 		{
 			Log.Error(ResourceStrings.jr(1354748457), ex);
-			ErrorReporter.cc(ResourceStrings.jr(1354748135));
-			ErrorReporter.cc(3472887814u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
@@ -412,16 +412,16 @@ internal sealed partial class HotspotManager
 			if (Comparators.CompareGuidStrings(status.IPDeviceID.ToString(), ResourceStrings.jr(1354748604)))
 			{
 				Log.Error(ResourceStrings.jr(1354748559));
-				ErrorReporter.cc(ResourceStrings.jr(1354748135));
-				ErrorReporter.cc(3472887814u);
+				ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+				ErrorReporter.ReportError(3472887814u);
 				return false;
 			}
 		}
 		catch (Exception ex)
 		{
 			Log.Error(ResourceStrings.jr(1354749542), ex);
-			ErrorReporter.cc(ResourceStrings.jr(1354748135));
-			ErrorReporter.cc(3472887814u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
@@ -446,8 +446,8 @@ internal sealed partial class HotspotManager
 				// Hosted and ad hoc networks need a name; ethernet sharing does not.
 				if (string.IsNullOrEmpty(settings.ssid))
 				{
-					ErrorReporter.cc(3472891905u);
-					ErrorReporter.cc(ResourceStrings.jr(1354748636));
+					ErrorReporter.ReportError(3472891905u);
+					ErrorReporter.ReportError(ResourceStrings.jr(1354748636));
 					return false;
 				}
 			}
@@ -455,8 +455,8 @@ internal sealed partial class HotspotManager
 			// A password is required for every encryption method except none.
 			if (string.IsNullOrEmpty(settings.password) && settings.currentAPMode.enc != EncryptionMethod.NONE)
 			{
-				ErrorReporter.cc(3472891906u);
-				ErrorReporter.cc(ResourceStrings.jr(1354748698));
+				ErrorReporter.ReportError(3472891906u);
+				ErrorReporter.ReportError(ResourceStrings.jr(1354748698));
 				return false;
 			}
 
@@ -466,8 +466,8 @@ internal sealed partial class HotspotManager
 				if (interfaces == null || interfaces.Length == 0)
 				{
 					Log.Debug(ResourceStrings.jr(1354748780));
-					ErrorReporter.cc(3472891907u);
-					ErrorReporter.cc(ResourceStrings.jr(1354748833));
+					ErrorReporter.ReportError(3472891907u);
+					ErrorReporter.ReportError(ResourceStrings.jr(1354748833));
 					return false;
 				}
 
@@ -529,8 +529,8 @@ internal sealed partial class HotspotManager
 					if (reasonCode != Wlan.WlanReasonCode.Success)
 					{
 						Log.Debug(ResourceStrings.jr(1354750259) + reasonCode.ToString());
-						ErrorReporter.cc(3472896001u);
-						ErrorReporter.cc(ResourceStrings.jr(1354750254) + reasonCode.ToString());
+						ErrorReporter.ReportError(3472896001u);
+						ErrorReporter.ReportError(ResourceStrings.jr(1354750254) + reasonCode.ToString());
 						return false;
 					}
 
@@ -545,8 +545,8 @@ internal sealed partial class HotspotManager
 						}
 						catch (Exception ex)
 						{
-							ErrorReporter.cc(3472896001u);
-							ErrorReporter.cc(ResourceStrings.jr(1354750276));
+							ErrorReporter.ReportError(3472896001u);
+							ErrorReporter.ReportError(ResourceStrings.jr(1354750276));
 							Log.Error(ResourceStrings.jr(1354750383), ex);
 							return false;
 						}
@@ -578,8 +578,8 @@ internal sealed partial class HotspotManager
 					}
 					catch (Exception ex)
 					{
-						ErrorReporter.cc(3472896001u);
-						ErrorReporter.cc(ResourceStrings.jr(1354750276));
+						ErrorReporter.ReportError(3472896001u);
+						ErrorReporter.ReportError(ResourceStrings.jr(1354750276));
 						Log.Error(ResourceStrings.jr(1354750383), ex);
 						return false;
 					}
@@ -588,8 +588,8 @@ internal sealed partial class HotspotManager
 
 				Log.Debug(ResourceStrings.jr(1354748626));
 				Log.Debug(ResourceStrings.jr(1354750449));
-				ErrorReporter.cc(3472891908u);
-				ErrorReporter.cc(ResourceStrings.jr(1354750420));
+				ErrorReporter.ReportError(3472891908u);
+				ErrorReporter.ReportError(ResourceStrings.jr(1354750420));
 				return false;
 			}
 
@@ -611,15 +611,15 @@ internal sealed partial class HotspotManager
 					{
 						Log.Debug(ResourceStrings.jr(1354750471));
 						connectThread.Abort();
-						ErrorReporter.cc(3472887816u);
-						ErrorReporter.cc(ResourceStrings.jr(1354750564));
+						ErrorReporter.ReportError(3472887816u);
+						ErrorReporter.ReportError(ResourceStrings.jr(1354750564));
 						state.succeeded = false;
 					}
 				}
 				catch (Exception ex)
 				{
-					ErrorReporter.cc(3472887808u);
-					ErrorReporter.cc(ResourceStrings.jr(1354750696));
+					ErrorReporter.ReportError(3472887808u);
+					ErrorReporter.ReportError(ResourceStrings.jr(1354750696));
 					state.succeeded = false;
 					Log.Error(ResourceStrings.jr(1354748626), ex);
 				}
@@ -633,15 +633,15 @@ internal sealed partial class HotspotManager
 				return true;
 			}
 
-			ErrorReporter.cc(3472891904u);
-			ErrorReporter.cc(ResourceStrings.jr(1354750737));
+			ErrorReporter.ReportError(3472891904u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354750737));
 			return false;
 		}
 		catch (Exception ex)
 		{
 			Log.Error(ResourceStrings.jr(1354748626), ex);
-			ErrorReporter.cc(3472887808u);
-			ErrorReporter.cc(ResourceStrings.jr(1354750696));
+			ErrorReporter.ReportError(3472887808u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354750696));
 			return false;
 		}
 	}
@@ -812,8 +812,8 @@ internal sealed partial class HotspotManager
 					Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.cq(reason)));
 					if (reason != Wlan.WlanHostedNetworkReason.Success)
 					{
-						ErrorReporter.cc(3472887815u);
-						ErrorReporter.cc(WifiHelper.cq(reason));
+						ErrorReporter.ReportError(3472887815u);
+						ErrorReporter.ReportError(WifiHelper.cq(reason));
 						return false;
 					}
 				}
@@ -825,8 +825,8 @@ internal sealed partial class HotspotManager
 				return true;
 			}
 
-			ErrorReporter.cc(3472891904u);
-			ErrorReporter.cc(ResourceStrings.jr(1354750960));
+			ErrorReporter.ReportError(3472891904u);
+			ErrorReporter.ReportError(ResourceStrings.jr(1354750960));
 			return false;
 		}
 		catch (Exception ex)
@@ -840,8 +840,8 @@ internal sealed partial class HotspotManager
 				Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.cq(reason)));
 				if (reason != Wlan.WlanHostedNetworkReason.Success)
 				{
-					ErrorReporter.cc(3472887815u);
-					ErrorReporter.cc(WifiHelper.cq(reason));
+					ErrorReporter.ReportError(3472887815u);
+					ErrorReporter.ReportError(WifiHelper.cq(reason));
 					return false;
 				}
 				return true;

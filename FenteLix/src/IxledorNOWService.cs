@@ -206,8 +206,8 @@ namespace FenteLix
                 {
                     Ixledor.Errors error = ErrorReporter.GetLastError();
                     HotspotManager.StopHotspot();
-                    ErrorReporter.cc(error.errorCode);
-                    ErrorReporter.cc(error.errorText);
+                    ErrorReporter.ReportError(error.errorCode);
+                    ErrorReporter.ReportError(error.errorText);
                 }
                 state.status = SharingStatus.Disabled;
                 return false;
@@ -224,7 +224,7 @@ namespace FenteLix
         {
             if (!DualServer.Start(IpChooser.GetUseableIp(), "255.255.255.0"))
             {
-                ErrorReporter.cc("DHCP/DNS server could not start");
+                ErrorReporter.ReportError("DHCP/DNS server could not start");
                 return false;
             }
             log.Info("DHCP/DNS started on " + DualServer.ServerIp);

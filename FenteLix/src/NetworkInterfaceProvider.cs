@@ -705,8 +705,8 @@ internal sealed class NetworkInterfaceProvider
         } catch (Exception e) {
             Logger.Error("failed to start nat service", e);
             // On any failure an error code and a message are reported, and false is returned.
-            ErrorReporter.cc(0xCF006002);
-            ErrorReporter.cc("winpk is not installed correctly");
+            ErrorReporter.ReportError(0xCF006002);
+            ErrorReporter.ReportError("winpk is not installed correctly");
             return false;
         }
 

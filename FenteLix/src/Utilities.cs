@@ -60,7 +60,7 @@ internal sealed class ErrorReporter
 	/// <summary>
 	/// Records the code of the error just met; the UI reads it with GetLastError.
 	/// </summary>
-	public static void cc(uint errorCode)
+	public static void ReportError(uint errorCode)
 	{
 		Log.Error("error 0x" + errorCode.ToString("X8"));
 		lock (errors) errors.errorCode = errorCode;
@@ -69,16 +69,14 @@ internal sealed class ErrorReporter
 	/// <summary>
 	/// Records the text of the error just met.
 	/// </summary>
-	public static void cc(string errorText)
+	public static void ReportError(string errorText)
 	{
 		Log.Error(errorText);
 		lock (errors) errors.errorText = errorText;
 	}
 
-	public static void ReportError(uint errorCode) { cc(errorCode); }
-	public static void ReportError(string errorText) { cc(errorText); }
-	public static void TrackAndPublishEvent(uint errorCode) { cc(errorCode); }
-	public static void TrackAndPublishErrorMessage(string errorText) { cc(errorText); }
+	public static void TrackAndPublishEvent(uint errorCode) { ReportError(errorCode); }
+	public static void TrackAndPublishErrorMessage(string errorText) { ReportError(errorText); }
 
 	public static Errors GetLastError()
 	{
