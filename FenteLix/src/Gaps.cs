@@ -35,14 +35,14 @@ internal sealed partial class HotspotManager
                 reason = WifiHelper.Configure(settings.ssid, settings.password, settings.maxClients);
                 if (reason == Wlan.WlanHostedNetworkReason.Success)
                 {
-                    WifiHelper.cs(out reason);
+                    WifiHelper.StartUsingHostedNetwork(out reason);
                 }
-                succeeded = reason == Wlan.WlanHostedNetworkReason.Success && WifiHelper.py().HostedNetworkState == Wlan.WlanHostedNetworkState.Active;
+                succeeded = reason == Wlan.WlanHostedNetworkReason.Success && WifiHelper.QueryHostedNetworkStatus().HostedNetworkState == Wlan.WlanHostedNetworkState.Active;
                 Log.Debug("hosted network start: " + reason + " active: " + succeeded);
                 if (!succeeded)
                 {
                     ErrorReporter.ReportError(3472887814u);
-                    ErrorReporter.ReportError(WifiHelper.cq(reason));
+                    ErrorReporter.ReportError(WifiHelper.ReasonText(reason));
                 }
             }
             catch (Exception ex)

@@ -37,7 +37,7 @@ internal sealed partial class HotspotManager
 		}
 		else if (settings.currentAPMode.mode == SharingType.HOSTED)
 		{
-			apGuid = WifiHelper.px();
+			apGuid = WifiHelper.HostedNetworkAdapterGuid();
 		}
 		else if (settings.currentAPMode.mode == SharingType.ETHER)
 		{
@@ -251,9 +251,9 @@ internal sealed partial class HotspotManager
 
 	/// <summary>
 	/// Resets and restarts the hosted network step by step, and returns false only when enabling,
-	/// starting, the second status call or the final device check fails. Earlier cleanup steps log
+	/// starting, starting to use it or the final device check fails. Earlier cleanup steps log
 	/// their errors and carry on, so the order runs: stop, force stop, sharing off for primary,
-	/// delete key, sharing off for secondary, enable, start, disable adapters, check.
+	/// delete key, sharing off for secondary, enable, start, disable adapters, start using, check.
 	/// </summary>
 	public static bool ConfigureHostedNetwork(bool includeSharing)
 	{
@@ -285,7 +285,7 @@ internal sealed partial class HotspotManager
 		{
 			Log.Debug(ResourceStrings.jr(1354749458));
 			Wlan.WlanHostedNetworkReason reason;
-			int result = WifiHelper.cr(out reason);
+			int result = WifiHelper.StopUsingHostedNetwork(out reason);
 			Log.Debug(string.Concat(ResourceStrings.jr(1354749452), result, ResourceStrings.jr(1354755841), reason.ToString()));
 		}
 		catch (Exception ex)
@@ -296,7 +296,7 @@ internal sealed partial class HotspotManager
 		try
 		{
 			Log.Debug(ResourceStrings.jr(1354749627));
-			Wlan.WlanHostedNetworkReason forceStopReason = WifiHelper.cr();
+			Wlan.WlanHostedNetworkReason forceStopReason = WifiHelper.ForceStopHostedNetwork();
 			Log.Debug(ResourceStrings.jr(1354749593) + forceStopReason.ToString());
 		}
 		catch (Exception ex)
@@ -343,7 +343,7 @@ internal sealed partial class HotspotManager
 		try
 		{
 			Log.Debug(ResourceStrings.jr(1354747992));
-			Wlan.WlanHostedNetworkReason enableReason = WifiHelper.qb();
+			Wlan.WlanHostedNetworkReason enableReason = WifiHelper.EnableHostedNetwork();
 			Log.Debug(ResourceStrings.jr(1354748090) + enableReason.ToString());
 		}
 		catch (Exception ex)
@@ -357,7 +357,7 @@ internal sealed partial class HotspotManager
 		try
 		{
 			Log.Debug(ResourceStrings.jr(1354748273));
-			Wlan.WlanHostedNetworkReason startReason = WifiHelper.cs();
+			Wlan.WlanHostedNetworkReason startReason = WifiHelper.ForceStartHostedNetwork();
 			Log.Debug(ResourceStrings.jr(1354748247) + startReason.ToString());
 		}
 		catch (Exception ex)
@@ -382,12 +382,12 @@ internal sealed partial class HotspotManager
 		try
 		{
 			Log.Debug(ResourceStrings.jr(1354748374));
-			Wlan.WlanHostedNetworkReason stopReason;
-			int stopResult = WifiHelper.cs(out stopReason);
-			Log.Debug(string.Concat(ResourceStrings.jr(1354748464), stopResult, ResourceStrings.jr(1354755841), stopReason.ToString()));
+			Wlan.WlanHostedNetworkReason startUsingReason;
+			int startUsingResult = WifiHelper.StartUsingHostedNetwork(out startUsingReason);
+			Log.Debug(string.Concat(ResourceStrings.jr(1354748464), startUsingResult, ResourceStrings.jr(1354755841), startUsingReason.ToString()));
 			// This code on its own is not fatal; the method fails only when the helper also
 			// returns false.
-			if (stopResult == WifiHelper.HostedNetworkUnavailableCode && !WifiHelper.cq())
+			if (startUsingResult == WifiHelper.HostedNetworkUnavailableCode && !WifiHelper.IsHostedNetworkSupported())
 			{
 				ErrorReporter.ReportError(ResourceStrings.jr(1354752308));
 				ErrorReporter.ReportError(3472887817u);
@@ -405,7 +405,7 @@ internal sealed partial class HotspotManager
 		try
 		{
 			Log.Debug(ResourceStrings.jr(1354748541));
-			Wlan.WlanHostedNetworkStatusHeader status = WifiHelper.py();
+			Wlan.WlanHostedNetworkStatusHeader status = WifiHelper.QueryHostedNetworkStatus();
 			Log.Debug(ResourceStrings.jr(1354748482) + status.IPDeviceID.ToString());
 			// A device id equal to the fixed GUID means the hosted network has no usable IP
 			// device, so this counts as failure.
@@ -462,7 +462,7 @@ internal sealed partial class HotspotManager
 
 			if (settings.currentAPMode.mode == SharingType.ADHOC)
 			{
-				WlanClient.WlanInterface[] interfaces = WifiHelper.qa();
+				WlanClient.WlanInterface[] interfaces = WifiHelper.GetInterfaces();
 				if (interfaces == null || interfaces.Length == 0)
 				{
 					Log.Debug(ResourceStrings.jr(1354748780));
@@ -774,7 +774,7 @@ internal sealed partial class HotspotManager
 
 			if (settings.currentAPMode.mode == SharingType.ADHOC)
 			{
-				foreach (WlanClient.WlanInterface wlanInterface in WifiHelper.qa())
+				foreach (WlanClient.WlanInterface wlanInterface in WifiHelper.GetInterfaces())
 				{
 					if (Comparators.CompareGuidStrings(wlanInterface.InterfaceGuid.ToString(), settings.currentAPGuid))
 					{
@@ -804,16 +804,16 @@ internal sealed partial class HotspotManager
 
 			if (settings.currentAPMode.mode == SharingType.HOSTED)
 			{
-				Wlan.WlanHostedNetworkStatusHeader status = WifiHelper.py();
+				Wlan.WlanHostedNetworkStatusHeader status = WifiHelper.QueryHostedNetworkStatus();
 				if (status.HostedNetworkState == Wlan.WlanHostedNetworkState.Active)
 				{
 					Wlan.WlanHostedNetworkReason reason;
-					WifiHelper.cr(out reason);
-					Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.cq(reason)));
+					WifiHelper.StopUsingHostedNetwork(out reason);
+					Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.ReasonText(reason)));
 					if (reason != Wlan.WlanHostedNetworkReason.Success)
 					{
 						ErrorReporter.ReportError(3472887815u);
-						ErrorReporter.ReportError(WifiHelper.cq(reason));
+						ErrorReporter.ReportError(WifiHelper.ReasonText(reason));
 						return false;
 					}
 				}
@@ -836,12 +836,12 @@ internal sealed partial class HotspotManager
 			{
 				Log.Error(ResourceStrings.jr(1354750881), ex);
 				Wlan.WlanHostedNetworkReason reason;
-				WifiHelper.cr(out reason);
-				Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.cq(reason)));
+				WifiHelper.StopUsingHostedNetwork(out reason);
+				Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.ReasonText(reason)));
 				if (reason != Wlan.WlanHostedNetworkReason.Success)
 				{
 					ErrorReporter.ReportError(3472887815u);
-					ErrorReporter.ReportError(WifiHelper.cq(reason));
+					ErrorReporter.ReportError(WifiHelper.ReasonText(reason));
 					return false;
 				}
 				return true;

@@ -50,7 +50,7 @@ internal sealed class NetworkInterfaceProvider
             if (Ixledor.Library.OS.IsAtLeastWin7()) {
                 // From Windows 7 on, the adapter whose GUID this helper returns is left out of the
                 // result.
-                uninstallGuid = WifiHelper.px();
+                uninstallGuid = WifiHelper.HostedNetworkAdapterGuid();
                 foreach (InterfaceData interff in interfaces) {
                     if (Comparators.CompareGuidStrings(interff.Guid, uninstallGuid)) {
                         // Only the first match is removed. The break is required, because changing

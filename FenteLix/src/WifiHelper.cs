@@ -31,36 +31,36 @@ internal sealed class WifiHelper
 	}
 
 	/// <summary>The GUID of the hosted network's virtual adapter.</summary>
-	public static string px() { return py().IPDeviceID.ToString(); }
+	public static string HostedNetworkAdapterGuid() { return QueryHostedNetworkStatus().IPDeviceID.ToString(); }
 
 	/// <summary>The hosted network's status.</summary>
-	public static Wlan.WlanHostedNetworkStatusHeader py() { return Client.HostedNetworkQueryStatus(); }
+	public static Wlan.WlanHostedNetworkStatusHeader QueryHostedNetworkStatus() { return Client.HostedNetworkQueryStatus(); }
 
 	/// <summary>The wireless interfaces.</summary>
-	public static WlanClient.WlanInterface[] qa() { return Client.Interfaces; }
+	public static WlanClient.WlanInterface[] GetInterfaces() { return Client.Interfaces; }
 
 	/// <summary>Allows the hosted network.</summary>
-	public static Wlan.WlanHostedNetworkReason qb() { return Client.HostedNetworkSetEnabled(true); }
+	public static Wlan.WlanHostedNetworkReason EnableHostedNetwork() { return Client.HostedNetworkSetEnabled(true); }
 
 	/// <summary>Stops using the hosted network; returns the Win32 result.</summary>
-	public static int cr(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStopUsing(out reason); }
+	public static int StopUsingHostedNetwork(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStopUsing(out reason); }
 
 	/// <summary>Force-stops the hosted network.</summary>
-	public static Wlan.WlanHostedNetworkReason cr() { return Client.HostedNetworkForceStop(); }
+	public static Wlan.WlanHostedNetworkReason ForceStopHostedNetwork() { return Client.HostedNetworkForceStop(); }
 
 	/// <summary>Force-starts the hosted network.</summary>
-	public static Wlan.WlanHostedNetworkReason cs() { return Client.HostedNetworkForceStart(); }
+	public static Wlan.WlanHostedNetworkReason ForceStartHostedNetwork() { return Client.HostedNetworkForceStart(); }
 
 	/// <summary>Starts using the hosted network; returns the Win32 result (HostedNetworkUnavailableCode when it can't).</summary>
-	public static int cs(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStartUsing(out reason); }
+	public static int StartUsingHostedNetwork(out Wlan.WlanHostedNetworkReason reason) { return Client.HostedNetworkStartUsing(out reason); }
 
 	/// <summary>Whether a wireless interface supports the hosted network (asked once).</summary>
-	public static bool cq()
+	public static bool IsHostedNetworkSupported()
 	{
 		if (hostedNetworkSupported == null)
 		{
 			bool supported = false;
-			foreach (WlanClient.WlanInterface wlanInterface in qa())
+			foreach (WlanClient.WlanInterface wlanInterface in GetInterfaces())
 			{
 				supported |= wlanInterface.GetHostedNetworkSupport();
 			}
@@ -70,7 +70,7 @@ internal sealed class WifiHelper
 	}
 
 	/// <summary>The text for a hosted network reason.</summary>
-	public static string cq(Wlan.WlanHostedNetworkReason reason) { return "hosted network: " + reason; }
+	public static string ReasonText(Wlan.WlanHostedNetworkReason reason) { return "hosted network: " + reason; }
 
 	/// <summary>Sets the hosted network's SSID, key and client limit.</summary>
 	public static Wlan.WlanHostedNetworkReason Configure(string ssid, string key, int maxClients)
