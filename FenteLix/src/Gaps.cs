@@ -27,7 +27,7 @@ internal sealed partial class HotspotManager
         /// <summary>
         /// Configures the hosted network (SSID, key, client limit) from the settings and starts it.
         /// </summary>
-        public void il()
+        public void StartHostedNetwork()
         {
             try
             {
@@ -59,7 +59,7 @@ internal sealed partial class FirewallRuleCollection
     /// <summary>
     /// The same rules as DefaultFirewallRuleCollection.
     /// </summary>
-    private static IList<Rule> ch()
+    private static IList<Rule> LoadRules()
     {
         return new DefaultFirewallRuleCollection();
     }

@@ -483,7 +483,7 @@ internal sealed partial class HotspotManager
 					DeleteHotspotProfiles(wlanInterface);
 
 					string profileXml = string.Empty;
-					string profileName = IxledorNOWService.kw;
+					string profileName = IxledorNOWService.AdHocProfileName;
 					string connectionType = ResourceStrings.jr(1354748813);
 					string connectionMode = ResourceStrings.jr(1354748895);
 					// On XP the profile name comes from the SSID and a suffix, and the connection
@@ -601,7 +601,7 @@ internal sealed partial class HotspotManager
 				state.succeeded = false;
 				// The connect runs on its own thread so a hung native call can be given up on
 				// after 30 seconds.
-				Thread connectThread = new Thread(new ThreadStart(state.il));
+				Thread connectThread = new Thread(new ThreadStart(state.StartHostedNetwork));
 				connectThread.Start();
 				try
 				{
@@ -780,7 +780,7 @@ internal sealed partial class HotspotManager
 					{
 						try
 						{
-							string profileName = IxledorNOWService.kw;
+							string profileName = IxledorNOWService.AdHocProfileName;
 							if (OS.IsXP())
 							{
 								profileName = settings.ssid + ResourceStrings.jr(1354751014);

@@ -27,7 +27,7 @@ namespace FenteLix
         private Timer clientTimer;
 
         /// <summary>The name of the ad hoc profile the service writes.</summary>
-        public static string kw = "IxledorNOW";
+        public static string AdHocProfileName = "IxledorNOW";
         public static PowerManagementState powerManagementState = PowerManagementState.NONE;
         public static ClientAccessRights DefaultClientAccessRights = new ClientAccessRights();
 

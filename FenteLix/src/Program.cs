@@ -43,7 +43,7 @@ internal sealed partial class FirewallRuleCollection : ReadOnlyCollection<Rule>
     /// Initializes a new instance of the <see cref="FirewallRuleCollection"/> class.
     /// </summary>
     internal FirewallRuleCollection()
-        : base(ch())
+        : base(LoadRules())
 	{
 	}
 	#endregion
