@@ -14,7 +14,7 @@ using log4net;
 /// </summary>
 internal static class ResourceStrings
 {
-    public static string jr(int id)
+    public static string Get(int id)
     {
         return id.ToString();
     }

@@ -52,7 +52,7 @@ internal sealed partial class HotspotManager
 	/// </summary>
 	private static void RestartService()
 	{
-		ServiceController service = new ServiceController(ResourceStrings.jr(1354754757));
+		ServiceController service = new ServiceController(ResourceStrings.Get(1354754757));
 		if (service.Status != ServiceControllerStatus.Stopped)
 		{
 			service.Stop();
@@ -70,7 +70,7 @@ internal sealed partial class HotspotManager
 		List<string> guids = new List<string>();
 		try
 		{
-			RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.jr(1354754864), false);
+			RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.Get(1354754864), false);
 			if (adaptersKey != null)
 			{
 				foreach (string adapterName in adaptersKey.GetSubKeyNames())
@@ -78,7 +78,7 @@ internal sealed partial class HotspotManager
 					RegistryKey adapterKey = adaptersKey.OpenSubKey(adapterName, false);
 					foreach (string subKeyName in adapterKey.GetSubKeyNames())
 					{
-						if (subKeyName.Equals(ResourceStrings.jr(1354754936)))
+						if (subKeyName.Equals(ResourceStrings.Get(1354754936)))
 						{
 							// Keeps only the text after the final backslash; a name with no
 							// backslash is kept whole.
@@ -91,7 +91,7 @@ internal sealed partial class HotspotManager
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354754916), ex);
+			Log.Error(ResourceStrings.Get(1354754916), ex);
 		}
 		return guids.ToArray();
 	}
@@ -111,18 +111,18 @@ internal sealed partial class HotspotManager
 				string mode = string.Empty;
 				if (primary && secondary)
 				{
-					mode = ResourceStrings.jr(1354754894);
+					mode = ResourceStrings.Get(1354754894);
 				}
 				else if (primary)
 				{
-					mode = ResourceStrings.jr(1354755002);
+					mode = ResourceStrings.Get(1354755002);
 				}
 				else if (secondary)
 				{
-					mode = ResourceStrings.jr(1354754980);
+					mode = ResourceStrings.Get(1354754980);
 				}
 
-				RegistryKey connectionsKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.jr(1354754967));
+				RegistryKey connectionsKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.Get(1354754967));
 				foreach (string subKeyName in connectionsKey.GetSubKeyNames())
 				{
 					// Each connection is handled in its own try, so one unreadable key does not
@@ -130,31 +130,31 @@ internal sealed partial class HotspotManager
 					try
 					{
 						RegistryKey connectionKey = connectionsKey.OpenSubKey(subKeyName);
-						string adapterGuid = (string)connectionKey.GetValue(ResourceStrings.jr(1354755019));
-						string connectionName = (string)connectionKey.GetValue(ResourceStrings.jr(1354748988));
+						string adapterGuid = (string)connectionKey.GetValue(ResourceStrings.Get(1354755019));
+						string connectionName = (string)connectionKey.GetValue(ResourceStrings.Get(1354748988));
 						foreach (string guid in adapterGuids)
 						{
 							if (Comparators.CompareGuidStrings(guid, adapterGuid))
 							{
 								if (!string.IsNullOrEmpty(connectionName))
 								{
-									Log.Debug(ResourceStrings.jr(1354748947) + mode + ResourceStrings.jr(1354748956) + connectionName);
+									Log.Debug(ResourceStrings.Get(1354748947) + mode + ResourceStrings.Get(1354748956) + connectionName);
 									string output = string.Empty;
 									// Double quotes are removed so the name cannot end a quoted
 									// argument early in the command line.
 									string safeName = connectionName.Replace("\"", string.Empty);
 									// The command may run for up to 180 seconds. A negative result
 									// is only logged, never raised.
-									int result = Commands.ExecuteCommand(ResourceStrings.jr(1354748936) + mode + ResourceStrings.jr(1354757160) + safeName, out output, 180);
+									int result = Commands.ExecuteCommand(ResourceStrings.Get(1354748936) + mode + ResourceStrings.Get(1354757160) + safeName, out output, 180);
 									Log.Debug(output);
 									if (result < 0)
 									{
-										Log.Debug(mode + ResourceStrings.jr(1354749035));
+										Log.Debug(mode + ResourceStrings.Get(1354749035));
 									}
 								}
 								else
 								{
-									Log.Debug(ResourceStrings.jr(1354748997) + guid + ResourceStrings.jr(1354749074));
+									Log.Debug(ResourceStrings.Get(1354748997) + guid + ResourceStrings.Get(1354749074));
 								}
 							}
 						}
@@ -162,7 +162,7 @@ internal sealed partial class HotspotManager
 					}
 					catch (Exception ex)
 					{
-						Log.Error(ResourceStrings.jr(1354749065), ex);
+						Log.Error(ResourceStrings.Get(1354749065), ex);
 					}
 				}
 				connectionsKey.Close();
@@ -170,7 +170,7 @@ internal sealed partial class HotspotManager
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749146), ex);
+			Log.Error(ResourceStrings.Get(1354749146), ex);
 		}
 	}
 
@@ -185,20 +185,20 @@ internal sealed partial class HotspotManager
 		{
 			if (adapterGuids.Count > 0)
 			{
-				RegistryKey connectionsKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.jr(1354754967));
+				RegistryKey connectionsKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.Get(1354754967));
 				foreach (string subKeyName in connectionsKey.GetSubKeyNames())
 				{
 					try
 					{
 						RegistryKey connectionKey = connectionsKey.OpenSubKey(subKeyName);
-						string adapterGuid = (string)connectionKey.GetValue(ResourceStrings.jr(1354755019));
-						string deviceId = (string)connectionKey.GetValue(ResourceStrings.jr(1354749221));
+						string adapterGuid = (string)connectionKey.GetValue(ResourceStrings.Get(1354755019));
+						string deviceId = (string)connectionKey.GetValue(ResourceStrings.Get(1354749221));
 						foreach (string guid in adapterGuids)
 						{
 							if (Comparators.CompareGuidStrings(guid, adapterGuid))
 							{
-								ManagementClass adapterClass = new ManagementClass(ResourceStrings.jr(1354749214));
-								adapterClass.Scope.Path = new ManagementPath(ResourceStrings.jr(1354749307));
+								ManagementClass adapterClass = new ManagementClass(ResourceStrings.Get(1354749214));
+								adapterClass.Scope.Path = new ManagementPath(ResourceStrings.Get(1354749307));
 								ManagementObjectCollection adapters = adapterClass.GetInstances();
 								foreach (ManagementObject adapter in adapters)
 								{
@@ -206,21 +206,21 @@ internal sealed partial class HotspotManager
 									{
 										// Compared in lower case on both sides, so letter case in
 										// the device id does not matter.
-										if (((string)adapter[ResourceStrings.jr(1354749284)]).ToLower().StartsWith(deviceId.ToLower()))
+										if (((string)adapter[ResourceStrings.Get(1354749284)]).ToLower().StartsWith(deviceId.ToLower()))
 										{
-											Log.Debug(ResourceStrings.jr(1354749273) + adapter[ResourceStrings.jr(1354749365)]);
-											if ((bool)adapter[ResourceStrings.jr(1354749365)] != enabled)
+											Log.Debug(ResourceStrings.Get(1354749273) + adapter[ResourceStrings.Get(1354749365)]);
+											if ((bool)adapter[ResourceStrings.Get(1354749365)] != enabled)
 											{
-												Log.Debug(ResourceStrings.jr(1354749344) + enabled);
-												adapter.SetPropertyValue(ResourceStrings.jr(1354749365), enabled);
+												Log.Debug(ResourceStrings.Get(1354749344) + enabled);
+												adapter.SetPropertyValue(ResourceStrings.Get(1354749365), enabled);
 												adapter.Put();
-												Log.Debug(ResourceStrings.jr(1354749334) + adapter[ResourceStrings.jr(1354749365)]);
+												Log.Debug(ResourceStrings.Get(1354749334) + adapter[ResourceStrings.Get(1354749365)]);
 											}
 										}
 									}
 									catch (Exception ex)
 									{
-										Log.Error(ResourceStrings.jr(1354749320), ex);
+										Log.Error(ResourceStrings.Get(1354749320), ex);
 									}
 								}
 							}
@@ -236,7 +236,7 @@ internal sealed partial class HotspotManager
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749397), ex);
+			Log.Error(ResourceStrings.Get(1354749397), ex);
 		}
 	}
 
@@ -283,87 +283,87 @@ internal sealed partial class HotspotManager
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354749458));
+			Log.Debug(ResourceStrings.Get(1354749458));
 			Wlan.WlanHostedNetworkReason reason;
 			int result = WifiHelper.StopUsingHostedNetwork(out reason);
-			Log.Debug(string.Concat(ResourceStrings.jr(1354749452), result, ResourceStrings.jr(1354755841), reason.ToString()));
+			Log.Debug(string.Concat(ResourceStrings.Get(1354749452), result, ResourceStrings.Get(1354755841), reason.ToString()));
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749542), ex);
+			Log.Error(ResourceStrings.Get(1354749542), ex);
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354749627));
+			Log.Debug(ResourceStrings.Get(1354749627));
 			Wlan.WlanHostedNetworkReason forceStopReason = WifiHelper.ForceStopHostedNetwork();
-			Log.Debug(ResourceStrings.jr(1354749593) + forceStopReason.ToString());
+			Log.Debug(ResourceStrings.Get(1354749593) + forceStopReason.ToString());
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749680), ex);
+			Log.Error(ResourceStrings.Get(1354749680), ex);
 		}
 
 		try
 		{
 			if (includeSharing)
 			{
-				Log.Debug(ResourceStrings.jr(1354749642));
+				Log.Debug(ResourceStrings.Get(1354749642));
 				ApplyFirewallSharing(true, false, hostedAdapters);
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749740), ex);
+			Log.Error(ResourceStrings.Get(1354749740), ex);
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354749796));
-			Ixledor.Library.Registry.DeleteKey(Microsoft.Win32.Registry.LocalMachine, ResourceStrings.jr(1354749873), ResourceStrings.jr(1354749838));
+			Log.Debug(ResourceStrings.Get(1354749796));
+			Ixledor.Library.Registry.DeleteKey(Microsoft.Win32.Registry.LocalMachine, ResourceStrings.Get(1354749873), ResourceStrings.Get(1354749838));
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749930), ex);
+			Log.Error(ResourceStrings.Get(1354749930), ex);
 		}
 
 		try
 		{
 			if (includeSharing)
 			{
-				Log.Debug(ResourceStrings.jr(1354747938));
+				Log.Debug(ResourceStrings.Get(1354747938));
 				ApplyFirewallSharing(false, true, hostedAdapters);
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354747910), ex);
+			Log.Error(ResourceStrings.Get(1354747910), ex);
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354747992));
+			Log.Debug(ResourceStrings.Get(1354747992));
 			Wlan.WlanHostedNetworkReason enableReason = WifiHelper.EnableHostedNetwork();
-			Log.Debug(ResourceStrings.jr(1354748090) + enableReason.ToString());
+			Log.Debug(ResourceStrings.Get(1354748090) + enableReason.ToString());
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354748050), ex);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			Log.Error(ResourceStrings.Get(1354748050), ex);
+			ErrorReporter.ReportError(ResourceStrings.Get(1354748135));
 			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354748273));
+			Log.Debug(ResourceStrings.Get(1354748273));
 			Wlan.WlanHostedNetworkReason startReason = WifiHelper.ForceStartHostedNetwork();
-			Log.Debug(ResourceStrings.jr(1354748247) + startReason.ToString());
+			Log.Debug(ResourceStrings.Get(1354748247) + startReason.ToString());
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354748050), ex);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			Log.Error(ResourceStrings.Get(1354748050), ex);
+			ErrorReporter.ReportError(ResourceStrings.Get(1354748135));
 			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
@@ -371,56 +371,56 @@ internal sealed partial class HotspotManager
 		try
 		{
 			string[] adapterGuids = GetAdapterGuids();
-			Log.Debug(ResourceStrings.jr(1354748233));
+			Log.Debug(ResourceStrings.Get(1354748233));
 			SetAdaptersEnabled(false, new List<string>(adapterGuids));
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354748313), ex);
+			Log.Error(ResourceStrings.Get(1354748313), ex);
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354748374));
+			Log.Debug(ResourceStrings.Get(1354748374));
 			Wlan.WlanHostedNetworkReason startUsingReason;
 			int startUsingResult = WifiHelper.StartUsingHostedNetwork(out startUsingReason);
-			Log.Debug(string.Concat(ResourceStrings.jr(1354748464), startUsingResult, ResourceStrings.jr(1354755841), startUsingReason.ToString()));
+			Log.Debug(string.Concat(ResourceStrings.Get(1354748464), startUsingResult, ResourceStrings.Get(1354755841), startUsingReason.ToString()));
 			// This code on its own is not fatal; the method fails only when the helper also
 			// returns false.
 			if (startUsingResult == WifiHelper.HostedNetworkUnavailableCode && !WifiHelper.IsHostedNetworkSupported())
 			{
-				ErrorReporter.ReportError(ResourceStrings.jr(1354752308));
+				ErrorReporter.ReportError(ResourceStrings.Get(1354752308));
 				ErrorReporter.ReportError(3472887817u);
 				return false;
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354748457), ex);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			Log.Error(ResourceStrings.Get(1354748457), ex);
+			ErrorReporter.ReportError(ResourceStrings.Get(1354748135));
 			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
 
 		try
 		{
-			Log.Debug(ResourceStrings.jr(1354748541));
+			Log.Debug(ResourceStrings.Get(1354748541));
 			Wlan.WlanHostedNetworkStatusHeader status = WifiHelper.QueryHostedNetworkStatus();
-			Log.Debug(ResourceStrings.jr(1354748482) + status.IPDeviceID.ToString());
+			Log.Debug(ResourceStrings.Get(1354748482) + status.IPDeviceID.ToString());
 			// A device id equal to the fixed GUID means the hosted network has no usable IP
 			// device, so this counts as failure.
-			if (Comparators.CompareGuidStrings(status.IPDeviceID.ToString(), ResourceStrings.jr(1354748604)))
+			if (Comparators.CompareGuidStrings(status.IPDeviceID.ToString(), ResourceStrings.Get(1354748604)))
 			{
-				Log.Error(ResourceStrings.jr(1354748559));
-				ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+				Log.Error(ResourceStrings.Get(1354748559));
+				ErrorReporter.ReportError(ResourceStrings.Get(1354748135));
 				ErrorReporter.ReportError(3472887814u);
 				return false;
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354749542), ex);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354748135));
+			Log.Error(ResourceStrings.Get(1354749542), ex);
+			ErrorReporter.ReportError(ResourceStrings.Get(1354748135));
 			ErrorReporter.ReportError(3472887814u);
 			return false;
 		}
@@ -434,7 +434,7 @@ internal sealed partial class HotspotManager
 	/// </summary>
 	public static bool StartHotspot()
 	{
-		Log.Debug(ResourceStrings.jr(1354748626));
+		Log.Debug(ResourceStrings.Get(1354748626));
 		try
 		{
 			StartContext context = new StartContext();
@@ -447,7 +447,7 @@ internal sealed partial class HotspotManager
 				if (string.IsNullOrEmpty(settings.ssid))
 				{
 					ErrorReporter.ReportError(3472891905u);
-					ErrorReporter.ReportError(ResourceStrings.jr(1354748636));
+					ErrorReporter.ReportError(ResourceStrings.Get(1354748636));
 					return false;
 				}
 			}
@@ -456,7 +456,7 @@ internal sealed partial class HotspotManager
 			if (string.IsNullOrEmpty(settings.password) && settings.currentAPMode.enc != EncryptionMethod.NONE)
 			{
 				ErrorReporter.ReportError(3472891906u);
-				ErrorReporter.ReportError(ResourceStrings.jr(1354748698));
+				ErrorReporter.ReportError(ResourceStrings.Get(1354748698));
 				return false;
 			}
 
@@ -465,9 +465,9 @@ internal sealed partial class HotspotManager
 				WlanClient.WlanInterface[] interfaces = WifiHelper.GetInterfaces();
 				if (interfaces == null || interfaces.Length == 0)
 				{
-					Log.Debug(ResourceStrings.jr(1354748780));
+					Log.Debug(ResourceStrings.Get(1354748780));
 					ErrorReporter.ReportError(3472891907u);
-					ErrorReporter.ReportError(ResourceStrings.jr(1354748833));
+					ErrorReporter.ReportError(ResourceStrings.Get(1354748833));
 					return false;
 				}
 
@@ -484,30 +484,30 @@ internal sealed partial class HotspotManager
 
 					string profileXml = string.Empty;
 					string profileName = IxledorNOWService.AdHocProfileName;
-					string connectionType = ResourceStrings.jr(1354748813);
-					string connectionMode = ResourceStrings.jr(1354748895);
+					string connectionType = ResourceStrings.Get(1354748813);
+					string connectionMode = ResourceStrings.Get(1354748895);
 					// On XP the profile name comes from the SSID and a suffix, and the connection
 					// type and mode change too; StopHotspot builds the same name so it can
 					// disconnect.
 					if (OS.IsXP())
 					{
-						profileName = settings.ssid + ResourceStrings.jr(1354751014);
-						connectionType = ResourceStrings.jr(1354750993);
-						connectionMode = ResourceStrings.jr(1354751071);
+						profileName = settings.ssid + ResourceStrings.Get(1354751014);
+						connectionType = ResourceStrings.Get(1354750993);
+						connectionMode = ResourceStrings.Get(1354751071);
 					}
 
 					string profileTemplate = null;
 					if (settings.currentAPMode.enc == EncryptionMethod.WPA2)
 					{
-						profileTemplate = ResourceStrings.jr(1354751143);
+						profileTemplate = ResourceStrings.Get(1354751143);
 					}
 					else if (settings.currentAPMode.enc == EncryptionMethod.WEP)
 					{
-						profileTemplate = ResourceStrings.jr(1354751509);
+						profileTemplate = ResourceStrings.Get(1354751509);
 					}
 					else if (settings.currentAPMode.enc == EncryptionMethod.NONE)
 					{
-						profileTemplate = ResourceStrings.jr(1354751873);
+						profileTemplate = ResourceStrings.Get(1354751873);
 					}
 
 					if (profileTemplate != null)
@@ -528,13 +528,13 @@ internal sealed partial class HotspotManager
 					Wlan.WlanReasonCode reasonCode = wlanInterface.SetProfile(Wlan.WlanProfileFlags.AllUser, profileXml, true);
 					if (reasonCode != Wlan.WlanReasonCode.Success)
 					{
-						Log.Debug(ResourceStrings.jr(1354750259) + reasonCode.ToString());
+						Log.Debug(ResourceStrings.Get(1354750259) + reasonCode.ToString());
 						ErrorReporter.ReportError(3472896001u);
-						ErrorReporter.ReportError(ResourceStrings.jr(1354750254) + reasonCode.ToString());
+						ErrorReporter.ReportError(ResourceStrings.Get(1354750254) + reasonCode.ToString());
 						return false;
 					}
 
-					Log.Debug(ResourceStrings.jr(1354750310) + profileName);
+					Log.Debug(ResourceStrings.Get(1354750310) + profileName);
 
 					if (OS.IsXP())
 					{
@@ -546,8 +546,8 @@ internal sealed partial class HotspotManager
 						catch (Exception ex)
 						{
 							ErrorReporter.ReportError(3472896001u);
-							ErrorReporter.ReportError(ResourceStrings.jr(1354750276));
-							Log.Error(ResourceStrings.jr(1354750383), ex);
+							ErrorReporter.ReportError(ResourceStrings.Get(1354750276));
+							Log.Error(ResourceStrings.Get(1354750383), ex);
 							return false;
 						}
 						return true;
@@ -579,17 +579,17 @@ internal sealed partial class HotspotManager
 					catch (Exception ex)
 					{
 						ErrorReporter.ReportError(3472896001u);
-						ErrorReporter.ReportError(ResourceStrings.jr(1354750276));
-						Log.Error(ResourceStrings.jr(1354750383), ex);
+						ErrorReporter.ReportError(ResourceStrings.Get(1354750276));
+						Log.Error(ResourceStrings.Get(1354750383), ex);
 						return false;
 					}
 					return true;
 				}
 
-				Log.Debug(ResourceStrings.jr(1354748626));
-				Log.Debug(ResourceStrings.jr(1354750449));
+				Log.Debug(ResourceStrings.Get(1354748626));
+				Log.Debug(ResourceStrings.Get(1354750449));
 				ErrorReporter.ReportError(3472891908u);
-				ErrorReporter.ReportError(ResourceStrings.jr(1354750420));
+				ErrorReporter.ReportError(ResourceStrings.Get(1354750420));
 				return false;
 			}
 
@@ -597,7 +597,7 @@ internal sealed partial class HotspotManager
 			{
 				ConnectThreadState state = new ConnectThreadState();
 				state.context = context;
-				Log.Debug(ResourceStrings.jr(1354750498));
+				Log.Debug(ResourceStrings.Get(1354750498));
 				state.succeeded = false;
 				// The connect runs on its own thread so a hung native call can be given up on
 				// after 30 seconds.
@@ -609,21 +609,21 @@ internal sealed partial class HotspotManager
 					// the worker set.
 					if (!connectThread.Join(30000))
 					{
-						Log.Debug(ResourceStrings.jr(1354750471));
+						Log.Debug(ResourceStrings.Get(1354750471));
 						connectThread.Abort();
 						ErrorReporter.ReportError(3472887816u);
-						ErrorReporter.ReportError(ResourceStrings.jr(1354750564));
+						ErrorReporter.ReportError(ResourceStrings.Get(1354750564));
 						state.succeeded = false;
 					}
 				}
 				catch (Exception ex)
 				{
 					ErrorReporter.ReportError(3472887808u);
-					ErrorReporter.ReportError(ResourceStrings.jr(1354750696));
+					ErrorReporter.ReportError(ResourceStrings.Get(1354750696));
 					state.succeeded = false;
-					Log.Error(ResourceStrings.jr(1354748626), ex);
+					Log.Error(ResourceStrings.Get(1354748626), ex);
 				}
-				Log.Debug(ResourceStrings.jr(1354750769) + state.succeeded);
+				Log.Debug(ResourceStrings.Get(1354750769) + state.succeeded);
 				return state.succeeded;
 			}
 
@@ -634,14 +634,14 @@ internal sealed partial class HotspotManager
 			}
 
 			ErrorReporter.ReportError(3472891904u);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354750737));
+			ErrorReporter.ReportError(ResourceStrings.Get(1354750737));
 			return false;
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354748626), ex);
+			Log.Error(ResourceStrings.Get(1354748626), ex);
 			ErrorReporter.ReportError(3472887808u);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354750696));
+			ErrorReporter.ReportError(ResourceStrings.Get(1354750696));
 			return false;
 		}
 	}
@@ -737,9 +737,9 @@ internal sealed partial class HotspotManager
 					document.XmlResolver = null;
 					document.LoadXml(profileXml);
 					bool isHotspotProfile = false;
-					foreach (XmlNode node in document.GetElementsByTagName(ResourceStrings.jr(1354750843)))
+					foreach (XmlNode node in document.GetElementsByTagName(ResourceStrings.Get(1354750843)))
 					{
-						if (node.InnerText == ResourceStrings.jr(1354750830))
+						if (node.InnerText == ResourceStrings.Get(1354750830))
 						{
 							isHotspotProfile = true;
 						}
@@ -751,13 +751,13 @@ internal sealed partial class HotspotManager
 				}
 				catch (Exception ex)
 				{
-					Log.Error(ResourceStrings.jr(1354750811), ex);
+					Log.Error(ResourceStrings.Get(1354750811), ex);
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354750811), ex);
+			Log.Error(ResourceStrings.Get(1354750811), ex);
 		}
 	}
 
@@ -767,7 +767,7 @@ internal sealed partial class HotspotManager
 	/// </summary>
 	public static bool StopHotspot()
 	{
-		Log.Debug(ResourceStrings.jr(1354750881));
+		Log.Debug(ResourceStrings.Get(1354750881));
 		try
 		{
 			HotspotSettings settings = IxledorNOWService.GetSettings();
@@ -783,7 +783,7 @@ internal sealed partial class HotspotManager
 							string profileName = IxledorNOWService.AdHocProfileName;
 							if (OS.IsXP())
 							{
-								profileName = settings.ssid + ResourceStrings.jr(1354751014);
+								profileName = settings.ssid + ResourceStrings.Get(1354751014);
 							}
 							if (wlanInterface.CurrentConnection.profileName.Equals(profileName))
 							{
@@ -809,7 +809,7 @@ internal sealed partial class HotspotManager
 				{
 					Wlan.WlanHostedNetworkReason reason;
 					WifiHelper.StopUsingHostedNetwork(out reason);
-					Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.ReasonText(reason)));
+					Log.Debug(string.Concat(ResourceStrings.Get(1354750864), reason, ResourceStrings.Get(1354757153), WifiHelper.ReasonText(reason)));
 					if (reason != Wlan.WlanHostedNetworkReason.Success)
 					{
 						ErrorReporter.ReportError(3472887815u);
@@ -826,7 +826,7 @@ internal sealed partial class HotspotManager
 			}
 
 			ErrorReporter.ReportError(3472891904u);
-			ErrorReporter.ReportError(ResourceStrings.jr(1354750960));
+			ErrorReporter.ReportError(ResourceStrings.Get(1354750960));
 			return false;
 		}
 		catch (Exception ex)
@@ -834,10 +834,10 @@ internal sealed partial class HotspotManager
 			// On an unexpected error it still tries one hosted stop and returns its outcome.
 			try
 			{
-				Log.Error(ResourceStrings.jr(1354750881), ex);
+				Log.Error(ResourceStrings.Get(1354750881), ex);
 				Wlan.WlanHostedNetworkReason reason;
 				WifiHelper.StopUsingHostedNetwork(out reason);
-				Log.Debug(string.Concat(ResourceStrings.jr(1354750864), reason, ResourceStrings.jr(1354757153), WifiHelper.ReasonText(reason)));
+				Log.Debug(string.Concat(ResourceStrings.Get(1354750864), reason, ResourceStrings.Get(1354757153), WifiHelper.ReasonText(reason)));
 				if (reason != Wlan.WlanHostedNetworkReason.Success)
 				{
 					ErrorReporter.ReportError(3472887815u);
@@ -848,7 +848,7 @@ internal sealed partial class HotspotManager
 			}
 			catch (Exception stopEx)
 			{
-				Log.Error(ResourceStrings.jr(1354750943), stopEx);
+				Log.Error(ResourceStrings.Get(1354750943), stopEx);
 			}
 			return false;
 		}
@@ -865,17 +865,17 @@ internal sealed partial class HotspotManager
 			try
 			{
 				HotspotSettings settings = IxledorNOWService.GetSettings();
-				RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.jr(1354750924), false);
+				RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.Get(1354750924), false);
 				if (adaptersKey != null)
 				{
 					foreach (string adapterGuid in adaptersKey.GetSubKeyNames())
 					{
-						Log.Debug(string.Concat(ResourceStrings.jr(1354744838), adapterGuid, ResourceStrings.jr(1354744950), settings.currentAPGuid, ResourceStrings.jr(1354744934)));
+						Log.Debug(string.Concat(ResourceStrings.Get(1354744838), adapterGuid, ResourceStrings.Get(1354744950), settings.currentAPGuid, ResourceStrings.Get(1354744934)));
 						if (Comparators.CompareGuidStrings(adapterGuid, settings.currentAPGuid))
 						{
 							RegistryKey adapterKey = adaptersKey.OpenSubKey(adapterGuid, true);
-							int flags = (int)adapterKey.GetValue(ResourceStrings.jr(1354744926));
-							Log.Debug(ResourceStrings.jr(1354745011) + flags.ToString(ResourceStrings.jr(1354744997)));
+							int flags = (int)adapterKey.GetValue(ResourceStrings.Get(1354744926));
+							Log.Debug(ResourceStrings.Get(1354745011) + flags.ToString(ResourceStrings.Get(1354744997)));
 							if ((flags & 0x8000) == 0)
 							{
 								return true;
@@ -886,7 +886,7 @@ internal sealed partial class HotspotManager
 			}
 			catch (Exception ex)
 			{
-				Log.Error(ResourceStrings.jr(1354745005), ex);
+				Log.Error(ResourceStrings.Get(1354745005), ex);
 			}
 		}
 		return false;
@@ -903,7 +903,7 @@ internal sealed partial class HotspotManager
 			return;
 		}
 
-		Log.Debug(ResourceStrings.jr(1354745074) + xpAdapterFlagSet.ToString());
+		Log.Debug(ResourceStrings.Get(1354745074) + xpAdapterFlagSet.ToString());
 		if (!xpAdapterFlagSet)
 		{
 			return;
@@ -912,23 +912,23 @@ internal sealed partial class HotspotManager
 		try
 		{
 			IxledorState state = IxledorNOWService.GetIxledorState();
-			RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.jr(1354750924), false);
+			RegistryKey adaptersKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ResourceStrings.Get(1354750924), false);
 			if (adaptersKey != null)
 			{
 				foreach (string adapterGuid in adaptersKey.GetSubKeyNames())
 				{
-					Log.Debug(string.Concat(ResourceStrings.jr(1354744838), adapterGuid, ResourceStrings.jr(1354744950), state.data.currentAPGuid, ResourceStrings.jr(1354744934)));
+					Log.Debug(string.Concat(ResourceStrings.Get(1354744838), adapterGuid, ResourceStrings.Get(1354744950), state.data.currentAPGuid, ResourceStrings.Get(1354744934)));
 					if (Comparators.CompareGuidStrings(adapterGuid, state.data.currentAPGuid))
 					{
 						RegistryKey adapterKey = adaptersKey.OpenSubKey(adapterGuid, true);
-						int flags = (int)adapterKey.GetValue(ResourceStrings.jr(1354744926));
-						Log.Debug(ResourceStrings.jr(1354745011) + flags.ToString(ResourceStrings.jr(1354744997)));
+						int flags = (int)adapterKey.GetValue(ResourceStrings.Get(1354744926));
+						Log.Debug(ResourceStrings.Get(1354745011) + flags.ToString(ResourceStrings.Get(1354744997)));
 						if ((flags & 0x8000) != 0)
 						{
-							Log.Debug(ResourceStrings.jr(1354745071));
-							Log.Debug(ResourceStrings.jr(1354745143) + (flags ^ 0x8000).ToString(ResourceStrings.jr(1354744997)));
-							adapterKey.SetValue(ResourceStrings.jr(1354744926), flags ^ 0x8000);
-							Log.Debug(ResourceStrings.jr(1354745011) + ((int)adapterKey.GetValue(ResourceStrings.jr(1354744926))).ToString(ResourceStrings.jr(1354744997)));
+							Log.Debug(ResourceStrings.Get(1354745071));
+							Log.Debug(ResourceStrings.Get(1354745143) + (flags ^ 0x8000).ToString(ResourceStrings.Get(1354744997)));
+							adapterKey.SetValue(ResourceStrings.Get(1354744926), flags ^ 0x8000);
+							Log.Debug(ResourceStrings.Get(1354745011) + ((int)adapterKey.GetValue(ResourceStrings.Get(1354744926))).ToString(ResourceStrings.Get(1354744997)));
 							// The marker is cleared only after the restart returns; if the restart
 							// throws, the marker stays set and the next call tries again.
 							RestartService();
@@ -940,7 +940,7 @@ internal sealed partial class HotspotManager
 		}
 		catch (Exception ex)
 		{
-			Log.Error(ResourceStrings.jr(1354745005), ex);
+			Log.Error(ResourceStrings.Get(1354745005), ex);
 		}
 	}
 
