@@ -15,7 +15,7 @@ internal sealed class RuntimeSettings
     /// <summary>
     /// Looked up once, when the type is first used; later reads reuse that value.
     /// </summary>
-    private static string TargetName = StringResources.ab(441144911);
+    private static string TargetName = StringResources.Get(441144911);
 
     private sealed class NameBox
     {

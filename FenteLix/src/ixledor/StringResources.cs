@@ -1,11 +1,11 @@
 namespace ixledor
 {
     /// <summary>
-    /// The hidden strings of this part: stand-in that decodes nothing and gives each id's own decimal text.
+    /// The hidden strings RuntimeSettings reads: stand-in that decodes nothing and gives each id's own decimal text.
     /// </summary>
     internal static class StringResources
     {
-        public static string ab(int id)
+        public static string Get(int id)
         {
             return id.ToString();
         }
