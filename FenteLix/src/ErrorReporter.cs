@@ -19,31 +19,6 @@ using WlanInterfaceState = NativeWifi.Wlan.WlanInterfaceState;
 using BaseMapper = Ixledor.BaseMapper;
 using HotspotSettings = FenteLix.HotspotSettings;
 
-/// <summary>
-/// Has no members; it exists only as a named type.
-/// </summary>
-internal sealed class EmptyHolder
-{
-}
-
-internal sealed partial class NativeSecurity
-{
-	/// <summary>
-	/// Sets process-wide COM security; Windows accepts this only once per process, and only before
-	/// COM marshals any interface.
-	/// </summary>
-	[DllImport("ole32.dll")]
-	public static extern int CoInitializeSecurity(IntPtr pSecDesc, int cAuthSvc, IntPtr asAuthSvc, IntPtr pReserved1, RpcAuthnLevel level, RpcImpLevel impers, IntPtr pAuthList, EoAuthnCap dwCapabilities, IntPtr pReserved3);
-}
-
-internal sealed class LogHolder
-{
-	/// <summary>
-	/// One logger for the type, created once when the class loads.
-	/// </summary>
-	protected static readonly ILog Logger = LogManager.GetLogger(typeof(LogHolder));
-}
-
 internal sealed class ErrorReporter
 {
 	/// <summary>
