@@ -58,11 +58,6 @@ namespace FenteLix
         public IShareablePlugin shareablePlugin;
     }
 
-    [DataContract]
-    public class EthernetInterfaceInformation : InterfaceInformation
-    {
-    }
-
     /// <summary>
     /// The service's state: the settings in use, the interfaces last listed and the sharing status.
     /// </summary>

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace FenteLix
+{
+    [DataContract]
+    public class EthernetInterfaceInformation : InterfaceInformation
+    {
+    }
+}
