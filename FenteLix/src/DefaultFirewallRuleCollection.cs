@@ -12,11 +12,11 @@ using Action = gma.Windows.Firewall.Action;
 internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
 {
     /// <summary>
-    /// Loadf returns null when any rule fails on Vista or later. ReadOnlyCollection rejects a null
+    /// LoadRules returns null when any rule fails on Vista or later. ReadOnlyCollection rejects a null
     /// list with ArgumentNullException, so construction throws instead of yielding a partial set.
     /// </summary>
     public DefaultFirewallRuleCollection()
-        : base(Loadf())
+        : base(LoadRules())
     {
     }
 
@@ -34,7 +34,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
     /// rules are still attempted, so the set may come out short. On Vista or later, the first
     /// failure aborts everything with null.
     /// </summary>
-    static IList<Rule> Loadf()
+    static IList<Rule> LoadRules()
     {
         // The capacity is only a starting size. Up to 13 rules can be added on Vista and later,
         // and the list grows as needed.
@@ -42,7 +42,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
         // Inbound Rules
         Rule rule;
         // Every rule shares this Grouping, so the whole set can be found or removed as one group.
-        string direction = "Ixledor v8 IPv6 (inbound)";
+        string grouping = "Ixledor v8 IPv6 (inbound)";
         try
         {
             rule = new Rule();
@@ -55,10 +55,10 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             // int.MaxValue sets every profile bit, so the rule applies to all firewall profiles.
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             rule.LocalPorts = "53";
             list.Add(rule);
         }
@@ -78,9 +78,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             // The port is derived from an offset. For example, an offset of 1 gives "68".
             rule.LocalPorts = (67 + DualServer.DUALSERVER_OFFSET).ToString();
             list.Add(rule);
@@ -101,9 +101,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             rule.LocalPorts = "67";
             list.Add(rule);
         }
@@ -125,9 +125,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             rule.LocalPorts = "53";
             list.Add(rule);
         }
@@ -147,9 +147,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             rule.LocalPorts = "67";
             list.Add(rule);
         }
@@ -169,9 +169,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)UDP;
+            rule.Protocol = UDP;
             // With an offset of 1, this gives "54".
             rule.LocalPorts = (53 + DualServer.DUALSERVER_OFFSET).ToString();
             list.Add(rule);
@@ -194,10 +194,10 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 rule.Direction = RuleDirection.In;
                 rule.EdgeTraversal = false;
                 rule.Enabled = true;
-                rule.Grouping = direction;
+                rule.Grouping = grouping;
                 rule.Profiles = int.MaxValue;
                 // No LocalPorts is set, so the rule covers ICMPv6 traffic without a port filter.
-                rule.Protocol = (int)ICMPv6;
+                rule.Protocol = ICMPv6;
                 list.Add(rule);
             }
         }
@@ -217,9 +217,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)TCP;
+            rule.Protocol = TCP;
             rule.LocalPorts = "53";
             list.Add(rule);
         }
@@ -241,9 +241,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.In;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)TCP;
+            rule.Protocol = TCP;
             rule.LocalPorts = "80";
             list.Add(rule);
         }
@@ -268,9 +268,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 rule.Direction = RuleDirection.Out;
                 rule.EdgeTraversal = false;
                 rule.Enabled = true;
-                rule.Grouping = direction;
+                rule.Grouping = grouping;
                 rule.Profiles = int.MaxValue;
-                rule.Protocol = (int)ICMPv6;
+                rule.Protocol = ICMPv6;
                 list.Add(rule);
             }
         }
@@ -290,9 +290,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.Out;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)TCP;
+            rule.Protocol = TCP;
             // RemotePorts restricts the destination port of outbound traffic, not the local one.
             rule.RemotePorts = "53";
             list.Add(rule);
@@ -316,11 +316,11 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 rule.Direction = RuleDirection.Out;
                 rule.EdgeTraversal = false;
                 rule.Enabled = true;
-                rule.Grouping = direction;
+                rule.Grouping = grouping;
                 rule.Profiles = int.MaxValue;
                 // No port is given, so outbound UDP from svchost.exe is allowed to any remote
                 // port.
-                rule.Protocol = (int)UDP;
+                rule.Protocol = UDP;
                 list.Add(rule);
             }
         }
@@ -340,9 +340,9 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
             rule.Direction = RuleDirection.Out;
             rule.EdgeTraversal = false;
             rule.Enabled = true;
-            rule.Grouping = direction;
+            rule.Grouping = grouping;
             rule.Profiles = int.MaxValue;
-            rule.Protocol = (int)TCP;
+            rule.Protocol = TCP;
             // The destination port is 80, and the sender is the kernel "System" process.
             rule.RemotePorts = "80";
             list.Add(rule);
@@ -354,8 +354,7 @@ internal sealed class DefaultFirewallRuleCollection : ReadOnlyCollection<Rule>
                 return null;
             Log.Error("Error attempting to add firewall exception for UDP port 53...", e);
         }
-        // The cast only changes the static type. The list itself is returned, and the base class
-        // wraps it without copying.
-        return (IList<Rule>)list;
+        // The list itself is returned, and the base class wraps it without copying.
+        return list;
     }
 }
