@@ -44,15 +44,15 @@ internal sealed class NetworkInterfaceProvider
 
     public static InterfaceData[] GetInterfaces() {
         var interfaces = NetworkInterfaceProvider.EnumerateInterfaces();
-        string uninstallGuid;
+        string hostedAdapterGuid;
 
         try {
             if (Ixledor.Library.OS.IsAtLeastWin7()) {
                 // From Windows 7 on, the adapter whose GUID this helper returns is left out of the
                 // result.
-                uninstallGuid = WifiHelper.HostedNetworkAdapterGuid();
+                hostedAdapterGuid = WifiHelper.HostedNetworkAdapterGuid();
                 foreach (InterfaceData interff in interfaces) {
-                    if (Comparators.CompareGuidStrings(interff.Guid, uninstallGuid)) {
+                    if (Comparators.CompareGuidStrings(interff.Guid, hostedAdapterGuid)) {
                         // Only the first match is removed. The break is required, because changing
                         // a List while a foreach walks it makes the next step throw.
                         interfaces.Remove(interff);
@@ -238,7 +238,7 @@ internal sealed class NetworkInterfaceProvider
                             } else {
                                 try {
                                     //RAS adapter handling
-                                    IntPtr rasLinksptr = (IntPtr)Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
+                                    IntPtr rasLinksptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
 
                                     if (Ndisapi.GetRasLinks(m_Handle, lpTcpAdapterList.m_nAdapterHandle[i], rasLinksptr)) {
                                         //create manageable struct from unmanaged pointer
@@ -496,7 +496,7 @@ internal sealed class NetworkInterfaceProvider
                                 }
 
                                 if (adapter.Speed >= 0) {
-                                    disc.Speed = (uint)adapter.Speed;
+                                    disc.Speed = adapter.Speed;
                                 }
 
                                 // A plugin can only set hasInternet to true here, never clear it.
@@ -509,7 +509,7 @@ internal sealed class NetworkInterfaceProvider
 
                                 disc.dialerPlugin = adapter.dialerInterface;
 
-                                PluginSettingCollection pluginSettingCollection = new PluginSettingCollection((IPlugin)disc.dialerPlugin);
+                                PluginSettingCollection pluginSettingCollection = new PluginSettingCollection(disc.dialerPlugin);
                                 foreach (PluginSetting setting in adapter.settings) {
                                     // Dictionary.Add throws on a duplicate setting name. The
                                     // surrounding catch then skips the rest of this plugin's
@@ -548,14 +548,14 @@ internal sealed class NetworkInterfaceProvider
                             newInterf.Mac = adapter.Mac;
                             newInterf.Type = InterfaceType.PLUGIN;
                             if (adapter.Speed >= 0) {
-                                newInterf.Speed = (uint)adapter.Speed;
+                                newInterf.Speed = adapter.Speed;
                             }
                             newInterf.hasInternet = adapter.hasInternet;
                             newInterf.WarnNoInternet = adapter.WarnNoInternet;
 
                             newInterf.dialerPlugin = adapter.dialerInterface;
 
-                            PluginSettingCollection pluginSettingCollection = new PluginSettingCollection((IPlugin)newInterf.dialerPlugin);
+                            PluginSettingCollection pluginSettingCollection = new PluginSettingCollection(newInterf.dialerPlugin);
                             foreach (PluginSetting setting in adapter.settings) {
                                 pluginSettingCollection.settings.Add(setting.Name, setting);
                             }
@@ -600,7 +600,7 @@ internal sealed class NetworkInterfaceProvider
                                 }
 
                                 if (adapter.Speed >= 0) {
-                                    disc.Speed = (uint)adapter.Speed;
+                                    disc.Speed = adapter.Speed;
                                 }
 
                                 if (adapter.hasInternet == true) {
@@ -611,7 +611,7 @@ internal sealed class NetworkInterfaceProvider
 
                                 disc.shareablePlugin = adapter.shareableInterface;
 
-                                PluginSettingCollection pluginSettingCollection = new PluginSettingCollection((IPlugin)disc.shareablePlugin);
+                                PluginSettingCollection pluginSettingCollection = new PluginSettingCollection(disc.shareablePlugin);
                                 foreach (PluginSetting setting in adapter.settings) {
                                     pluginSettingCollection.settings.Add(setting.Name, setting);
                                 }
@@ -641,14 +641,14 @@ internal sealed class NetworkInterfaceProvider
                             newInterf.Mac = adapter.Mac;
                             newInterf.Type = InterfaceType.PLUGIN;
                             if (adapter.Speed >= 0) {
-                                newInterf.Speed = (uint)adapter.Speed;
+                                newInterf.Speed = adapter.Speed;
                             }
                             newInterf.hasInternet = adapter.hasInternet;
                             newInterf.WarnNoInternet = adapter.WarnNoInternet;
 
                             newInterf.shareablePlugin = adapter.shareableInterface;
 
-                            PluginSettingCollection pluginSettingCollection = new PluginSettingCollection((IPlugin)newInterf.shareablePlugin);
+                            PluginSettingCollection pluginSettingCollection = new PluginSettingCollection(newInterf.shareablePlugin);
                             foreach (PluginSetting setting in adapter.settings) {
                                 pluginSettingCollection.settings.Add(setting.Name, setting);
                             }
@@ -686,9 +686,9 @@ internal sealed class NetworkInterfaceProvider
     public static bool TryStartNat() {
         try {
             Logger.Debug("try to start nat service");
-            String localIp = HotspotManager.GetCurrentApGuid();
+            String localGuid = HotspotManager.GetCurrentApGuid();
 
-            if (String.IsNullOrEmpty(localIp)) {
+            if (String.IsNullOrEmpty(localGuid)) {
                 return false;
             }
 
@@ -699,8 +699,8 @@ internal sealed class NetworkInterfaceProvider
             Logger.Debug("set DUALSERVER_OFFSET before starting NAT: " + DualServer.DUALSERVER_OFFSET);
             NAT.SetServerOffset(DualServer.DUALSERVER_OFFSET);
 
-            Logger.Debug("StartNatService: " + cstate.data.internet + " guid: " + cstate.data.internetGuid + " ip: " + localIp);
-            NAT.StartNatService(cstate.data.internet, cstate.data.internetGuid, localIp);
+            Logger.Debug("StartNatService: " + cstate.data.internet + " guid: " + cstate.data.internetGuid + " ip: " + localGuid);
+            NAT.StartNatService(cstate.data.internet, cstate.data.internetGuid, localGuid);
 
         } catch (Exception e) {
             Logger.Error("failed to start nat service", e);
@@ -761,7 +761,7 @@ internal sealed class NetworkInterfaceProvider
                         if (lpTcpAdapterList.m_nAdapterMediumList[i] == 3) //VPN
                         {
                             Logger.Debug("lpTcpAdapterList.m_nAdapterMediumList[i] == VPN");
-                            IntPtr rasLinksptr = (IntPtr)Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
+                            IntPtr rasLinksptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
 
                             Ndisapi.GetRasLinks(m_Handle, lpTcpAdapterList.m_nAdapterHandle[i], rasLinksptr);
                             RAS_LINKS rasLinks = (RAS_LINKS)Marshal.PtrToStructure(rasLinksptr, typeof(RAS_LINKS));
@@ -844,7 +844,7 @@ internal sealed class NetworkInterfaceProvider
                         if (lpTcpAdapterList.m_nAdapterMediumList[i] == 3) //VPN
                         {
                             Logger.Debug("lpTcpAdapterList.m_nAdapterMediumList[i] == VPN");
-                            IntPtr rasLinksptr = (IntPtr)Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
+                            IntPtr rasLinksptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RAS_LINKS)));
 
                             Ndisapi.GetRasLinks(m_Handle, lpTcpAdapterList.m_nAdapterHandle[i], rasLinksptr);
                             RAS_LINKS rasLinks = (RAS_LINKS)Marshal.PtrToStructure(rasLinksptr, typeof(RAS_LINKS));
@@ -909,12 +909,12 @@ internal sealed class NetworkInterfaceProvider
                                                 if (hasAddr) {
                                                     // Only IPv4 DNS servers are returned. An interface
                                                     // with IPv6 servers only gives no result.
-                                                    foreach (var ddd in netInt.GetIPProperties().DnsAddresses) {
-                                                        if (ddd.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) {
+                                                    foreach (var dnsAddress in netInt.GetIPProperties().DnsAddresses) {
+                                                        if (dnsAddress.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) {
                                                             Marshal.FreeHGlobal(rasLinksptr);
                                                             Ndisapi.CloseFilterDriver(m_Handle);
                                                             pinnedTcpAdapterList.Free();
-                                                            return ddd.ToString();
+                                                            return dnsAddress.ToString();
                                                         }
                                                     }
                                                 }
