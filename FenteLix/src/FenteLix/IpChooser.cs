@@ -150,11 +150,11 @@ namespace FenteLix
 			}
 			
 			for ( int i = 0; i <= 254; ++i) {
-				string candidateTwo = "192.168.";
-				candidateTwo += (i + randomInitThree) % 255;
-				candidateTwo += ".1";
-				if ( ConfirmIpIsOk(IpFunctions.IpStringToUlong(candidateTwo)) ) {
-					ipInformation_.lastUsedIp = candidateTwo;
+				string candidateThree = "192.168.";
+				candidateThree += (i + randomInitThree) % 255;
+				candidateThree += ".1";
+				if ( ConfirmIpIsOk(IpFunctions.IpStringToUlong(candidateThree)) ) {
+					ipInformation_.lastUsedIp = candidateThree;
 					return ipInformation_.lastUsedIp;
 				}
 			}

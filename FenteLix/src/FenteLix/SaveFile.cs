@@ -107,7 +107,7 @@ namespace FenteLix
         {
             try
             {
-                LoadOldSettings(filename);
+                LoadSettingsFromSaveFile(filename);
                 Save();
             }
             catch (InvalidOperationException ex)
@@ -119,7 +119,7 @@ namespace FenteLix
 
         }
 
-        private static void LoadOldSettings(string filename)
+        private static void LoadSettingsFromSaveFile(string filename)
         {
             XmlSerializer reader = new XmlSerializer(typeof(IxledorSaveFileXml));
             TextReader tx = new StreamReader(filename);
