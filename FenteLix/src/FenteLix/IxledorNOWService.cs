@@ -27,7 +27,7 @@ namespace FenteLix
         private Timer clientTimer;
 
         /// <summary>The name of the ad hoc profile the service writes.</summary>
-        public static string kw = "IxledorNOW";
+        public static string AdHocProfileName = "IxledorNOW";
         public static PowerManagementState powerManagementState = PowerManagementState.NONE;
         public static ClientAccessRights DefaultClientAccessRights = new ClientAccessRights();
 
@@ -206,8 +206,8 @@ namespace FenteLix
                 {
                     Ixledor.Errors error = ErrorReporter.GetLastError();
                     HotspotManager.StopHotspot();
-                    ErrorReporter.cc(error.errorCode);
-                    ErrorReporter.cc(error.errorText);
+                    ErrorReporter.ReportError(error.errorCode);
+                    ErrorReporter.ReportError(error.errorText);
                 }
                 state.status = SharingStatus.Disabled;
                 return false;
@@ -224,7 +224,7 @@ namespace FenteLix
         {
             if (!DualServer.Start(IpChooser.GetUseableIp(), "255.255.255.0"))
             {
-                ErrorReporter.cc("DHCP/DNS server could not start");
+                ErrorReporter.ReportError("DHCP/DNS server could not start");
                 return false;
             }
             log.Info("DHCP/DNS started on " + DualServer.ServerIp);

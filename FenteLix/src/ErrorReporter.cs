@@ -19,31 +19,6 @@ using WlanInterfaceState = NativeWifi.Wlan.WlanInterfaceState;
 using BaseMapper = Ixledor.BaseMapper;
 using HotspotSettings = FenteLix.HotspotSettings;
 
-/// <summary>
-/// Has no members; it exists only as a named type.
-/// </summary>
-internal sealed class EmptyHolder
-{
-}
-
-internal sealed partial class NativeSecurity
-{
-	/// <summary>
-	/// Sets process-wide COM security; Windows accepts this only once per process, and only before
-	/// COM marshals any interface.
-	/// </summary>
-	[DllImport("ole32.dll")]
-	public static extern int CoInitializeSecurity(IntPtr pSecDesc, int cAuthSvc, IntPtr asAuthSvc, IntPtr pReserved1, RpcAuthnLevel level, RpcImpLevel impers, IntPtr pAuthList, EoAuthnCap dwCapabilities, IntPtr pReserved3);
-}
-
-internal sealed class LogHolder
-{
-	/// <summary>
-	/// One logger for the type, created once when the class loads.
-	/// </summary>
-	protected static readonly ILog Logger = LogManager.GetLogger(typeof(LogHolder));
-}
-
 internal sealed class ErrorReporter
 {
 	/// <summary>
@@ -60,7 +35,7 @@ internal sealed class ErrorReporter
 	/// <summary>
 	/// Records the code of the error just met; the UI reads it with GetLastError.
 	/// </summary>
-	public static void cc(uint errorCode)
+	public static void ReportError(uint errorCode)
 	{
 		Log.Error("error 0x" + errorCode.ToString("X8"));
 		lock (errors) errors.errorCode = errorCode;
@@ -69,16 +44,14 @@ internal sealed class ErrorReporter
 	/// <summary>
 	/// Records the text of the error just met.
 	/// </summary>
-	public static void cc(string errorText)
+	public static void ReportError(string errorText)
 	{
 		Log.Error(errorText);
 		lock (errors) errors.errorText = errorText;
 	}
 
-	public static void ReportError(uint errorCode) { cc(errorCode); }
-	public static void ReportError(string errorText) { cc(errorText); }
-	public static void TrackAndPublishEvent(uint errorCode) { cc(errorCode); }
-	public static void TrackAndPublishErrorMessage(string errorText) { cc(errorText); }
+	public static void TrackAndPublishEvent(uint errorCode) { ReportError(errorCode); }
+	public static void TrackAndPublishErrorMessage(string errorText) { ReportError(errorText); }
 
 	public static Errors GetLastError()
 	{
