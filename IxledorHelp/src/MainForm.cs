@@ -44,17 +44,17 @@ public sealed partial class MainForm : Form {
     /// <summary>
     /// When false, every tab click is ignored; DisableNavigation and EnableNavigation toggle it.
     /// </summary>
-    private bool loaded = true;
+    private bool navigationEnabled = true;
     private ViewKind selectedTab;
     private bool firstDone;
     private bool secondDone;
     private bool thirdDone;
-    private bool upgradeDone;
-    private CheckForm formTroubleshooter;
-    private SettingsView formFeedback;
-    private AboutView formUpgrade;
-    private StartView formInformation;
-    private ExitView formExit;
+    private bool exitUnlocked;
+    private CheckForm checkView;
+    private SettingsView settingsView;
+    private AboutView aboutView;
+    private StartView startView;
+    private ExitView exitView;
     private Theme theme;
 
     public MainForm(ViewKind selectedTab, bool embedded) {
@@ -64,7 +64,7 @@ public sealed partial class MainForm : Form {
         this.selectedTab = selectedTab;
         // Opening directly on the Exit view unlocks the final tab without the other two steps.
         if (selectedTab == ViewKind.Exit)
-            upgradeDone = true;
+            exitUnlocked = true;
 
         theme = ThemeProvider.GetTheme();
 
@@ -110,48 +110,48 @@ public sealed partial class MainForm : Form {
         Control viewControl = null;
         switch (selectedTab) {
             case ViewKind.Start:
-                if (formInformation == null) {
-                    formInformation = new StartView(this);
+                if (startView == null) {
+                    startView = new StartView(this);
                 }
-                viewControl = formInformation;
-                formInformation.FocusDefaultButton();
+                viewControl = startView;
+                startView.FocusDefaultButton();
                 break;
             case ViewKind.Check:
-                if (formTroubleshooter == null) {
-                    formTroubleshooter = new CheckForm(this);
+                if (checkView == null) {
+                    checkView = new CheckForm(this);
                     // Finishing the check view marks the first step done and may unlock the final
                     // page.
-                    formTroubleshooter.AddCompletedHandler(GiveUpgradeFeedback);
+                    checkView.AddCompletedHandler(CheckCompleted);
                 }
-                viewControl = formTroubleshooter;
-                formTroubleshooter.FocusDefaultButton();
+                viewControl = checkView;
+                checkView.FocusDefaultButton();
                 firstLabel.ForeColor = theme.ColorSupportFontSelected;
                 firstLabel.Font = fontUnderline;
                 break;
             case ViewKind.About:
-                if (formUpgrade == null) {
-                    formUpgrade = new AboutView(this);
+                if (aboutView == null) {
+                    aboutView = new AboutView(this);
                 }
-                viewControl = formUpgrade;
-                formUpgrade.FocusDefaultButton();
+                viewControl = aboutView;
+                aboutView.FocusDefaultButton();
                 break;
             case ViewKind.Settings:
-                if (formFeedback == null) {
-                    formFeedback = new SettingsView(this);
-                    formFeedback.AddCompletedHandler(GiveDisconnectFeedback);
+                if (settingsView == null) {
+                    settingsView = new SettingsView(this);
+                    settingsView.AddCompletedHandler(SettingsCompleted);
                 }
-                viewControl = formFeedback;
-                formFeedback.FocusDefaultButton();
+                viewControl = settingsView;
+                settingsView.FocusDefaultButton();
                 secondLabel.ForeColor = theme.ColorSupportFontSelected;
                 secondLabel.Font = fontUnderline;
                 break;
             case ViewKind.Exit:
-                if (formExit == null) {
-                    formExit = new ExitView(this);
-                    formExit.AddCompletedHandler(UpgradeFeedback);
+                if (exitView == null) {
+                    exitView = new ExitView(this);
+                    exitView.AddCompletedHandler(ExitCompleted);
                 }
-                viewControl = formExit;
-                formExit.FocusDefaultButton();
+                viewControl = exitView;
+                exitView.FocusDefaultButton();
                 thirdLabel.ForeColor = theme.ColorSupportFontSelected;
                 thirdLabel.Font = fontUnderline;
                 break;
@@ -190,22 +190,22 @@ public sealed partial class MainForm : Form {
     }
 
     private void firstPanel_Click(object sender, EventArgs e) {
-        if (!loaded) return;
+        if (!navigationEnabled) return;
         selectedTab = ViewKind.Check;
         performUpdate();
     }
 
     private void SecondPanel_Click(object sender, EventArgs e) {
-        if (!loaded) return;
+        if (!navigationEnabled) return;
         selectedTab = ViewKind.Settings;
         performUpdate();
     }
 
     private void thirdPanel_Click(object sender, EventArgs e) {
-        if (!loaded) return;
-        // The final page opens only after allDone has set upgradeDone; otherwise a message is
+        if (!navigationEnabled) return;
+        // The final page opens only after allDone has set exitUnlocked; otherwise a message is
         // shown instead.
-        if (upgradeDone) {
+        if (exitUnlocked) {
             selectedTab = ViewKind.Exit;
             performUpdate();
         }
@@ -214,27 +214,27 @@ public sealed partial class MainForm : Form {
         }
     }
 
-    private void GiveUpgradeFeedback(object sender, EventArgs e) {
+    private void CheckCompleted(object sender, EventArgs e) {
         if (!firstDone) {
             firstDone = true;
             firstImage.Image = ImageLibrary.GetDoneIcon();
         }
         // Steps can finish in either order, so each handler checks the other flag; while
         // navigation is locked the unlock waits for the next completion.
-        if (secondDone && loaded)
+        if (secondDone && navigationEnabled)
             allDone();
     }
 
-    private void GiveDisconnectFeedback(object sender, EventArgs e) {
+    private void SettingsCompleted(object sender, EventArgs e) {
         if (!secondDone) {
             secondDone = true;
             secondImage.Image = ImageLibrary.GetDoneIcon();
         }
-        if (firstDone && loaded)
+        if (firstDone && navigationEnabled)
             allDone();
     }
 
-    private void UpgradeFeedback(object sender, EventArgs e) {
+    private void ExitCompleted(object sender, EventArgs e) {
         if (!thirdDone) {
             thirdDone = true;
             thirdImage.Image = ImageLibrary.GetDoneIcon();
@@ -242,25 +242,25 @@ public sealed partial class MainForm : Form {
     }
 
     /// <summary>
-    /// Unlocking is one-way; nothing in this form clears upgradeDone again.
+    /// Unlocking is one-way; nothing in this form clears exitUnlocked again.
     /// </summary>
     private void allDone() {
-        upgradeDone = true;
+        exitUnlocked = true;
         thirdLabel.ForeColor = theme.ColorSupportFontUnselected;
     }
 
     internal void DisableNavigation() {
-        loaded = false;
+        navigationEnabled = false;
         deactivateTabs();
     }
 
     internal void EnableNavigation() {
-        loaded = true;
+        navigationEnabled = true;
         activateTabs();
     }
 
     private void logoPanel_Click(object sender, EventArgs e) {
-        if (!loaded) return;
+        if (!navigationEnabled) return;
         selectedTab = ViewKind.Start;
         performUpdate();
     }
@@ -308,7 +308,7 @@ public sealed partial class MainForm : Form {
         secondLabel.ForeColor = theme.ColorSupportFontUnselected;
         secondLabel.Font = fontBold;
         thirdLabel.Font = fontBold;
-        if (!upgradeDone) {
+        if (!exitUnlocked) {
             thirdLabel.ForeColor = theme.ColorSupportFontDisabled;
             return;
         }

@@ -61,22 +61,22 @@ namespace Ixledor.Tests.Help
             using (var form = new MainForm(false))
             {
                 form.Show();
-                Click(Field<Control>(form, "formInformation"), "Start");
+                Click(Field<Control>(form, "startView"), "Start");
                 Assert.Equal(ViewKind.Check, Field<ViewKind>(form, "selectedTab"));
                 var bullet = Field<PictureBox>(form, "firstImage").Image;
-                var check = Field<CheckForm>(form, "formTroubleshooter");
+                var check = Field<CheckForm>(form, "checkView");
                 Click(check, "Continue");
                 PumpUntil(() => Field<bool>(form, "firstDone"));
                 Assert.NotSame(bullet, Field<PictureBox>(form, "firstImage").Image);
-                Assert.False(Field<bool>(form, "upgradeDone"));
+                Assert.False(Field<bool>(form, "exitUnlocked"));
                 // Re-check runs the checks again on the same view; Continue then moves on.
                 Click(check, "Re-check");
                 Assert.Equal(ViewKind.Check, Field<ViewKind>(form, "selectedTab"));
                 PumpUntil(() => Field<Button>(check, "visit_button").Enabled);
                 Click(check, "Continue");
                 Assert.Equal(ViewKind.Settings, Field<ViewKind>(form, "selectedTab"));
-                Click(Field<Control>(form, "formFeedback"), "Continue");
-                Assert.True(Field<bool>(form, "upgradeDone"));
+                Click(Field<Control>(form, "settingsView"), "Continue");
+                Assert.True(Field<bool>(form, "exitUnlocked"));
                 Assert.Equal(ViewKind.Exit, Field<ViewKind>(form, "selectedTab"));
             }
         }
