@@ -229,7 +229,7 @@ internal sealed class CheckForm : FormBase {
 
 	private void StartHelp(object sender, EventArgs e) {
 		if (coordinator != null) {
-			coordinator.SendDiagnosticReport(Log);
+			coordinator.OpenSupportAddress(Log);
 		}
 	}
 

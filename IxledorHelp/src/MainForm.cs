@@ -328,28 +328,28 @@ public sealed partial class MainForm : Form {
     /// The task runs on a foreground thread, so it can keep the process alive after the form
     /// closes; only a failure to start it is reported.
     /// </summary>
-    internal void RunTaskInBackground(string errorString, ILog logger) {
-        var state = new LogTaskState();
-        state.message = errorString;
+    internal void RunTaskInBackground(string address, ILog logger) {
+        var state = new SupportAddressTask();
+        state.address = address;
         state.logger = logger;
         try {
-            var quitThread = new Thread(state.Run);
-            quitThread.Start();
+            var taskThread = new Thread(state.Run);
+            taskThread.Start();
         }
         catch (Exception ex) {
             var errors = new Errors();
-            errors.errorText = StringResolver.Get(1379030965) + state.message;
+            errors.errorText = StringResolver.Get(1379030965) + state.address;
             errors.errorCode = 3473973249u;
             ErrorReporter.Report(errors, StringResolver.Get(1379030802), state.logger, ex);
         }
     }
 
-    internal void SendDiagnosticReport(ILog logger) {
+    internal void OpenSupportAddress(ILog logger) {
         var modifier = ThemeProvider.GetTheme().URLModifier;
         // The modifier part is appended only when the theme supplies a non-empty URLModifier.
-        var errorString = StringResolver.Get(1379028383) + Props.webSub + StringResolver.Get(1379028365) + Props.baseUrl + StringResolver.Get(1379030835)
+        var address = StringResolver.Get(1379028383) + Props.webSub + StringResolver.Get(1379028365) + Props.baseUrl + StringResolver.Get(1379030835)
             + (string.IsNullOrEmpty(modifier) ? string.Empty : StringResolver.Get(1379028396) + modifier);
-        RunTaskInBackground(errorString, logger);
+        RunTaskInBackground(address, logger);
     }
 
     private void thirdPanel_Paint(object sender, PaintEventArgs e) {
@@ -365,8 +365,8 @@ public sealed partial class MainForm : Form {
         this.Cursor = Cursors.Default;
     }
 
-    private sealed partial class LogTaskState {
-        public string message;
+    private sealed partial class SupportAddressTask {
+        public string address;
         public ILog logger;
     }
 

@@ -176,7 +176,7 @@ namespace Ixledor.Tests.Help
             log4net.Config.BasicConfigurator.Configure(repository, memory);
             using (var form = new MainForm(false))
             {
-                form.SendDiagnosticReport(LogManager.GetLogger(repository.Name, "help"));
+                form.OpenSupportAddress(LogManager.GetLogger(repository.Name, "help"));
                 string modifier = Help::ThemeProvider.GetTheme().URLModifier;
                 PumpUntil(() => memory.GetEvents().Length > 0);
                 Assert.EndsWith("1379028383" + Props.webSub + "1379028365" + Props.baseUrl + "1379030835"
