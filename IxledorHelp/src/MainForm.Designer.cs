@@ -11,7 +11,7 @@ public sealed partial class MainForm {
         this.mainPanel = new System.Windows.Forms.TableLayoutPanel();
         this.contentPanel = new System.Windows.Forms.Panel();
         this.logoPanel = new System.Windows.Forms.Panel();
-        this.contentTable = new System.Windows.Forms.TableLayoutPanel();
+        this.tabTable = new System.Windows.Forms.TableLayoutPanel();
         this.firstPanel = new System.Windows.Forms.Panel();
         this.firstTable = new System.Windows.Forms.TableLayoutPanel();
         this.firstImage = new System.Windows.Forms.PictureBox();
@@ -24,10 +24,10 @@ public sealed partial class MainForm {
         this.thirdTable = new System.Windows.Forms.TableLayoutPanel();
         this.thirdImage = new System.Windows.Forms.PictureBox();
         this.thirdLabel = new System.Windows.Forms.Label();
-        this.backPicture = new System.Windows.Forms.PictureBox();
+        this.logoPicture = new System.Windows.Forms.PictureBox();
         this.mainPanel.SuspendLayout();
         this.logoPanel.SuspendLayout();
-        this.contentTable.SuspendLayout();
+        this.tabTable.SuspendLayout();
         this.firstPanel.SuspendLayout();
         this.firstTable.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.firstImage)).BeginInit();
@@ -37,7 +37,7 @@ public sealed partial class MainForm {
         this.thirdPanel.SuspendLayout();
         this.thirdTable.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.thirdImage)).BeginInit();
-        ((System.ComponentModel.ISupportInitialize)(this.backPicture)).BeginInit();
+        ((System.ComponentModel.ISupportInitialize)(this.logoPicture)).BeginInit();
         this.SuspendLayout();
         // 
         // mainPanel
@@ -69,7 +69,7 @@ public sealed partial class MainForm {
         // 
         this.logoPanel.BackgroundImage = ImageLibrary.GetBackground();
         this.logoPanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-        this.logoPanel.Controls.Add(this.contentTable);
+        this.logoPanel.Controls.Add(this.tabTable);
         this.logoPanel.Dock = System.Windows.Forms.DockStyle.Fill;
         this.logoPanel.Location = new System.Drawing.Point(0, 0);
         this.logoPanel.Margin = new System.Windows.Forms.Padding(0);
@@ -77,26 +77,26 @@ public sealed partial class MainForm {
         this.logoPanel.Size = new System.Drawing.Size(181, 472);
         this.logoPanel.TabIndex = 3;
         // 
-        // contentTable
+        // tabTable
         // 
-        this.contentTable.BackColor = System.Drawing.Color.Transparent;
-        this.contentTable.ColumnCount = 1;
-        this.contentTable.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-        this.contentTable.Controls.Add(this.firstPanel, 0, 1);
-        this.contentTable.Controls.Add(this.secondPanel, 0, 2);
-        this.contentTable.Controls.Add(this.thirdPanel, 0, 3);
-        this.contentTable.Controls.Add(this.backPicture, 0, 0);
-        this.contentTable.Dock = System.Windows.Forms.DockStyle.Fill;
-        this.contentTable.Location = new System.Drawing.Point(0, 0);
-        this.contentTable.Name = StringResolver.Get(1379025906);
-        this.contentTable.RowCount = 5;
-        this.contentTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
-        this.contentTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
-        this.contentTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
-        this.contentTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
-        this.contentTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
-        this.contentTable.Size = new System.Drawing.Size(181, 472);
-        this.contentTable.TabIndex = 2;
+        this.tabTable.BackColor = System.Drawing.Color.Transparent;
+        this.tabTable.ColumnCount = 1;
+        this.tabTable.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+        this.tabTable.Controls.Add(this.firstPanel, 0, 1);
+        this.tabTable.Controls.Add(this.secondPanel, 0, 2);
+        this.tabTable.Controls.Add(this.thirdPanel, 0, 3);
+        this.tabTable.Controls.Add(this.logoPicture, 0, 0);
+        this.tabTable.Dock = System.Windows.Forms.DockStyle.Fill;
+        this.tabTable.Location = new System.Drawing.Point(0, 0);
+        this.tabTable.Name = StringResolver.Get(1379025906);
+        this.tabTable.RowCount = 5;
+        this.tabTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
+        this.tabTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+        this.tabTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+        this.tabTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+        this.tabTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+        this.tabTable.Size = new System.Drawing.Size(181, 472);
+        this.tabTable.TabIndex = 2;
         // 
         // firstPanel
         // 
@@ -283,20 +283,20 @@ public sealed partial class MainForm {
         this.thirdLabel.MouseEnter += new System.EventHandler(this.tab_MouseEnter);
         this.thirdLabel.MouseLeave += new System.EventHandler(this.tab_MouseLeave);
         // 
-        // backPicture
+        // logoPicture
         // 
-        this.backPicture.Dock = System.Windows.Forms.DockStyle.Fill;
-        this.backPicture.Image = ImageLibrary.GetLogo();
-        this.backPicture.Location = new System.Drawing.Point(0, 0);
-        this.backPicture.Margin = new System.Windows.Forms.Padding(0);
-        this.backPicture.Name = StringResolver.Get(1379030638);
-        this.backPicture.Size = new System.Drawing.Size(181, 188);
-        this.backPicture.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-        this.backPicture.TabIndex = 4;
-        this.backPicture.TabStop = false;
-        this.backPicture.Click += new System.EventHandler(this.logoPanel_Click);
-        this.backPicture.MouseEnter += new System.EventHandler(this.tab_MouseEnter);
-        this.backPicture.MouseLeave += new System.EventHandler(this.tab_MouseLeave);
+        this.logoPicture.Dock = System.Windows.Forms.DockStyle.Fill;
+        this.logoPicture.Image = ImageLibrary.GetLogo();
+        this.logoPicture.Location = new System.Drawing.Point(0, 0);
+        this.logoPicture.Margin = new System.Windows.Forms.Padding(0);
+        this.logoPicture.Name = StringResolver.Get(1379030638);
+        this.logoPicture.Size = new System.Drawing.Size(181, 188);
+        this.logoPicture.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+        this.logoPicture.TabIndex = 4;
+        this.logoPicture.TabStop = false;
+        this.logoPicture.Click += new System.EventHandler(this.logoPicture_Click);
+        this.logoPicture.MouseEnter += new System.EventHandler(this.tab_MouseEnter);
+        this.logoPicture.MouseLeave += new System.EventHandler(this.tab_MouseLeave);
         // 
         // MainForm
         // 
@@ -315,7 +315,7 @@ public sealed partial class MainForm {
         this.Load += new System.EventHandler(this.MainForm_Load);
         this.mainPanel.ResumeLayout(false);
         this.logoPanel.ResumeLayout(false);
-        this.contentTable.ResumeLayout(false);
+        this.tabTable.ResumeLayout(false);
         this.firstPanel.ResumeLayout(false);
         this.firstTable.ResumeLayout(false);
         ((System.ComponentModel.ISupportInitialize)(this.firstImage)).EndInit();
@@ -325,7 +325,7 @@ public sealed partial class MainForm {
         this.thirdPanel.ResumeLayout(false);
         this.thirdTable.ResumeLayout(false);
         ((System.ComponentModel.ISupportInitialize)(this.thirdImage)).EndInit();
-        ((System.ComponentModel.ISupportInitialize)(this.backPicture)).EndInit();
+        ((System.ComponentModel.ISupportInitialize)(this.logoPicture)).EndInit();
         this.ResumeLayout(false);
 
     }

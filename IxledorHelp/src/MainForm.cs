@@ -22,7 +22,7 @@ public sealed partial class MainForm : Form {
 
     private TableLayoutPanel mainPanel;
     private Panel contentPanel;
-    private TableLayoutPanel contentTable;
+    private TableLayoutPanel tabTable;
     private Panel firstPanel;
     private Panel secondPanel;
     private Panel thirdPanel;
@@ -38,7 +38,7 @@ public sealed partial class MainForm : Form {
 
     private Font fontUnderline = new Font(StringResolver.Get(1379027207), 10, FontStyle.Bold | FontStyle.Underline);
     private Font fontBold = new Font(StringResolver.Get(1379027207), 10, FontStyle.Bold);
-    private PictureBox backPicture;
+    private PictureBox logoPicture;
     private Panel logoPanel;
 
     /// <summary>
@@ -259,7 +259,7 @@ public sealed partial class MainForm : Form {
         activateTabs();
     }
 
-    private void logoPanel_Click(object sender, EventArgs e) {
+    private void logoPicture_Click(object sender, EventArgs e) {
         if (!navigationEnabled) return;
         selectedTab = ViewKind.Start;
         performUpdate();
