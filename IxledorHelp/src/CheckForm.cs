@@ -233,8 +233,8 @@ internal sealed class CheckForm : FormBase {
 		}
 	}
 
-	private void EnableNavigation() {
-		EnableRetry();
+	private void EnableRecheck() {
+		OnCompleted();
 		retry_button.Enabled = true;
 	}
 
@@ -254,7 +254,7 @@ internal sealed class CheckForm : FormBase {
 		// A leftover marker means the previous run never reached FinishStart.
 		if (File.Exists(file)) {
 			File.Delete(file);
-			EnableNavigation();
+			EnableRecheck();
 			MessageBox.Show("The check process stopped unexpectedly. Please try to run it again. If the problem persists please contact your network administrator.");
 		}
 	}
@@ -589,7 +589,7 @@ internal sealed class CheckForm : FormBase {
 		
 
 		this.pass_fail_items.ResumeLayout();
-		EnableNavigation();
+		EnableRecheck();
 		Log.Debug("done");
 		string subdir = Directories.Control;
 		string file = subdir + "/skiptest.txt";

@@ -36,7 +36,7 @@ internal class FormBase : UserControl {
     /// <summary>
     /// The view's step is done and may be run again: the completed handlers are told.
     /// </summary>
-    protected void EnableRetry() {
+    protected void OnCompleted() {
         if (completed != null)
             completed(this, EventArgs.Empty);
     }
@@ -112,7 +112,7 @@ internal sealed class SettingsView : FormBase {
 
     public SettingsView(MainForm coordinator) : base(coordinator) {
         continueButton = NewButton("Continue", delegate {
-            EnableRetry();
+            OnCompleted();
             if (coordinator != null) coordinator.AdvanceView();
         });
         string settingsFile = Directories.Settings + "IxledorSaveFile.xml";
@@ -133,10 +133,10 @@ internal sealed class ExitView : FormBase {
     private readonly Button logButton;
 
     public ExitView(MainForm coordinator) : base(coordinator) {
-        logButton = NewButton("Save log file...", delegate { Generator.CreateLog(); EnableRetry(); });
+        logButton = NewButton("Save log file...", delegate { Generator.CreateLog(); OnCompleted(); });
         BuildLayout("Finish", "If the problem persists, save a log file and send it to support.",
             NewButton("Close", delegate {
-                EnableRetry();
+                OnCompleted();
                 if (coordinator != null && !coordinator.IsEmbedded()) coordinator.Close();
             }), logButton);
     }
