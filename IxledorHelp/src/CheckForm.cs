@@ -23,15 +23,15 @@ internal sealed class CheckForm : FormBase {
 	private System.ComponentModel.IContainer components;
 
 	private System.Windows.Forms.TableLayoutPanel container_panel;
-	private System.Windows.Forms.TableLayoutPanel visible_panel;
+	private System.Windows.Forms.TableLayoutPanel status_panel;
 	private System.Windows.Forms.ProgressBar all_progress_bar;
 	private System.Windows.Forms.Label desc_label;
 	private System.Windows.Forms.Panel list_panel;
 	private Ixledor.UiElements.ListPanel pass_fail_items;
-	private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+	private System.Windows.Forms.TableLayoutPanel buttons_panel;
 	private System.Windows.Forms.Button retry_button;
-	private System.Windows.Forms.Button visit_button;
-	private System.Windows.Forms.Button how_button;
+	private System.Windows.Forms.Button continue_button;
+	private System.Windows.Forms.Button help_button;
 	private Label instructionsLabel;
 
 	private int all_true = 0;
@@ -73,19 +73,19 @@ internal sealed class CheckForm : FormBase {
 		BackColor = theme.ColorBackDark;
 		this.ForeColor = theme.ColorFontDark;
 		all_progress_bar.BackColor = theme.ColorBackLight;
-		visit_button.BackColor = theme.ColorButton;
-		visit_button.ForeColor = theme.ColorFontDark;
+		continue_button.BackColor = theme.ColorButton;
+		continue_button.ForeColor = theme.ColorFontDark;
 		retry_button.BackColor = theme.ColorButton;
 		retry_button.ForeColor = theme.ColorFontDark;
-		how_button.BackColor = theme.ColorButton;
-		how_button.ForeColor = theme.ColorFontDark;
+		help_button.BackColor = theme.ColorButton;
+		help_button.ForeColor = theme.ColorFontDark;
 
 		instructionsLabel.ForeColor = theme.ColorFontLight;
 		instructionsLabel.Visible = true;
 		instructionsLabel.Text = theme.ReplaceWithBrandedNames(instructionsLabel.Text);
 
 		if (!theme.ShowHelp) {
-			how_button.Visible = false;
+			help_button.Visible = false;
 		}
 
 		desc_label.ForeColor = theme.ColorFontLight;
@@ -207,7 +207,7 @@ internal sealed class CheckForm : FormBase {
 		if (retry_button.Enabled) {
 			retry_button.Select();
 		} else {
-			visit_button.Select();
+			continue_button.Select();
 		}
 
 	}
@@ -247,7 +247,7 @@ internal sealed class CheckForm : FormBase {
 		}
 		this.CreateControl();
 
-		visit_button.Focus();
+		continue_button.Focus();
 		Log.Debug("retry button frofused");
 		string def = Directories.Control;
 		string file = def + "/skiptest.txt";
@@ -270,19 +270,19 @@ internal sealed class CheckForm : FormBase {
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CheckForm));
 		this.container_panel = new System.Windows.Forms.TableLayoutPanel();
 		this.instructionsLabel = new System.Windows.Forms.Label();
-		this.visible_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.status_panel = new System.Windows.Forms.TableLayoutPanel();
 		this.all_progress_bar = new System.Windows.Forms.ProgressBar();
 		this.desc_label = new System.Windows.Forms.Label();
 		this.list_panel = new System.Windows.Forms.Panel();
 		this.pass_fail_items = new Ixledor.UiElements.ListPanel();
-		this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-		this.visit_button = new System.Windows.Forms.Button();
+		this.buttons_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.continue_button = new System.Windows.Forms.Button();
 		this.retry_button = new System.Windows.Forms.Button();
-		this.how_button = new System.Windows.Forms.Button();
+		this.help_button = new System.Windows.Forms.Button();
 		this.container_panel.SuspendLayout();
-		this.visible_panel.SuspendLayout();
+		this.status_panel.SuspendLayout();
 		this.list_panel.SuspendLayout();
-		this.tableLayoutPanel1.SuspendLayout();
+		this.buttons_panel.SuspendLayout();
 		this.SuspendLayout();
 		// 
 		// container_panel
@@ -290,9 +290,9 @@ internal sealed class CheckForm : FormBase {
 		this.container_panel.ColumnCount = 1;
 		this.container_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 		this.container_panel.Controls.Add(this.instructionsLabel, 0, 1);
-		this.container_panel.Controls.Add(this.visible_panel, 0, 0);
+		this.container_panel.Controls.Add(this.status_panel, 0, 0);
 		this.container_panel.Controls.Add(this.list_panel, 0, 2);
-		this.container_panel.Controls.Add(this.tableLayoutPanel1, 0, 3);
+		this.container_panel.Controls.Add(this.buttons_panel, 0, 3);
 		this.container_panel.Dock = System.Windows.Forms.DockStyle.Fill;
 		this.container_panel.Location = new System.Drawing.Point(0, 0);
 		this.container_panel.Name = "container_panel";
@@ -316,21 +316,21 @@ internal sealed class CheckForm : FormBase {
 		this.instructionsLabel.TabIndex = 5;
 		this.instructionsLabel.Text = resources.GetString("instructionsLabel.Text");
 		// 
-		// visible_panel
+		// status_panel
 		// 
-		this.visible_panel.AutoSize = true;
-		this.visible_panel.ColumnCount = 1;
-		this.visible_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-		this.visible_panel.Controls.Add(this.all_progress_bar, 0, 1);
-		this.visible_panel.Controls.Add(this.desc_label, 0, 0);
-		this.visible_panel.Dock = System.Windows.Forms.DockStyle.Fill;
-		this.visible_panel.Location = new System.Drawing.Point(3, 3);
-		this.visible_panel.Name = "visible_panel";
-		this.visible_panel.RowCount = 2;
-		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.visible_panel.Size = new System.Drawing.Size(560, 116);
-		this.visible_panel.TabIndex = 1;
+		this.status_panel.AutoSize = true;
+		this.status_panel.ColumnCount = 1;
+		this.status_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.status_panel.Controls.Add(this.all_progress_bar, 0, 1);
+		this.status_panel.Controls.Add(this.desc_label, 0, 0);
+		this.status_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.status_panel.Location = new System.Drawing.Point(3, 3);
+		this.status_panel.Name = "status_panel";
+		this.status_panel.RowCount = 2;
+		this.status_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.status_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.status_panel.Size = new System.Drawing.Size(560, 116);
+		this.status_panel.TabIndex = 1;
 		// 
 		// all_progress_bar
 		// 
@@ -401,38 +401,38 @@ internal sealed class CheckForm : FormBase {
 		this.pass_fail_items.Sorted = true;
 		this.pass_fail_items.TabIndex = 4;
 		// 
-		// tableLayoutPanel1
+		// buttons_panel
 		// 
-		this.tableLayoutPanel1.AutoSize = true;
-		this.tableLayoutPanel1.ColumnCount = 4;
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.Controls.Add(this.visit_button, 2, 0);
-		this.tableLayoutPanel1.Controls.Add(this.retry_button, 3, 0);
-		this.tableLayoutPanel1.Controls.Add(this.how_button, 0, 0);
-		this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-		this.tableLayoutPanel1.Location = new System.Drawing.Point(0, 282);
-		this.tableLayoutPanel1.Margin = new System.Windows.Forms.Padding(0);
-		this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-		this.tableLayoutPanel1.RowCount = 1;
-		this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.tableLayoutPanel1.Size = new System.Drawing.Size(566, 49);
-		this.tableLayoutPanel1.TabIndex = 4;
+		this.buttons_panel.AutoSize = true;
+		this.buttons_panel.ColumnCount = 4;
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.Controls.Add(this.continue_button, 2, 0);
+		this.buttons_panel.Controls.Add(this.retry_button, 3, 0);
+		this.buttons_panel.Controls.Add(this.help_button, 0, 0);
+		this.buttons_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.buttons_panel.Location = new System.Drawing.Point(0, 282);
+		this.buttons_panel.Margin = new System.Windows.Forms.Padding(0);
+		this.buttons_panel.Name = "buttons_panel";
+		this.buttons_panel.RowCount = 1;
+		this.buttons_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.buttons_panel.Size = new System.Drawing.Size(566, 49);
+		this.buttons_panel.TabIndex = 4;
 		// 
-		// visit_button
+		// continue_button
 		// 
-		this.visit_button.AutoSize = true;
-		this.visit_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-		this.visit_button.Location = new System.Drawing.Point(364, 12);
-		this.visit_button.Margin = new System.Windows.Forms.Padding(12);
-		this.visit_button.Name = "visit_button";
-		this.visit_button.Size = new System.Drawing.Size(83, 25);
-		this.visit_button.TabIndex = 1;
-		this.visit_button.Text = "Continue";
-		this.visit_button.UseVisualStyleBackColor = true;
-		this.visit_button.Click += new System.EventHandler(this.Next);
+		this.continue_button.AutoSize = true;
+		this.continue_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.continue_button.Location = new System.Drawing.Point(364, 12);
+		this.continue_button.Margin = new System.Windows.Forms.Padding(12);
+		this.continue_button.Name = "continue_button";
+		this.continue_button.Size = new System.Drawing.Size(83, 25);
+		this.continue_button.TabIndex = 1;
+		this.continue_button.Text = "Continue";
+		this.continue_button.UseVisualStyleBackColor = true;
+		this.continue_button.Click += new System.EventHandler(this.Next);
 		// 
 		// retry_button
 		// 
@@ -448,18 +448,18 @@ internal sealed class CheckForm : FormBase {
 		this.retry_button.UseVisualStyleBackColor = true;
 		this.retry_button.Click += new System.EventHandler(this.Recheck);
 		// 
-		// how_button
+		// help_button
 		// 
-		this.how_button.AutoSize = true;
-		this.how_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-		this.how_button.Location = new System.Drawing.Point(12, 12);
-		this.how_button.Margin = new System.Windows.Forms.Padding(12);
-		this.how_button.Name = "how_button";
-		this.how_button.Size = new System.Drawing.Size(81, 25);
-		this.how_button.TabIndex = 3;
-		this.how_button.Text = "Get Help";
-		this.how_button.UseVisualStyleBackColor = true;
-		this.how_button.Click += new System.EventHandler(this.StartHelp);
+		this.help_button.AutoSize = true;
+		this.help_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.help_button.Location = new System.Drawing.Point(12, 12);
+		this.help_button.Margin = new System.Windows.Forms.Padding(12);
+		this.help_button.Name = "help_button";
+		this.help_button.Size = new System.Drawing.Size(81, 25);
+		this.help_button.TabIndex = 3;
+		this.help_button.Text = "Get Help";
+		this.help_button.UseVisualStyleBackColor = true;
+		this.help_button.Click += new System.EventHandler(this.StartHelp);
 		// 
 		// CheckForm
 		// 
@@ -471,12 +471,12 @@ internal sealed class CheckForm : FormBase {
 		this.Load += new System.EventHandler(this.RetryStart);
 		this.container_panel.ResumeLayout(false);
 		this.container_panel.PerformLayout();
-		this.visible_panel.ResumeLayout(false);
-		this.visible_panel.PerformLayout();
+		this.status_panel.ResumeLayout(false);
+		this.status_panel.PerformLayout();
 		this.list_panel.ResumeLayout(false);
 		this.list_panel.PerformLayout();
-		this.tableLayoutPanel1.ResumeLayout(false);
-		this.tableLayoutPanel1.PerformLayout();
+		this.buttons_panel.ResumeLayout(false);
+		this.buttons_panel.PerformLayout();
 		this.ResumeLayout(false);
 
 	}
@@ -494,7 +494,7 @@ internal sealed class CheckForm : FormBase {
 
 		this.all_progress_bar.Visible = true;
 		this.desc_label.Visible = true;
-		visit_button.Enabled = false;
+		continue_button.Enabled = false;
 		retry_button.Enabled = false;
 		this.instructionsLabel.Visible = false;
 		this.desc_label.Text = "Checking to see if your system is compatible . . .";
@@ -510,9 +510,9 @@ internal sealed class CheckForm : FormBase {
 		this.SuspendLayout();
 		this.all_progress_bar.Visible = false;
 
-		this.visit_button.Text = "Continue";
-		this.visit_button.Enabled = true;
-		this.visit_button.Focus();
+		this.continue_button.Text = "Continue";
+		this.continue_button.Enabled = true;
+		this.continue_button.Focus();
 		this.retry_button.Enabled = true;
 
 		// Singular and plural are chosen separately for each count, e.g. 1 wrong and 3 right gives

@@ -72,7 +72,7 @@ namespace Ixledor.Tests.Help
                 // Re-check runs the checks again on the same view; Continue then moves on.
                 Click(check, "Re-check");
                 Assert.Equal(ViewKind.Check, Field<ViewKind>(form, "selectedTab"));
-                PumpUntil(() => Field<Button>(check, "visit_button").Enabled);
+                PumpUntil(() => Field<Button>(check, "continue_button").Enabled);
                 Click(check, "Continue");
                 Assert.Equal(ViewKind.Settings, Field<ViewKind>(form, "selectedTab"));
                 Click(Field<Control>(form, "settingsView"), "Continue");
