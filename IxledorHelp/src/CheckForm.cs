@@ -111,10 +111,10 @@ internal sealed class CheckForm : FormBase {
 		}
 
 		BackgroundWorker worker = new BackgroundWorker();
-		// All three events go to Prereqs overloads, which are told apart by their event-args type.
-		worker.DoWork += new DoWorkEventHandler(Prereqs);
-		worker.ProgressChanged += new ProgressChangedEventHandler(Prereqs);
-		worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Prereqs);
+		// Each of the worker's three events has a handler of its own.
+		worker.DoWork += new DoWorkEventHandler(Worker_DoWork);
+		worker.ProgressChanged += new ProgressChangedEventHandler(Worker_ProgressChanged);
+		worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker_RunWorkerCompleted);
 		worker.WorkerReportsProgress = true;
 
 		all_true = 0;
@@ -132,12 +132,12 @@ internal sealed class CheckForm : FormBase {
 		Log.Debug("dophase4");
 	}
 
-	private void Prereqs(object sender, ProgressChangedEventArgs e) {
+	private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
 		// Value must stay within 0..all_count as set by SetProgressRange, or the bar throws.
 		all_progress_bar.Value = e.ProgressPercentage;
 	}
 
-	private void Prereqs(object sender, RunWorkerCompletedEventArgs e) {
+	private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 		this.Invoke(new UiAction(FinishStart));
 	}
 
@@ -170,7 +170,7 @@ internal sealed class CheckForm : FormBase {
 	/// <summary>
 	/// Runs on the worker thread; the UI is only touched through Invoke.
 	/// </summary>
-	private void Prereqs(object sender, DoWorkEventArgs e) {
+	private void Worker_DoWork(object sender, DoWorkEventArgs e) {
 		List<Check> checks = GetChecks();
 		// Runs after the loop even when a check fails, so its messages are counted in all_count up
 		// front.
@@ -241,7 +241,7 @@ internal sealed class CheckForm : FormBase {
 	/// <summary>
 	/// Load handler. A handle must exist before Invoke can be used on this form.
 	/// </summary>
-	private void RetryStart(object sender, EventArgs e) {
+	private void CheckForm_Load(object sender, EventArgs e) {
 		if (!this.IsHandleCreated) {
 			this.CreateHandle();
 		}
@@ -468,7 +468,7 @@ internal sealed class CheckForm : FormBase {
 		this.Controls.Add(this.container_panel);
 		this.Name = "init_panel";
 		this.Size = new System.Drawing.Size(566, 331);
-		this.Load += new System.EventHandler(this.RetryStart);
+		this.Load += new System.EventHandler(this.CheckForm_Load);
 		this.container_panel.ResumeLayout(false);
 		this.container_panel.PerformLayout();
 		this.status_panel.ResumeLayout(false);
