@@ -44,12 +44,11 @@ internal sealed class CheckForm : FormBase {
 	/// list update and the counters on the UI thread, so all_true and all_false are only changed
 	/// there.
 	/// </summary>
-	private void GotMessage(ErrorInfo t) {
+	private void GotMessage(ErrorInfo info) {
 		this.Invoke((UiAction)delegate() {
 			try {
-				ListPanel inner = pass_fail_items;
-				inner.Add(t);
-				if (t.wasSuccessful) {
+				pass_fail_items.Add(info);
+				if (info.wasSuccessful) {
 					this.all_true += 1;
 				} else {
 					this.all_false += 1;
@@ -60,7 +59,7 @@ internal sealed class CheckForm : FormBase {
 		});
 	}
 
-	public CheckForm() : this((MainForm)null) {
+	public CheckForm() : this(null) {
 	}
 
 	/// <summary>
@@ -174,19 +173,19 @@ internal sealed class CheckForm : FormBase {
 		List<Check> checks = GetChecks();
 		// Runs after the loop even when a check fails, so its messages are counted in all_count up
 		// front.
-		Check restart = new ConfigCheck(context);
+		Check configCheck = new ConfigCheck(context);
 
 		all_count = 0;
 		foreach (Check check in checks) {
 			all_count += check.MessageCount();
 		}
 
-		all_count += restart.MessageCount();
+		all_count += configCheck.MessageCount();
 		// The range is set before any check runs, so progress values fit the bar.
 		this.Invoke(new UiAction(SetProgressRange));
 
-		for (int ii = 0; ii < checks.Count; ii++) {
-			Check check = checks[ii];
+		for (int i = 0; i < checks.Count; i++) {
+			Check check = checks[i];
 
 			Log.Debug("doing " + check.GetType().ToString() + "...");
 			// Stops at the first failing check; later checks in the list are skipped.
@@ -197,7 +196,7 @@ internal sealed class CheckForm : FormBase {
 			Log.Debug(check.GetType().ToString() + " finished.");
 		}
 		Log.Debug("checks done");
-		restart.DoCheck();
+		configCheck.DoCheck();
 		Log.Debug("restart done");
 		// Always true, whatever the checks returned.
 		e.Result = true;
@@ -249,8 +248,8 @@ internal sealed class CheckForm : FormBase {
 
 		continue_button.Focus();
 		Log.Debug("retry button frofused");
-		string def = Directories.Control;
-		string file = def + "/skiptest.txt";
+		string subdir = Directories.Control;
+		string file = subdir + "/skiptest.txt";
 		// A leftover marker means the previous run never reached FinishStart.
 		if (File.Exists(file)) {
 			File.Delete(file);
@@ -547,29 +546,29 @@ internal sealed class CheckForm : FormBase {
 
 		this.pass_fail_items.SuspendLayout();
 
-		Ixledor.Branding.Theme t = ThemeProvider.GetTheme();
+		Ixledor.Branding.Theme theme = ThemeProvider.GetTheme();
 
 		// This support entry is appended after every run, whatever the counts.
 		ResultSplitContainer item = new ResultSplitContainer();
-		item.BackColor = t.ColorBackMediumDark;
-		item.Panel2.BackColor = t.ColorBackMedium;
-		FlowLayoutPanel flo_pan = new FlowLayoutPanel();
-		PictureBox check_mark = new PictureBox();
-		check_mark.Image = ImageLibrary.NotEnoughRatings();
-		check_mark.Size = new System.Drawing.Size(20, 20);
-		check_mark.Margin = new Padding(3);
-		check_mark.SizeMode = PictureBoxSizeMode.Zoom;
+		item.BackColor = theme.ColorBackMediumDark;
+		item.Panel2.BackColor = theme.ColorBackMedium;
+		FlowLayoutPanel header = new FlowLayoutPanel();
+		PictureBox icon = new PictureBox();
+		icon.Image = ImageLibrary.NotEnoughRatings();
+		icon.Size = new System.Drawing.Size(20, 20);
+		icon.Margin = new Padding(3);
+		icon.SizeMode = PictureBoxSizeMode.Zoom;
 
-		Label label1 = new Label();
-		label1.Text = "There was a problem";
-		label1.Dock = System.Windows.Forms.DockStyle.Left;
-		label1.AutoSize = true;
-		label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+		Label title = new Label();
+		title.Text = "There was a problem";
+		title.Dock = System.Windows.Forms.DockStyle.Left;
+		title.AutoSize = true;
+		title.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 
-		flo_pan.Controls.Add(check_mark);
-		flo_pan.Controls.Add(label1);
-		flo_pan.Dock = DockStyle.Fill;
-		item.Panel1.Controls.Add(flo_pan);
+		header.Controls.Add(icon);
+		header.Controls.Add(title);
+		header.Dock = DockStyle.Fill;
+		item.Panel1.Controls.Add(header);
 		item.Margin = new Padding(1);
 
 		RichTextBox fail_message = new RichTextBox();
@@ -579,7 +578,7 @@ internal sealed class CheckForm : FormBase {
 		fail_message.AutoSize = true;
 		fail_message.BorderStyle = System.Windows.Forms.BorderStyle.None;
 		fail_message.Dock = System.Windows.Forms.DockStyle.Top;
-		fail_message.BackColor = t.ColorBackLight;
+		fail_message.BackColor = theme.ColorBackLight;
 		item.Panel2.Margin = new Padding(3);
 		item.Panel2.Controls.Add(fail_message);
 		item.Dock = DockStyle.Top;
