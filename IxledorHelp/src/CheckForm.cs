@@ -554,7 +554,7 @@ internal sealed class CheckForm : FormBase {
 		item.Panel2.BackColor = theme.ColorBackMedium;
 		FlowLayoutPanel header = new FlowLayoutPanel();
 		PictureBox icon = new PictureBox();
-		icon.Image = ImageLibrary.NotEnoughRatings();
+		icon.Image = ImageLibrary.GetErrorIcon();
 		icon.Size = new System.Drawing.Size(20, 20);
 		icon.Margin = new Padding(3);
 		icon.SizeMode = PictureBoxSizeMode.Zoom;

@@ -8,5 +8,5 @@ internal static class ImageLibrary {
     public static Image GetBullet() { return new Bitmap(16, 16); }
     public static Image GetLogo() { return new Bitmap(1, 1); }
     public static Image GetDoneIcon() { return new Bitmap(16, 16); }
-    public static Image NotEnoughRatings() { return new Bitmap(16, 16); }
+    public static Image GetErrorIcon() { return new Bitmap(16, 16); }
 }

@@ -27,7 +27,7 @@ namespace Ixledor.UiElements
             item.BackColor = theme.ColorBackMediumDark;
             item.Panel2.BackColor = theme.ColorBackMedium;
             PictureBox icon = new PictureBox { Size = new Size(20, 20), SizeMode = PictureBoxSizeMode.Zoom,
-                Image = info.wasSuccessful ? ImageLibrary.GetDoneIcon() : ImageLibrary.NotEnoughRatings() };
+                Image = info.wasSuccessful ? ImageLibrary.GetDoneIcon() : ImageLibrary.GetErrorIcon() };
             Label title = new Label { Text = info.GetTitle(), AutoSize = true, TextAlign = ContentAlignment.MiddleLeft };
             FlowLayoutPanel header = new FlowLayoutPanel { Dock = DockStyle.Fill };
             header.Controls.Add(icon);
