@@ -55,20 +55,20 @@ namespace Ixledor.Help.LogGen
 			try
 			{
                 // this thread for the gui stuff, then starts a new worker thread for the actual saving and compression
-				ThreadStart GuiThread = delegate()
+				ThreadStart dialogWork = delegate()
 				{
 					try
 					{
                         // create the save file dialog and set the default path
-                        SaveFileDialog sd = new SaveFileDialog();
-                        sd.DefaultExt = ".clg";
-                        sd.Filter = "Ixledor log generator files (*.clg)|*.clg";
+                        SaveFileDialog saveDialog = new SaveFileDialog();
+                        saveDialog.DefaultExt = ".clg";
+                        saveDialog.Filter = "Ixledor log generator files (*.clg)|*.clg";
                         // Spaces are stripped from the theme name, so a short name "Abc Def" and
                         // user "user1" give "AbcDef_Logs_user1.clg".
-                        sd.FileName = ThemeProvider.GetTheme().NameShort.Replace(" ", String.Empty) + "_Logs_" + Environment.UserName.ToString() + ".clg";
+                        saveDialog.FileName = ThemeProvider.GetTheme().NameShort.Replace(" ", String.Empty) + "_Logs_" + Environment.UserName + ".clg";
 
                         // show the dialog
-                        DialogResult result = sd.ShowDialog();
+                        DialogResult result = saveDialog.ShowDialog();
 						switch (result)
 						{
 							// Only OK or Yes goes on; cancelling or closing the dialog writes
@@ -77,17 +77,17 @@ namespace Ixledor.Help.LogGen
 							case DialogResult.OK:
                                 {
                                     // create the progress bar window
-                                    ProgressView pw = new ProgressView();
+                                    ProgressView progressView = new ProgressView();
 
-                                    generateLogFile(sd.FileName
-                                        , new StartHandler(pw.showForm)
-                                        , new EndHandler(pw.closeForm)
-                                        , new TextHandler(pw.setProgressText)
-                                        , new PercentHandler(pw.setProgressValue));
+                                    generateLogFile(saveDialog.FileName
+                                        , new StartHandler(progressView.showForm)
+                                        , new EndHandler(progressView.closeForm)
+                                        , new TextHandler(progressView.setProgressText)
+                                        , new PercentHandler(progressView.setProgressValue));
                                 }
 								break;
 						}
-						sd.Dispose();
+						saveDialog.Dispose();
 					}
 					catch (Exception ex)
 					{
@@ -99,11 +99,11 @@ namespace Ixledor.Help.LogGen
 				};
 				// The dialog runs on its own thread, so CreateLog returns at once and the caller
 				// never waits for the user.
-				Thread t = new Thread(GuiThread);
+				Thread dialogThread = new Thread(dialogWork);
 				// SaveFileDialog needs a single-threaded apartment, so without this ShowDialog
 				// throws on the new thread.
-				t.SetApartmentState(ApartmentState.STA);
-				t.Start();
+				dialogThread.SetApartmentState(ApartmentState.STA);
+				dialogThread.Start();
 			}
 			catch (Exception e)
 			{
@@ -118,10 +118,10 @@ namespace Ixledor.Help.LogGen
 			byte[] msg = new System.Text.UTF8Encoding().GetBytes(text);
 			using (MemoryStream ms = new MemoryStream())
 			{
-				using (DeflateStream gzip = new DeflateStream(ms, CompressionMode.Compress, true))
+				using (DeflateStream deflate = new DeflateStream(ms, CompressionMode.Compress, true))
 				{
-					gzip.Write(msg, 0, msg.Length);
-					gzip.Close();
+					deflate.Write(msg, 0, msg.Length);
+					deflate.Close();
 
 					byte[] b = new byte[ms.Length];
 					ms.Seek(0, SeekOrigin.Begin);
@@ -129,7 +129,7 @@ namespace Ixledor.Help.LogGen
 
                     for (int x=0;x<b.Length;x++)
                     {
-                        int temp = (int)b[x];
+                        int temp = b[x];
                         temp = (0x98 ^ temp); //98 = 10011000
                         b[x] = (byte)temp;
                     }
@@ -154,23 +154,23 @@ namespace Ixledor.Help.LogGen
         /// </summary>
         public static void generateLogFile(string logFileName, StartHandler genStart, EndHandler genEnd, TextHandler progressText, PercentHandler progressPercent)
         {
-            BackgroundWorker bw = new BackgroundWorker();
+            BackgroundWorker worker = new BackgroundWorker();
             // BackgroundWorker catches an exception thrown here and still raises
             // RunWorkerCompleted, so genEnd is called on failure too.
-            bw.DoWork += delegate(object sender, DoWorkEventArgs e)
+            worker.DoWork += delegate(object sender, DoWorkEventArgs e)
             {
                 // fetch the file list to compress
-                string[] filesTestObject = LogGenFileList.getFilesList();
+                string[] files = LogGenFileList.getFilesList();
                 
                 // compress the log file
                 using (ZipFile zipFile = new ZipFile())
                 {
                     // An empty directory path puts every file at the root of the archive.
-                    zipFile.AddFiles(filesTestObject, string.Empty);
+                    zipFile.AddFiles(files, string.Empty);
                     zipFile.Save(logFileName);
                 }
             };
-            bw.RunWorkerCompleted += delegate (object sender, RunWorkerCompletedEventArgs e)
+            worker.RunWorkerCompleted += delegate (object sender, RunWorkerCompletedEventArgs e)
             {
                 genEnd(e.Cancelled);
                 if (e.Error != null)
@@ -186,7 +186,7 @@ namespace Ixledor.Help.LogGen
             genStart();
             SynchronizationContext caller = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(null);
-            bw.RunWorkerAsync();
+            worker.RunWorkerAsync();
             SynchronizationContext.SetSynchronizationContext(caller);
         }
 	}
