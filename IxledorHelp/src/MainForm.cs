@@ -185,7 +185,7 @@ public sealed partial class MainForm : Form {
         try {
             var webrequest = WebRequest.Create(StringResolver.Get(1379029044)) as HttpWebRequest;
             if (webrequest != null) webrequest.Timeout = 2000;
-            if (webrequest != null) { var webresponse = (HttpWebResponse)webrequest.GetResponse(); webresponse.Close(); }
+            if (webrequest != null) { var webresponse = webrequest.GetResponse(); webresponse.Close(); }
         } catch (Exception) { }
     }
 

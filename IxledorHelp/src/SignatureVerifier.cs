@@ -30,7 +30,6 @@ internal sealed class SignatureVerifier
         TrustResult result = WinVerifyTrust(INVALID_HANDLE_VALUE, guidAction, wtd);
         // wtd (and the file info it keeps) must outlive the call: its finalizer frees pFile.
         GC.KeepAlive(wtd);
-        bool isCodeSignOk = (result == TrustResult.Success);
-        return isCodeSignOk;
+        return result == TrustResult.Success;
     }
 }

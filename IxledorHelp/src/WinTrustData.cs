@@ -41,13 +41,13 @@ internal sealed class WinTrustData
     /// <summary>
     /// The file info is copied into unmanaged memory, and pFile points at it.
     /// </summary>
-    public WinTrustData(string _fileName)
+    public WinTrustData(string fileName)
     {
-        WinTrustFileInfo wtfiData = new WinTrustFileInfo(_fileName);
+        WinTrustFileInfo fileInfo = new WinTrustFileInfo(fileName);
         pFile = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
         // false because the block is freshly allocated and holds no earlier structure to release.
-        Marshal.StructureToPtr(wtfiData, pFile, false);
-        fileInfos.Add(this, wtfiData);
+        Marshal.StructureToPtr(fileInfo, pFile, false);
+        fileInfos.Add(this, fileInfo);
     }
     /// <summary>
     /// Frees the block that holds the copied file info.

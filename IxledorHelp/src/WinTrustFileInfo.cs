@@ -15,10 +15,10 @@ internal sealed class WinTrustFileInfo
     IntPtr hFile = IntPtr.Zero;             // optional
     IntPtr pg = IntPtr.Zero;                // optional, WinVerifyTrust will compute if NULL
 
-    public WinTrustFileInfo(String _fileName)
+    public WinTrustFileInfo(String fileName)
     {
         // Unmanaged copy of the path, freed by the finalizer.
-        pszFilePath = Marshal.StringToCoTaskMemAuto(_fileName);
+        pszFilePath = Marshal.StringToCoTaskMemAuto(fileName);
     }
     ~WinTrustFileInfo()
     {
