@@ -168,7 +168,7 @@ public sealed partial class MainForm {
         this.secondPanel.Name = StringResolver.Get(1379030734);
         this.secondPanel.Size = new System.Drawing.Size(175, 64);
         this.secondPanel.TabIndex = 2;
-        this.secondPanel.Click += new System.EventHandler(this.SecondPanel_Click);
+        this.secondPanel.Click += new System.EventHandler(this.secondPanel_Click);
         // 
         // secondTable
         // 
@@ -188,7 +188,7 @@ public sealed partial class MainForm {
         this.secondTable.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
         this.secondTable.Size = new System.Drawing.Size(175, 64);
         this.secondTable.TabIndex = 1;
-        this.secondTable.Click += new System.EventHandler(this.SecondPanel_Click);
+        this.secondTable.Click += new System.EventHandler(this.secondPanel_Click);
         // 
         // secondImage
         // 
@@ -202,7 +202,7 @@ public sealed partial class MainForm {
         this.secondImage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
         this.secondImage.TabIndex = 1;
         this.secondImage.TabStop = false;
-        this.secondImage.Click += new System.EventHandler(this.SecondPanel_Click);
+        this.secondImage.Click += new System.EventHandler(this.secondPanel_Click);
         this.secondImage.MouseEnter += new System.EventHandler(this.tab_MouseEnter);
         this.secondImage.MouseLeave += new System.EventHandler(this.tab_MouseLeave);
         // 
@@ -217,7 +217,7 @@ public sealed partial class MainForm {
         this.secondLabel.TabIndex = 2;
         this.secondLabel.Text = StringResolver.Get(1379025607);
         this.secondLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-        this.secondLabel.Click += new System.EventHandler(this.SecondPanel_Click);
+        this.secondLabel.Click += new System.EventHandler(this.secondPanel_Click);
         this.secondLabel.MouseEnter += new System.EventHandler(this.tab_MouseEnter);
         this.secondLabel.MouseLeave += new System.EventHandler(this.tab_MouseLeave);
         // 

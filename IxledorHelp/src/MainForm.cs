@@ -195,7 +195,7 @@ public sealed partial class MainForm : Form {
         performUpdate();
     }
 
-    private void SecondPanel_Click(object sender, EventArgs e) {
+    private void secondPanel_Click(object sender, EventArgs e) {
         if (!navigationEnabled) return;
         selectedTab = ViewKind.Settings;
         performUpdate();
