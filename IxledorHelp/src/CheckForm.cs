@@ -23,15 +23,15 @@ internal sealed class CheckForm : FormBase {
 	private System.ComponentModel.IContainer components;
 
 	private System.Windows.Forms.TableLayoutPanel container_panel;
-	private System.Windows.Forms.TableLayoutPanel visible_panel;
+	private System.Windows.Forms.TableLayoutPanel status_panel;
 	private System.Windows.Forms.ProgressBar all_progress_bar;
 	private System.Windows.Forms.Label desc_label;
 	private System.Windows.Forms.Panel list_panel;
 	private Ixledor.UiElements.ListPanel pass_fail_items;
-	private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+	private System.Windows.Forms.TableLayoutPanel buttons_panel;
 	private System.Windows.Forms.Button retry_button;
-	private System.Windows.Forms.Button visit_button;
-	private System.Windows.Forms.Button how_button;
+	private System.Windows.Forms.Button continue_button;
+	private System.Windows.Forms.Button help_button;
 	private Label instructionsLabel;
 
 	private int all_true = 0;
@@ -44,12 +44,11 @@ internal sealed class CheckForm : FormBase {
 	/// list update and the counters on the UI thread, so all_true and all_false are only changed
 	/// there.
 	/// </summary>
-	private void GotMessage(ErrorInfo t) {
+	private void GotMessage(ErrorInfo info) {
 		this.Invoke((UiAction)delegate() {
 			try {
-				ListPanel inner = pass_fail_items;
-				inner.Add(t);
-				if (t.wasSuccessful) {
+				pass_fail_items.Add(info);
+				if (info.wasSuccessful) {
 					this.all_true += 1;
 				} else {
 					this.all_false += 1;
@@ -60,7 +59,7 @@ internal sealed class CheckForm : FormBase {
 		});
 	}
 
-	public CheckForm() : this((MainForm)null) {
+	public CheckForm() : this(null) {
 	}
 
 	/// <summary>
@@ -73,19 +72,19 @@ internal sealed class CheckForm : FormBase {
 		BackColor = theme.ColorBackDark;
 		this.ForeColor = theme.ColorFontDark;
 		all_progress_bar.BackColor = theme.ColorBackLight;
-		visit_button.BackColor = theme.ColorButton;
-		visit_button.ForeColor = theme.ColorFontDark;
+		continue_button.BackColor = theme.ColorButton;
+		continue_button.ForeColor = theme.ColorFontDark;
 		retry_button.BackColor = theme.ColorButton;
 		retry_button.ForeColor = theme.ColorFontDark;
-		how_button.BackColor = theme.ColorButton;
-		how_button.ForeColor = theme.ColorFontDark;
+		help_button.BackColor = theme.ColorButton;
+		help_button.ForeColor = theme.ColorFontDark;
 
 		instructionsLabel.ForeColor = theme.ColorFontLight;
 		instructionsLabel.Visible = true;
 		instructionsLabel.Text = theme.ReplaceWithBrandedNames(instructionsLabel.Text);
 
 		if (!theme.ShowHelp) {
-			how_button.Visible = false;
+			help_button.Visible = false;
 		}
 
 		desc_label.ForeColor = theme.ColorFontLight;
@@ -111,10 +110,10 @@ internal sealed class CheckForm : FormBase {
 		}
 
 		BackgroundWorker worker = new BackgroundWorker();
-		// All three events go to Prereqs overloads, which are told apart by their event-args type.
-		worker.DoWork += new DoWorkEventHandler(Prereqs);
-		worker.ProgressChanged += new ProgressChangedEventHandler(Prereqs);
-		worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Prereqs);
+		// Each of the worker's three events has a handler of its own.
+		worker.DoWork += new DoWorkEventHandler(Worker_DoWork);
+		worker.ProgressChanged += new ProgressChangedEventHandler(Worker_ProgressChanged);
+		worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker_RunWorkerCompleted);
 		worker.WorkerReportsProgress = true;
 
 		all_true = 0;
@@ -132,12 +131,12 @@ internal sealed class CheckForm : FormBase {
 		Log.Debug("dophase4");
 	}
 
-	private void Prereqs(object sender, ProgressChangedEventArgs e) {
+	private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
 		// Value must stay within 0..all_count as set by SetProgressRange, or the bar throws.
 		all_progress_bar.Value = e.ProgressPercentage;
 	}
 
-	private void Prereqs(object sender, RunWorkerCompletedEventArgs e) {
+	private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 		this.Invoke(new UiAction(FinishStart));
 	}
 
@@ -170,23 +169,23 @@ internal sealed class CheckForm : FormBase {
 	/// <summary>
 	/// Runs on the worker thread; the UI is only touched through Invoke.
 	/// </summary>
-	private void Prereqs(object sender, DoWorkEventArgs e) {
+	private void Worker_DoWork(object sender, DoWorkEventArgs e) {
 		List<Check> checks = GetChecks();
 		// Runs after the loop even when a check fails, so its messages are counted in all_count up
 		// front.
-		Check restart = new ConfigCheck(context);
+		Check configCheck = new ConfigCheck(context);
 
 		all_count = 0;
 		foreach (Check check in checks) {
 			all_count += check.MessageCount();
 		}
 
-		all_count += restart.MessageCount();
+		all_count += configCheck.MessageCount();
 		// The range is set before any check runs, so progress values fit the bar.
 		this.Invoke(new UiAction(SetProgressRange));
 
-		for (int ii = 0; ii < checks.Count; ii++) {
-			Check check = checks[ii];
+		for (int i = 0; i < checks.Count; i++) {
+			Check check = checks[i];
 
 			Log.Debug("doing " + check.GetType().ToString() + "...");
 			// Stops at the first failing check; later checks in the list are skipped.
@@ -197,7 +196,7 @@ internal sealed class CheckForm : FormBase {
 			Log.Debug(check.GetType().ToString() + " finished.");
 		}
 		Log.Debug("checks done");
-		restart.DoCheck();
+		configCheck.DoCheck();
 		Log.Debug("restart done");
 		// Always true, whatever the checks returned.
 		e.Result = true;
@@ -207,7 +206,7 @@ internal sealed class CheckForm : FormBase {
 		if (retry_button.Enabled) {
 			retry_button.Select();
 		} else {
-			visit_button.Select();
+			continue_button.Select();
 		}
 
 	}
@@ -229,32 +228,32 @@ internal sealed class CheckForm : FormBase {
 
 	private void StartHelp(object sender, EventArgs e) {
 		if (coordinator != null) {
-			coordinator.SendDiagnosticReport(Log);
+			coordinator.OpenSupportAddress(Log);
 		}
 	}
 
-	private void EnableNavigation() {
-		EnableRetry();
+	private void EnableRecheck() {
+		OnCompleted();
 		retry_button.Enabled = true;
 	}
 
 	/// <summary>
 	/// Load handler. A handle must exist before Invoke can be used on this form.
 	/// </summary>
-	private void RetryStart(object sender, EventArgs e) {
+	private void CheckForm_Load(object sender, EventArgs e) {
 		if (!this.IsHandleCreated) {
 			this.CreateHandle();
 		}
 		this.CreateControl();
 
-		visit_button.Focus();
+		continue_button.Focus();
 		Log.Debug("retry button frofused");
-		string def = Directories.Control;
-		string file = def + "/skiptest.txt";
+		string subdir = Directories.Control;
+		string file = subdir + "/skiptest.txt";
 		// A leftover marker means the previous run never reached FinishStart.
 		if (File.Exists(file)) {
 			File.Delete(file);
-			EnableNavigation();
+			EnableRecheck();
 			MessageBox.Show("The check process stopped unexpectedly. Please try to run it again. If the problem persists please contact your network administrator.");
 		}
 	}
@@ -270,19 +269,19 @@ internal sealed class CheckForm : FormBase {
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CheckForm));
 		this.container_panel = new System.Windows.Forms.TableLayoutPanel();
 		this.instructionsLabel = new System.Windows.Forms.Label();
-		this.visible_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.status_panel = new System.Windows.Forms.TableLayoutPanel();
 		this.all_progress_bar = new System.Windows.Forms.ProgressBar();
 		this.desc_label = new System.Windows.Forms.Label();
 		this.list_panel = new System.Windows.Forms.Panel();
 		this.pass_fail_items = new Ixledor.UiElements.ListPanel();
-		this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-		this.visit_button = new System.Windows.Forms.Button();
+		this.buttons_panel = new System.Windows.Forms.TableLayoutPanel();
+		this.continue_button = new System.Windows.Forms.Button();
 		this.retry_button = new System.Windows.Forms.Button();
-		this.how_button = new System.Windows.Forms.Button();
+		this.help_button = new System.Windows.Forms.Button();
 		this.container_panel.SuspendLayout();
-		this.visible_panel.SuspendLayout();
+		this.status_panel.SuspendLayout();
 		this.list_panel.SuspendLayout();
-		this.tableLayoutPanel1.SuspendLayout();
+		this.buttons_panel.SuspendLayout();
 		this.SuspendLayout();
 		// 
 		// container_panel
@@ -290,9 +289,9 @@ internal sealed class CheckForm : FormBase {
 		this.container_panel.ColumnCount = 1;
 		this.container_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 		this.container_panel.Controls.Add(this.instructionsLabel, 0, 1);
-		this.container_panel.Controls.Add(this.visible_panel, 0, 0);
+		this.container_panel.Controls.Add(this.status_panel, 0, 0);
 		this.container_panel.Controls.Add(this.list_panel, 0, 2);
-		this.container_panel.Controls.Add(this.tableLayoutPanel1, 0, 3);
+		this.container_panel.Controls.Add(this.buttons_panel, 0, 3);
 		this.container_panel.Dock = System.Windows.Forms.DockStyle.Fill;
 		this.container_panel.Location = new System.Drawing.Point(0, 0);
 		this.container_panel.Name = "container_panel";
@@ -316,21 +315,21 @@ internal sealed class CheckForm : FormBase {
 		this.instructionsLabel.TabIndex = 5;
 		this.instructionsLabel.Text = resources.GetString("instructionsLabel.Text");
 		// 
-		// visible_panel
+		// status_panel
 		// 
-		this.visible_panel.AutoSize = true;
-		this.visible_panel.ColumnCount = 1;
-		this.visible_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-		this.visible_panel.Controls.Add(this.all_progress_bar, 0, 1);
-		this.visible_panel.Controls.Add(this.desc_label, 0, 0);
-		this.visible_panel.Dock = System.Windows.Forms.DockStyle.Fill;
-		this.visible_panel.Location = new System.Drawing.Point(3, 3);
-		this.visible_panel.Name = "visible_panel";
-		this.visible_panel.RowCount = 2;
-		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.visible_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.visible_panel.Size = new System.Drawing.Size(560, 116);
-		this.visible_panel.TabIndex = 1;
+		this.status_panel.AutoSize = true;
+		this.status_panel.ColumnCount = 1;
+		this.status_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.status_panel.Controls.Add(this.all_progress_bar, 0, 1);
+		this.status_panel.Controls.Add(this.desc_label, 0, 0);
+		this.status_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.status_panel.Location = new System.Drawing.Point(3, 3);
+		this.status_panel.Name = "status_panel";
+		this.status_panel.RowCount = 2;
+		this.status_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.status_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.status_panel.Size = new System.Drawing.Size(560, 116);
+		this.status_panel.TabIndex = 1;
 		// 
 		// all_progress_bar
 		// 
@@ -401,38 +400,38 @@ internal sealed class CheckForm : FormBase {
 		this.pass_fail_items.Sorted = true;
 		this.pass_fail_items.TabIndex = 4;
 		// 
-		// tableLayoutPanel1
+		// buttons_panel
 		// 
-		this.tableLayoutPanel1.AutoSize = true;
-		this.tableLayoutPanel1.ColumnCount = 4;
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-		this.tableLayoutPanel1.Controls.Add(this.visit_button, 2, 0);
-		this.tableLayoutPanel1.Controls.Add(this.retry_button, 3, 0);
-		this.tableLayoutPanel1.Controls.Add(this.how_button, 0, 0);
-		this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-		this.tableLayoutPanel1.Location = new System.Drawing.Point(0, 282);
-		this.tableLayoutPanel1.Margin = new System.Windows.Forms.Padding(0);
-		this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-		this.tableLayoutPanel1.RowCount = 1;
-		this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-		this.tableLayoutPanel1.Size = new System.Drawing.Size(566, 49);
-		this.tableLayoutPanel1.TabIndex = 4;
+		this.buttons_panel.AutoSize = true;
+		this.buttons_panel.ColumnCount = 4;
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+		this.buttons_panel.Controls.Add(this.continue_button, 2, 0);
+		this.buttons_panel.Controls.Add(this.retry_button, 3, 0);
+		this.buttons_panel.Controls.Add(this.help_button, 0, 0);
+		this.buttons_panel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.buttons_panel.Location = new System.Drawing.Point(0, 282);
+		this.buttons_panel.Margin = new System.Windows.Forms.Padding(0);
+		this.buttons_panel.Name = "buttons_panel";
+		this.buttons_panel.RowCount = 1;
+		this.buttons_panel.RowStyles.Add(new System.Windows.Forms.RowStyle());
+		this.buttons_panel.Size = new System.Drawing.Size(566, 49);
+		this.buttons_panel.TabIndex = 4;
 		// 
-		// visit_button
+		// continue_button
 		// 
-		this.visit_button.AutoSize = true;
-		this.visit_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-		this.visit_button.Location = new System.Drawing.Point(364, 12);
-		this.visit_button.Margin = new System.Windows.Forms.Padding(12);
-		this.visit_button.Name = "visit_button";
-		this.visit_button.Size = new System.Drawing.Size(83, 25);
-		this.visit_button.TabIndex = 1;
-		this.visit_button.Text = "Continue";
-		this.visit_button.UseVisualStyleBackColor = true;
-		this.visit_button.Click += new System.EventHandler(this.Next);
+		this.continue_button.AutoSize = true;
+		this.continue_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.continue_button.Location = new System.Drawing.Point(364, 12);
+		this.continue_button.Margin = new System.Windows.Forms.Padding(12);
+		this.continue_button.Name = "continue_button";
+		this.continue_button.Size = new System.Drawing.Size(83, 25);
+		this.continue_button.TabIndex = 1;
+		this.continue_button.Text = "Continue";
+		this.continue_button.UseVisualStyleBackColor = true;
+		this.continue_button.Click += new System.EventHandler(this.Next);
 		// 
 		// retry_button
 		// 
@@ -448,18 +447,18 @@ internal sealed class CheckForm : FormBase {
 		this.retry_button.UseVisualStyleBackColor = true;
 		this.retry_button.Click += new System.EventHandler(this.Recheck);
 		// 
-		// how_button
+		// help_button
 		// 
-		this.how_button.AutoSize = true;
-		this.how_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-		this.how_button.Location = new System.Drawing.Point(12, 12);
-		this.how_button.Margin = new System.Windows.Forms.Padding(12);
-		this.how_button.Name = "how_button";
-		this.how_button.Size = new System.Drawing.Size(81, 25);
-		this.how_button.TabIndex = 3;
-		this.how_button.Text = "Get Help";
-		this.how_button.UseVisualStyleBackColor = true;
-		this.how_button.Click += new System.EventHandler(this.StartHelp);
+		this.help_button.AutoSize = true;
+		this.help_button.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.help_button.Location = new System.Drawing.Point(12, 12);
+		this.help_button.Margin = new System.Windows.Forms.Padding(12);
+		this.help_button.Name = "help_button";
+		this.help_button.Size = new System.Drawing.Size(81, 25);
+		this.help_button.TabIndex = 3;
+		this.help_button.Text = "Get Help";
+		this.help_button.UseVisualStyleBackColor = true;
+		this.help_button.Click += new System.EventHandler(this.StartHelp);
 		// 
 		// CheckForm
 		// 
@@ -468,15 +467,15 @@ internal sealed class CheckForm : FormBase {
 		this.Controls.Add(this.container_panel);
 		this.Name = "init_panel";
 		this.Size = new System.Drawing.Size(566, 331);
-		this.Load += new System.EventHandler(this.RetryStart);
+		this.Load += new System.EventHandler(this.CheckForm_Load);
 		this.container_panel.ResumeLayout(false);
 		this.container_panel.PerformLayout();
-		this.visible_panel.ResumeLayout(false);
-		this.visible_panel.PerformLayout();
+		this.status_panel.ResumeLayout(false);
+		this.status_panel.PerformLayout();
 		this.list_panel.ResumeLayout(false);
 		this.list_panel.PerformLayout();
-		this.tableLayoutPanel1.ResumeLayout(false);
-		this.tableLayoutPanel1.PerformLayout();
+		this.buttons_panel.ResumeLayout(false);
+		this.buttons_panel.PerformLayout();
 		this.ResumeLayout(false);
 
 	}
@@ -494,7 +493,7 @@ internal sealed class CheckForm : FormBase {
 
 		this.all_progress_bar.Visible = true;
 		this.desc_label.Visible = true;
-		visit_button.Enabled = false;
+		continue_button.Enabled = false;
 		retry_button.Enabled = false;
 		this.instructionsLabel.Visible = false;
 		this.desc_label.Text = "Checking to see if your system is compatible . . .";
@@ -510,9 +509,9 @@ internal sealed class CheckForm : FormBase {
 		this.SuspendLayout();
 		this.all_progress_bar.Visible = false;
 
-		this.visit_button.Text = "Continue";
-		this.visit_button.Enabled = true;
-		this.visit_button.Focus();
+		this.continue_button.Text = "Continue";
+		this.continue_button.Enabled = true;
+		this.continue_button.Focus();
 		this.retry_button.Enabled = true;
 
 		// Singular and plural are chosen separately for each count, e.g. 1 wrong and 3 right gives
@@ -547,29 +546,29 @@ internal sealed class CheckForm : FormBase {
 
 		this.pass_fail_items.SuspendLayout();
 
-		Ixledor.Branding.Theme t = ThemeProvider.GetTheme();
+		Ixledor.Branding.Theme theme = ThemeProvider.GetTheme();
 
 		// This support entry is appended after every run, whatever the counts.
 		ResultSplitContainer item = new ResultSplitContainer();
-		item.BackColor = t.ColorBackMediumDark;
-		item.Panel2.BackColor = t.ColorBackMedium;
-		FlowLayoutPanel flo_pan = new FlowLayoutPanel();
-		PictureBox check_mark = new PictureBox();
-		check_mark.Image = ImageLibrary.NotEnoughRatings();
-		check_mark.Size = new System.Drawing.Size(20, 20);
-		check_mark.Margin = new Padding(3);
-		check_mark.SizeMode = PictureBoxSizeMode.Zoom;
+		item.BackColor = theme.ColorBackMediumDark;
+		item.Panel2.BackColor = theme.ColorBackMedium;
+		FlowLayoutPanel header = new FlowLayoutPanel();
+		PictureBox icon = new PictureBox();
+		icon.Image = ImageLibrary.GetErrorIcon();
+		icon.Size = new System.Drawing.Size(20, 20);
+		icon.Margin = new Padding(3);
+		icon.SizeMode = PictureBoxSizeMode.Zoom;
 
-		Label label1 = new Label();
-		label1.Text = "There was a problem";
-		label1.Dock = System.Windows.Forms.DockStyle.Left;
-		label1.AutoSize = true;
-		label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+		Label title = new Label();
+		title.Text = "There was a problem";
+		title.Dock = System.Windows.Forms.DockStyle.Left;
+		title.AutoSize = true;
+		title.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 
-		flo_pan.Controls.Add(check_mark);
-		flo_pan.Controls.Add(label1);
-		flo_pan.Dock = DockStyle.Fill;
-		item.Panel1.Controls.Add(flo_pan);
+		header.Controls.Add(icon);
+		header.Controls.Add(title);
+		header.Dock = DockStyle.Fill;
+		item.Panel1.Controls.Add(header);
 		item.Margin = new Padding(1);
 
 		RichTextBox fail_message = new RichTextBox();
@@ -579,7 +578,7 @@ internal sealed class CheckForm : FormBase {
 		fail_message.AutoSize = true;
 		fail_message.BorderStyle = System.Windows.Forms.BorderStyle.None;
 		fail_message.Dock = System.Windows.Forms.DockStyle.Top;
-		fail_message.BackColor = t.ColorBackLight;
+		fail_message.BackColor = theme.ColorBackLight;
 		item.Panel2.Margin = new Padding(3);
 		item.Panel2.Controls.Add(fail_message);
 		item.Dock = DockStyle.Top;
@@ -589,7 +588,7 @@ internal sealed class CheckForm : FormBase {
 		
 
 		this.pass_fail_items.ResumeLayout();
-		EnableNavigation();
+		EnableRecheck();
 		Log.Debug("done");
 		string subdir = Directories.Control;
 		string file = subdir + "/skiptest.txt";
